@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public static class BoundsUtility
+{
+	/// <summary>
+	/// A zero-size bounds counts as empty and is replaced, so the origin is not pulled into the
+	/// result.
+	/// </summary>
+	public static Bounds EncapsulateExtension(this Bounds bounds, Bounds addBounds)
+	{
+		if (bounds.size == Vector3.zero)
+		{
+			bounds = addBounds;
+			return bounds;
+		}
+		bounds.Encapsulate(addBounds);
+		return bounds;
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Hides every renderer in this object and its children once, at start.
+/// </summary>
+public class DisableRenderer : MonoBehaviour
+{
+	private void Start()
+	{
+		Renderer[] componentsInChildren = base.GetComponentsInChildren<Renderer>();
+		foreach (Renderer renderer in componentsInChildren)
+		{
+			renderer.enabled = false;
+		}
+	}
+}

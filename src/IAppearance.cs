@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour.
+/// </summary>
+public class IAppearance : MonoBehaviour {
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

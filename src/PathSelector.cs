@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PathSelector : MonoBehaviour
+{
+	/// <summary>
+	/// Holds no state or behaviour.
+	/// </summary>
+	public PathSelector ()
+	{
+	}
+}
