@@ -83,6 +83,28 @@ public class DetailCamera
 				return true;
 		}
 	
+		/// <summary>
+		/// The camera pose on the orbit: distance from the origin at this latitude and longitude,
+		/// looking at the origin.
+		/// </summary>
+		public void GetPosition (float distance, out Vector3 position, out Quaternion rotation)
+		{
+				Vector3 direction = new Vector3 (Mathf.Cos (latitude) * Mathf.Cos (longitude), Mathf.Sin (latitude), Mathf.Cos (latitude) * Mathf.Sin (longitude));
+				position = origin + direction * distance;
+				rotation = Quaternion.LookRotation (-direction);
+		}
+
+		/// <summary>
+		/// As GetPosition, with the device's tilt (the gyroscope's attitude) turning the view.
+		/// </summary>
+		public void GetPositionWithGyro (float distance, out Vector3 position, out Quaternion rotation)
+		{
+				GetPosition (distance, out position, out rotation);
+				Quaternion attitude = Input.gyro.attitude;
+				// The device's right-handed attitude in Unity's left-handed space.
+				rotation = rotation * new Quaternion (attitude.x, attitude.y, -attitude.z, -attitude.w);
+		}
+
 		// const 
 		private const float RD90 = Mathf.PI / 2.0f;
 		private const float COF = Mathf.PI / 90.0f;

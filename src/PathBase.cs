@@ -51,7 +51,7 @@ public abstract class PathBase : MonoBehaviour
 	/// <summary>
 	/// Floored modulo: the result keeps the sign of b, e.g. Mod(-1, 3) is 2.
 	/// </summary>
-	protected float Mod (float a, float b)
+	protected static float Mod (float a, float b)
 	{
 		return (a - Mathf.Floor (a / b) * b);
 	}

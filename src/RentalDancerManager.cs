@@ -15,6 +15,7 @@ public class RentalDancerManager : MonoBehaviour
 		ACTIVE = 0x00,	//임시기간
 		RANTAL = 0x01,	//렌탈가능
 		DISABLE = 0x02,	//렌탈기간이 지난 경우
+		Available = ACTIVE,
 	}
 
 	private static RentalDancerManager mInstance	= null;
