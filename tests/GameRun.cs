@@ -18,6 +18,10 @@ namespace Tests
 			Directory.CreateDirectory(PersistentDir);
 			Settings["GAME_PERSISTENT_DIR"] = PersistentDir;
 			Settings["GAME_SERVER_URL"] = "http://localhost:9";
+			Settings["GAME_MUSIC_DIR"] = Path.Combine(PersistentDir, "no-music");
+			Settings["GAME_EXTERNAL_STORAGE"] = "";
+			Settings["GAME_LANGUAGE"] = "English";
+			Settings["GAME_SCREEN"] = "720x1280";
 		}
 
 		/// <summary>One launch: starts the scene (the title when null), runs the commands, returns the output lines.</summary>

@@ -1,0 +1,79 @@
+// Test helpers for the tests that run the game's code in this process: they share the engine, so they
+// run one at a time (the "engine" collection), each from a fresh start with its own settings.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	[CollectionDefinition("engine", DisableParallelization = true)]
+	public class EngineCollection { }
+
+	public static class InProcess
+	{
+		/// <summary>A fresh engine with a new persistent folder and the start's scene list.</summary>
+		public static string Start(string serverUrl = "http://localhost:9")
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "game-inproc-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Environment.SetEnvironmentVariable("GAME_PERSISTENT_DIR", dir);
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
+			Environment.SetEnvironmentVariable("GAME_MUSIC_DIR", Path.Combine(dir, "no-music"));
+			Engine.Reset();
+			Engine.SceneBuilder = Player.Scenes.Build;
+			return dir;
+		}
+
+		public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+	}
+
+	/// <summary>The game server stand-in, started on a free loopback port with a products file.</summary>
+	public sealed class ServerRun : IDisposable
+	{
+		readonly Process process;
+		readonly List<string> lines = new List<string>();
+		public readonly string ProductsFile = Path.GetTempFileName();
+		public readonly string Url;
+
+		public ServerRun(string productsJson)
+		{
+			File.WriteAllText(ProductsFile, productsJson);
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			Url = "http://localhost:" + port;
+			var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+			psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GameServer.dll"));
+			psi.ArgumentList.Add(port.ToString());
+			psi.ArgumentList.Add(ProductsFile);
+			process = Process.Start(psi);
+			string first = process.StandardOutput.ReadLine();
+			if (first == null || !first.StartsWith("listening")) throw new Exception("the server did not start");
+			new System.Threading.Thread(() =>
+			{
+				string line;
+				while ((line = process.StandardOutput.ReadLine()) != null) lock (lines) lines.Add(line);
+			}) { IsBackground = true }.Start();
+		}
+
+		/// <summary>What the server recorded from the game's posts.</summary>
+		public List<string> Recorded()
+		{
+			System.Threading.Thread.Sleep(100);
+			lock (lines) return new List<string>(lines);
+		}
+
+		public void Dispose()
+		{
+			try { process.Kill(); } catch (InvalidOperationException) { }
+			process.Dispose();
+			File.Delete(ProductsFile);
+		}
+	}
+}
