@@ -166,9 +166,9 @@ namespace Player
 
 		void Show(string name)
 		{
-			var go = Find(name, false) ?? Find(name, true);
-			if (go == null) { output.WriteLine("show " + name + ": none"); return; }
-			output.WriteLine("show " + name + ": " + Describe(go));
+			var all = Engine.SceneObjects().Where(g => g.name == name || (name.Contains("/") && PathOf(g).EndsWith("/" + name))).ToList();
+			if (all.Count == 0) { output.WriteLine("show " + name + ": none"); return; }
+			foreach (var go in all) output.WriteLine("show " + name + ": " + Describe(go));
 		}
 
 		/// <summary>What the screen shows of an object: active, position, and what its widgets hold.</summary>

@@ -49,10 +49,53 @@ namespace Player
 			Add("Fade", typeof(Fade));
 		}
 
+		/// <summary>The HUD whose Setup has been wired: it persists, so its Setup runs once, on the first stage.</summary>
+		static UIManager s_HudSetUp;
+
 		static void BuildStage(string name)
 		{
-			Add("MainScene", typeof(MainScene));
+			var camera = Add("Main Camera", typeof(Camera), typeof(AudioListener));
+			camera.tag = "MainCamera";
+			camera.transform.position = new Vector3(0f, 1.0f, -4.0f);
+			camera.transform.LookAt(new Vector3(0f, 0.6f, 0f));
+
+			var mainScene = Add("MainScene", typeof(MainScene)).GetComponent<MainScene>();
+			if (s_HudSetUp != UIManager.sharedInstance)
+			{
+				s_HudSetUp = UIManager.sharedInstance;
+				mainScene.onStart.Add(new EventDelegate(s_HudSetUp, "Setup"));
+			}
+
+			var loader = Add("Loader", typeof(Loader)).GetComponent<Loader>();
+			loader.prefabBaseLoader = Resources.Load<GameObject>("BaseLoader");
+			loader.prefabBGMPlayer = Resources.Load<GameObject>("BGMPlayer");
+			loader.prefabSE = Resources.Load<GameObject>("SE");
+			loader.prefabSAManager = Resources.Load<GameObject>("SAManager");
+			loader.prefabDancers = Resources.Load<GameObject>("Dancers");
+			loader.prefabPostUserInfo = Resources.Load<GameObject>("PostUserInfo");
+
+			var touch = Add("TouchManager", typeof(TouchManager)).GetComponent<TouchManager>();
+			touch.recognizers.pinchRecognizer.numberOfFingers = 2;
+
+			var music = Add("PlayManager", typeof(AudioSource), typeof(PlayManager));
+			music.GetComponent<AudioSource>().playOnAwake = false;
+
 			Add("Fade", typeof(Fade));
+			var touchSprite = Add("TouchSprite", typeof(Animator), typeof(TouchSpriteController));
+			touchSprite.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animation/TouchSprite");
+			Add("Touch Camera", typeof(Camera)).GetComponent<Camera>().depth = 2;
+			Add("AdfurikunMovieRewardUtility", typeof(AdfurikunMovieRewardUtility));
+			Add("AdfurikunManager", typeof(AdfurikunManager));
+			Add("MessageDispatcher", typeof(MessageDispatcher));
+			Add("GoogleAnalyticsV4", typeof(GoogleAnalyticsV4));
+			Add("ReleasePause", typeof(ReleasePause));
+
+			var floor = Add("Floor", typeof(MeshRenderer));
+			var shadow = Add("ShadowFixed", typeof(ShadowFixed)).GetComponent<ShadowFixed>();
+			shadow.target = floor.GetComponent<Renderer>();
+			shadow.cube = Add("ShadowCube");
+
+			Add("CameraSequencer", typeof(CameraSequencer));
 		}
 	}
 }

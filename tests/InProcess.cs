@@ -26,8 +26,21 @@ namespace Tests
 			Environment.SetEnvironmentVariable("GAME_MUSIC_DIR", Path.Combine(dir, "no-music"));
 			Engine.Reset();
 			Engine.SceneBuilder = Player.Scenes.Build;
+			// a new launch: the values that the game keeps for one launch start again
+			typeof(SaveData).GetField("mIsIntroduction", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 			return dir;
 		}
+
+		/// <summary>Starts a stage scene as a later launch (no introduction) and runs seconds of frames.</summary>
+		public static void Stage(string scene = "equalizerW", float seconds = 3f, string serverUrl = "http://localhost:9")
+		{
+			Start(serverUrl);
+			PlayerPrefs.SetInt("introduction", 0);
+			Engine.LoadScene(scene);
+			Engine.Run(seconds);
+		}
+
+		public static int Count<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>().Length; }
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 	}

@@ -117,12 +117,14 @@ namespace UnityEngine.DeviceStandIns
 		public static string DIRECTORY_MUSIC = "Music";
 		public static string DIRECTORY_PICTURES = "Pictures";
 		public static string DIRECTORY_DOWNLOADS = "Download";
+		/// <summary>GAME_MUSIC_DIR, else the Music folder in the app's storage, which a device always has.</summary>
 		public static string MusicFolder
 		{
 			get
 			{
 				var dir = Environment.GetEnvironmentVariable("GAME_MUSIC_DIR");
-				return string.IsNullOrEmpty(dir) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Music") : dir;
+				if (!string.IsNullOrEmpty(dir)) return dir;
+				return Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Music")).FullName;
 			}
 		}
 		public static JavaFile getExternalStorageDirectory() { return new JavaFile(Path.GetDirectoryName(Path.GetFullPath(MusicFolder).TrimEnd('/')) ?? "/"); }

@@ -103,6 +103,7 @@ namespace UnityEngine
 		public string from = "";           // "" or "*" = any state
 		public string to = "";
 		public string trigger = "";        // a trigger or bool parameter that must be set
+		public string ifNot = "";          // a bool parameter that must be clear
 		public string intParameter = "";   // with intEquals
 		public int intEquals;
 		public float exitTime = -1f;       // normalised time at which to leave (no condition needed)
@@ -441,9 +442,10 @@ namespace UnityEngine
 					object b;
 					ok = m_Triggers.Contains(t.trigger) || (m_Params.TryGetValue(t.trigger, out b) && b is bool bb && bb);
 				}
+				if (ok && !string.IsNullOrEmpty(t.ifNot)) ok = !GetBool(t.ifNot);
 				if (ok && !string.IsNullOrEmpty(t.intParameter)) ok = GetInteger(t.intParameter) == t.intEquals;
 				if (ok && t.exitTime >= 0f) ok = m_Time >= t.exitTime;
-				if (ok && string.IsNullOrEmpty(t.trigger) && string.IsNullOrEmpty(t.intParameter) && t.exitTime < 0f) ok = false;
+				if (ok && string.IsNullOrEmpty(t.trigger) && string.IsNullOrEmpty(t.ifNot) && string.IsNullOrEmpty(t.intParameter) && t.exitTime < 0f) ok = false;
 				if (!ok) continue;
 				if (!string.IsNullOrEmpty(t.trigger)) m_Triggers.Remove(t.trigger);
 				var target = FindState(t.to);

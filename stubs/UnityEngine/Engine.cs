@@ -159,6 +159,7 @@ namespace UnityEngine
 						if (t != null && go.GetComponent(t) == null) AttachComponent(go, t, false);
 			}
 			var c = (Component)Activator.CreateInstance(type, true);
+			Serializer.FillDefaults(c);
 			c.m_GameObject = go;
 			go.m_Components.Add(c);
 			if (c is MonoBehaviour mb && !go.m_IsAsset)
@@ -387,6 +388,7 @@ namespace UnityEngine
 				object[] args = null;
 				if (ps.Length == 1)
 				{
+					if (value is int n && ps[0].ParameterType.IsEnum) value = Enum.ToObject(ps[0].ParameterType, n);
 					if (value != null && !ps[0].ParameterType.IsInstanceOfType(value))
 					{
 						Debug.LogError("Failed to call function " + name + " of class " + mb.GetType().Name + ": the argument is a " + value.GetType().Name + ", not a " + ps[0].ParameterType.Name);

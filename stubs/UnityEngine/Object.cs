@@ -85,6 +85,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			Serializer.FillDefaults(so);
 			Engine.SendToObject(so, "Awake");
 			Engine.SendToObject(so, "OnEnable");
 			return so;

@@ -90,6 +90,30 @@ namespace UnityEngine
 			return inst;
 		}
 
+		/// <summary>
+		/// What Unity's serialisation gives a new object: serialised fields left null become empty strings,
+		/// empty arrays and lists, and new instances of [Serializable] classes.
+		/// </summary>
+		internal static void FillDefaults(object o, int depth = 0)
+		{
+			if (depth > 7) return;
+			foreach (var f in SerializedFields(o.GetType()))
+			{
+				var t = f.FieldType;
+				if (t.IsValueType || typeof(Object).IsAssignableFrom(t)) continue;
+				object v = f.GetValue(o);
+				if (v == null)
+				{
+					if (t == typeof(string)) v = "";
+					else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+					else if (t.IsGenericType) v = Activator.CreateInstance(t);
+					else v = NewInstance(t);
+					f.SetValue(o, v);
+				}
+				if (!(v is string) && !(v is IEnumerable)) FillDefaults(v, depth + 1);
+			}
+		}
+
 		internal static object NewInstance(Type t)
 		{
 			var ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);

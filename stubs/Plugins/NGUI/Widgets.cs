@@ -187,7 +187,10 @@ public class UIGrid : MonoBehaviour
 	void Update() { if (repositionNow) Reposition(); }
 }
 
-/// <summary>Centres the scroll view on one child (the one nearest the centre, or the one asked for) and reports it.</summary>
+/// <summary>
+/// Centres its strip on one child (the one asked for, or the one nearest the centre after a drag) by
+/// moving the strip, and reports that child through onCenter.
+/// </summary>
 public class UICenterOnChild : MonoBehaviour
 {
 	public delegate void OnCenterCallback(GameObject centeredObject);
@@ -196,32 +199,32 @@ public class UICenterOnChild : MonoBehaviour
 	GameObject mCenteredObject;
 	public GameObject centeredObject { get { return mCenteredObject; } }
 
-	/// <summary>Moves the view so that the target sits at the centre and calls onCenter.</summary>
 	public void CenterOn(Transform target)
 	{
 		if (target == null) return;
-		var view = transform.parent;
-		if (view != null)
-		{
-			Vector3 offset = target.localPosition;
-			Vector3 p = view.localPosition;
-			view.localPosition = new Vector3(-offset.x, GetComponent<UIGrid>() != null && GetComponent<UIGrid>().arrangement == UIGrid.Arrangement.Vertical ? -offset.y : p.y, p.z);
-		}
+		Vector3 p = transform.localPosition;
+		transform.localPosition = new Vector3(-target.localPosition.x, p.y, p.z);
 		mCenteredObject = target.gameObject;
 		if (onCenter != null) onCenter(mCenteredObject);
 	}
-	/// <summary>Centres on the child nearest the view's centre (what a drag that stops does).</summary>
+	/// <summary>Centres on the child nearest the centre, where a drag of the strip left it.</summary>
 	public void Recenter()
 	{
-		var view = transform.parent;
 		Transform best = null; float dist = float.MaxValue;
 		foreach (Transform t in transform)
 		{
 			if (!t.gameObject.activeInHierarchy) continue;
-			float d = Mathf.Abs(t.localPosition.x + (view != null ? view.localPosition.x : 0f));
+			float d = Mathf.Abs(t.localPosition.x + transform.localPosition.x);
 			if (d < dist) { dist = d; best = t; }
 		}
 		CenterOn(best);
 	}
-	void OnEnable() { }
+}
+
+/// <summary>The older button callback: on a click, sends functionName with this object to the target.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+	void OnClick() { if (target != null && !string.IsNullOrEmpty(functionName)) target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
 }
