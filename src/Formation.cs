@@ -958,6 +958,15 @@ public class Formation : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// A new song starts every dancer in the Dancing condition again.
+    /// </summary>
+    private void ResetCondition() {
+        foreach (var dancerPrefab in dancersWork) {
+            dancerPrefab.GetComponent<Animator>().SetInteger("condition", (int)DanceCondition.Dancing);
+        }
+    }
+
     private void ChangeCondition() {
         foreach (var dancerPrefab in dancersWork) {
             var animator = dancerPrefab.GetComponent<Animator>();

@@ -18,7 +18,7 @@ namespace Tests
 			Directory.CreateDirectory(PersistentDir);
 			Settings["GAME_PERSISTENT_DIR"] = PersistentDir;
 			Settings["GAME_SERVER_URL"] = "http://localhost:9";
-			Settings["GAME_MUSIC_DIR"] = Path.Combine(PersistentDir, "no-music");
+			Settings["GAME_MUSIC_DIR"] = Directory.CreateDirectory(Path.Combine(PersistentDir, "Music")).FullName;
 			Settings["GAME_EXTERNAL_STORAGE"] = "";
 			Settings["GAME_LANGUAGE"] = "English";
 			Settings["GAME_SCREEN"] = "720x1280";

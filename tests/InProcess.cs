@@ -23,7 +23,7 @@ namespace Tests
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("GAME_PERSISTENT_DIR", dir);
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
-			Environment.SetEnvironmentVariable("GAME_MUSIC_DIR", Path.Combine(dir, "no-music"));
+			Environment.SetEnvironmentVariable("GAME_MUSIC_DIR", Directory.CreateDirectory(Path.Combine(dir, "Music")).FullName);
 			Engine.Reset();
 			Engine.SceneBuilder = Player.Scenes.Build;
 			// a new launch: the values that the game keeps for one launch start again

@@ -49,6 +49,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheFirstLaunchsIntroductionRunsOnItsAnimationEventsOnceTheRestoreCheckReports()
+		{
+			InProcess.Start();
+			Engine.LoadScene("equalizerW");
+			Engine.Run(4f);
+			var dancer = Formation.sharedInstance.dancers[0];
+			Assert.True(dancer.GetComponent<SADanceBaseModifier>().isHidden);
+			Assert.NotNull(dancer.GetComponent<Introduction>());
+
+			// the hidden dancer's animator stands still, so its Introduction state's events can't give the
+			// first trigger, and nothing in the game sends the restore check: the test stands in for both
+			dancer.SendMessage("SetTriggerIntroduction");
+			dancer.SendMessage("SetCheckedRestoreHostingContents");
+			Engine.Run(1f);
+			Assert.False(dancer.GetComponent<SADanceBaseModifier>().isHidden);
+			Assert.NotNull(dancer.GetComponent<Introduction>());
+			Engine.Run(6f);     // the state's own events: ShowDiscription, then the second trigger
+			Assert.False(dancer.GetComponent<SADanceBaseModifier>().isHidden);
+			Assert.Null(dancer.GetComponent<Introduction>());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void AnUnavailableMainCharacterFallsBackToAlpaca()
 		{
 			InProcess.Stage();

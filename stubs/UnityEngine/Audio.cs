@@ -135,7 +135,8 @@ namespace UnityEngine
 
 		static AudioSource() { Engine.PreLateUpdate += AdvanceAll; }
 
-		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
+		/// <summary>Another clip stops what is playing, as in Unity.</summary>
+		public AudioClip clip { get { return m_Clip; } set { if (!ReferenceEquals(m_Clip, value)) Stop(); m_Clip = value; } }
 		public bool isPlaying { get { return m_Playing && !m_Paused && m_Delay <= 0f && m_Clip != null; } }
 		public float time
 		{
