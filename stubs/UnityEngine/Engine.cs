@@ -89,6 +89,7 @@ namespace UnityEngine
 				string scene = s_PendingScene; var op = s_PendingSceneOp;
 				s_PendingScene = null; s_PendingSceneOp = null;
 				LoadScene(scene);
+				ProcessDestroys();
 				if (op != null) op.isDone = true;
 			}
 			Time.Advance();

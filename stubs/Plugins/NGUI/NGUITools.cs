@@ -77,6 +77,10 @@ public class UICamera : MonoBehaviour
 			mPressed = over;
 			over.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		}
+		else if (touch.phase == TouchPhase.Moved && mPressed != null)
+		{
+			mPressed.SendMessage("OnDrag", touch.deltaPosition, SendMessageOptions.DontRequireReceiver);
+		}
 		else if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && mPressed != null)
 		{
 			var pressed = mPressed;

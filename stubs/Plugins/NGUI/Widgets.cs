@@ -135,6 +135,22 @@ public class UIScrollView : MonoBehaviour
 	public UIProgressBar verticalScrollBar;
 	public UIProgressBar horizontalScrollBar;
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
+	public delegate void OnDragNotification();
+	public OnDragNotification onDragFinished;
+	/// <summary>A finger on the view (UIDragScrollView hands it on); letting go ends the drag.</summary>
+	public void Press(bool pressed)
+	{
+		if (pressed) { isDragging = true; return; }
+		if (!isDragging) return;
+		isDragging = false;
+		if (onDragFinished != null) onDragFinished();
+	}
+	/// <summary>Moves the content with the finger along the view's direction.</summary>
+	public void Drag(Vector2 delta)
+	{
+		if (!isDragging) return;
+		MoveRelative(movement == Movement.Horizontal ? new Vector3(delta.x, 0f, 0f) : movement == Movement.Vertical ? new Vector3(0f, delta.y, 0f) : (Vector3)delta);
+	}
 	/// <summary>Moves the content to where the scroll bars say (top for a new list).</summary>
 	public void OnScrollBar()
 	{
@@ -199,6 +215,12 @@ public class UICenterOnChild : MonoBehaviour
 	GameObject mCenteredObject;
 	public GameObject centeredObject { get { return mCenteredObject; } }
 
+	void Start()
+	{
+		var view = GetComponentInParent<UIScrollView>();
+		if (view != null) view.onDragFinished = Recenter;
+	}
+
 	public void CenterOn(Transform target)
 	{
 		if (target == null) return;
@@ -219,6 +241,14 @@ public class UICenterOnChild : MonoBehaviour
 		}
 		CenterOn(best);
 	}
+}
+
+/// <summary>Hands a finger on this object (a banner, a list cell) to its scroll view.</summary>
+public class UIDragScrollView : MonoBehaviour
+{
+	public UIScrollView scrollView;
+	void OnPress(bool pressed) { if (scrollView != null && enabled) scrollView.Press(pressed); }
+	void OnDrag(Vector2 delta) { if (scrollView != null && enabled) scrollView.Drag(delta); }
 }
 
 /// <summary>The older button callback: on a click, sends functionName with this object to the target.</summary>
