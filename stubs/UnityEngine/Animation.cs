@@ -160,7 +160,19 @@ namespace UnityEngine
 		public AnimationClipPair[] clips
 		{
 			get { return m_Clips.Select(p => new AnimationClipPair { originalClip = p.originalClip, overrideClip = p.overrideClip }).ToArray(); }
-			set { m_Clips = (value ?? new AnimationClipPair[0]).Select(p => new AnimationClipPair { originalClip = p.originalClip, overrideClip = p.overrideClip }).ToArray(); }
+			// As Unity: each pair overrides its original clip of the controller (matched by name here),
+			// and the controller's other clips stay listed.
+			set
+			{
+				var list = m_Clips.Select(p => new AnimationClipPair { originalClip = p.originalClip, overrideClip = p.overrideClip }).ToList();
+				foreach (var p in value ?? new AnimationClipPair[0])
+				{
+					var q = list.FirstOrDefault(x => x.originalClip != null && p.originalClip != null && x.originalClip.name == p.originalClip.name);
+					if (q != null) q.overrideClip = p.overrideClip;
+					else list.Add(new AnimationClipPair { originalClip = p.originalClip, overrideClip = p.overrideClip });
+				}
+				m_Clips = list.ToArray();
+			}
 		}
 		public AnimationClip this[string name]
 		{
