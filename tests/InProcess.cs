@@ -42,6 +42,15 @@ namespace Tests
 
 		public static int Count<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>().Length; }
 
+		/// <summary>The start's "click": the UI button of that name gets NGUI's OnClick, then a frame runs.</summary>
+		public static void Click(string name)
+		{
+			var button = Player.Commands.Find(name, false);
+			Assert.True(button != null, "no active button " + name);
+			button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Engine.Frame();
+		}
+
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 	}
 

@@ -293,13 +293,15 @@ namespace UnityEngine
 		{
 			if (name.Contains("/"))
 			{
+				// a path: from a root object with a leading '/', else from an object anywhere
+				bool fromRoot = name.StartsWith("/");
 				string path = name.TrimStart('/');
 				int slash = path.IndexOf('/');
-				string rootName = slash < 0 ? path : path.Substring(0, slash);
-				foreach (var root in s_Roots.ToArray())
+				string first = slash < 0 ? path : path.Substring(0, slash);
+				foreach (var g in fromRoot ? s_Roots.ToList() : SceneObjects().ToList())
 				{
-					if (root.name != rootName || !root.activeInHierarchy) continue;
-					var t = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
+					if (g.name != first || !g.activeInHierarchy) continue;
+					var t = slash < 0 ? g.transform : g.transform.Find(path.Substring(slash + 1));
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 				return null;
