@@ -8,11 +8,24 @@ namespace Tests
 {
 	public static class Mp3
 	{
-		/// <summary>Writes seconds of mono 44.1 kHz audio; loud noise, or silence when loud is false.</summary>
-		public static void Write(string path, float seconds, bool loud, int gain = 187)
+		/// <summary>Writes seconds of mono 44.1 kHz audio; loud noise, or silence when loud is false; an ID3 tag with a title.</summary>
+		public static void Write(string path, float seconds, bool loud, int gain = 187, string title = null, string artist = "")
 		{
 			var rnd = new Random(7);
 			var file = new List<byte>();
+			if (title != null)
+			{
+				var tag = new List<byte>();
+				foreach (var (id, text) in new[] { ("TIT2", title), ("TPE1", artist) })
+				{
+					var body = System.Text.Encoding.UTF8.GetBytes("\u0003" + text);
+					tag.AddRange(System.Text.Encoding.ASCII.GetBytes(id));
+					tag.AddRange(new byte[] { 0, 0, (byte)(body.Length >> 8), (byte)body.Length, 0, 0 });
+					tag.AddRange(body);
+				}
+				file.AddRange(new byte[] { (byte)'I', (byte)'D', (byte)'3', 3, 0, 0, 0, 0, (byte)(tag.Count >> 7), (byte)(tag.Count & 0x7F) });
+				file.AddRange(tag);
+			}
 			int frames = (int)(seconds * 44100 / 1152);
 			for (int f = 0; f < frames; f++)
 			{

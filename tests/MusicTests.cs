@@ -72,6 +72,25 @@ namespace Tests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
+		class ToolBarItem : MonoBehaviour
+		{
+			public string message;
+			void OnToolBarItem(string what) { message = what; }
+		}
+
+		[Fact]
+		public void TheDispatcherHandsANewSongsMessageToTheReceiversItsDataNames()
+		{
+			InProcess.Stage();
+			var item = new GameObject("ToolBar").AddComponent<ToolBarItem>();
+			Object.FindObjectOfType<MessageDispatcher>().messageDispatcherData = new[]
+			{
+				new MessageDispatcherData { Message = "ToolBarItem", Receiver = item.gameObject, Method = "OnToolBarItem" }
+			};
+			PlayManager.sharedInstance.SetURL("file:///nowhere.mp3");
+			Assert.Equal("StartMusic", item.message);
+		}
+
 		[Fact]
 		public void AModifierCapsItsValueAndTurnsItOverWhenNegative()
 		{

@@ -137,7 +137,7 @@ namespace UnityEngine
 
 		/// <summary>Another clip stops what is playing, as in Unity.</summary>
 		public AudioClip clip { get { return m_Clip; } set { if (!ReferenceEquals(m_Clip, value)) Stop(); m_Clip = value; } }
-		public bool isPlaying { get { return m_Playing && !m_Paused && m_Delay <= 0f && m_Clip != null; } }
+		public bool isPlaying { get { return m_Playing && !m_Paused && m_Delay <= 0f && m_Clip != null && m_Clip.samples > 0; } }
 		public float time
 		{
 			get { return (float)m_Position; }
@@ -152,7 +152,13 @@ namespace UnityEngine
 		void OnEnable() { if (playOnAwake && m_Clip != null && !m_Playing) Play(); }
 		void OnDisable() { Stop(); }
 
-		public void Play() { if (m_Clip == null) return; if (!m_Paused) m_Position = 0.0; m_Playing = true; m_Paused = false; m_Delay = 0f; }
+		public void Play()
+		{
+			if (m_Clip == null) return;
+			if (m_Clip.loadState == AudioDataLoadState.Failed) { Debug.LogError("Cannot play AudioClip " + m_Clip.name + ": it failed to load"); return; }
+			if (!m_Paused) m_Position = 0.0;
+			m_Playing = true; m_Paused = false; m_Delay = 0f;
+		}
 		public void Play(ulong delaySamples) { Play(); }
 		public void PlayDelayed(float delay) { Play(); m_Delay = delay; }
 		public void PlayScheduled(double time) { Play(); }
