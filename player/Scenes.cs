@@ -95,7 +95,69 @@ namespace Player
 			shadow.target = floor.GetComponent<Renderer>();
 			shadow.cube = Add("ShadowCube");
 
-			Add("CameraSequencer", typeof(CameraSequencer));
+			BuildCameraRig();
+		}
+
+		/// <summary>
+		/// The camera rig that CameraController finds by name (FindObjectsOfType of PathBase and Camera; names are
+		/// unique): one shot a path kind, each looking at the dancers (the InCameraPath on "Dancers", made by Loader) or
+		/// at a path of its own, then CameraSequencer with the shots as its data. The shots are built first, so their
+		/// Start has found the paths when the sequencer's Start sends StartController. They stand on +z, the side the
+		/// dancers face (FaceTrackCamera turns a head only to a camera in front).
+		/// </summary>
+		static void BuildCameraRig()
+		{
+			var bezier = Add("Bezier Path", typeof(BezierPath)).GetComponent<BezierPath>();
+			bezier.beziers = new[]
+			{
+				new Bezier(new Vector3(-2.5f, 1.4f, 3f), new Vector3(-3f, 1.4f, 2.5f), new Vector3(-2f, 1.4f, 3.5f)),
+				new Bezier(new Vector3(0f, 1.1f, 3.8f), new Vector3(-1.2f, 1.1f, 3.8f), new Vector3(1.2f, 1.1f, 3.8f)),
+				new Bezier(new Vector3(2.5f, 1.4f, 3f), new Vector3(2f, 1.4f, 3.5f), new Vector3(3f, 1.4f, 2.5f)),
+			};
+			bezier.speed = 1.5f;
+			var linear = Add("Linear Path", typeof(LinearPath)).GetComponent<LinearPath>();
+			linear.start = new Vector3(-1.5f, 0.6f, 2.5f);
+			linear.end = new Vector3(1.5f, 1.2f, 2.5f);
+			linear.wrap = PathWrapMode.PingPong;
+			linear.speed = 0.5f;
+			var arc = Add("Arc Path", typeof(ArcPath)).GetComponent<ArcPath>();
+			arc.transform.position = new Vector3(0f, 1.2f, 0f);
+			arc.radius = 3f;
+			arc.start = 45f;
+			arc.end = 135f;
+			arc.wrap = PathWrapMode.PingPongSmooth;
+			var still = Add("Fixed Path", typeof(FixedPath));
+			still.transform.position = new Vector3(0f, 0.9f, 2f);
+			still.GetComponent<FixedPath>().time = 4f;
+			Add("Stage Centre", typeof(FixedPath)).transform.position = new Vector3(0f, 0.8f, 0f);
+
+			var sequencer = new GameObject("CameraSequencer");
+			var data = new[]
+			{
+				Shot(sequencer, "Bezier Shot", "Bezier Path", "Dancers", CameraSequencerData.Condition.IsFinished),
+				Shot(sequencer, "Linear Shot", "Linear Path", "Stage Centre", CameraSequencerData.Condition.IsLoopCountGreaterEqual),
+				Shot(sequencer, "Arc Shot", "Arc Path", "Dancers", CameraSequencerData.Condition.IsLooped),
+				Shot(sequencer, "Fixed Shot", "Fixed Path", "Dancers", CameraSequencerData.Condition.IsFinished),
+			};
+			data[0].onlyFirst = true;
+			data[1].loopCount = 1;
+			data[3].probability = 50;
+			var camera = sequencer.AddComponent<CameraSequencer>();
+			camera.isLoop = true;
+			camera.sequencerData = data;
+		}
+
+		/// <summary>A shot: a CameraController (with PauseCamera, which holds it while the music is stopped) moving the
+		/// main camera along one path while it looks at a point of another.</summary>
+		static CameraSequencerData Shot(GameObject parent, string name, string position, string target, CameraSequencerData.Condition condition)
+		{
+			var shot = Add(name, typeof(CameraController), typeof(PauseCamera));
+			shot.transform.parent = parent.transform;
+			var controller = shot.GetComponent<CameraController>();
+			controller.cameraPositionName = position;
+			controller.cameraTargetName = target;
+			controller.controlledCameraName = "Main Camera";
+			return new CameraSequencerData { name = name, controller = controller, condition = condition };
 		}
 	}
 }

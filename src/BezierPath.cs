@@ -111,8 +111,8 @@ public class BezierPath : PathBase
 	}
 
 	/// <summary>
-	/// Returns the speed |dP/dt| of the segment, the square root of the squared derivative
-	/// polynomial; it does not depend on x.
+	/// Returns the speed |dP/dt| for the global t, the square root of the segment's squared
+	/// derivative polynomial times the number of segments; it does not depend on x.
 	/// </summary>
 	private float dxBeziersFuncsion(float t, float x)
 	{
@@ -128,7 +128,7 @@ public class BezierPath : PathBase
 		float num8 = 6f * Vector3.Dot(this.A[num2], this.C[num2]) + 4f * Vector3.Dot(this.B[num2], this.B[num2]);
 		float num9 = 4f * Vector3.Dot(this.B[num2], this.C[num2]);
 		float num10 = Vector3.Dot(this.C[num2], this.C[num2]);
-		return x = Mathf.Sqrt(num6 * num5 + num7 * num4 + num8 * num3 + num9 * t + num10);
+		return x = Mathf.Sqrt(num6 * num5 + num7 * num4 + num8 * num3 + num9 * t + num10) * num;
 	}
 
 	/// <summary>

@@ -548,6 +548,7 @@ public partial class CameraSequencer : MonoBehaviour
 		if (num * num < 0.0001f)
 		{
 			this.pinchScale = 1f;
+			Camera.main.fieldOfView = this.defaultFieldOfView;
 			return true;
 		}
 		return false;
