@@ -75,7 +75,16 @@ namespace Player
 			loader.prefabPostUserInfo = Resources.Load<GameObject>("PostUserInfo");
 
 			var touch = Add("TouchManager", typeof(TouchManager)).GetComponent<TouchManager>();
-			touch.recognizers.pinchRecognizer.numberOfFingers = 2;
+			var gestures = touch.recognizers;
+			// overUI set: the gestures start only on touches off the HUD's buttons (TouchManager's CommonStart)
+			foreach (TouchRecognizerBase g in new TouchRecognizerBase[] { gestures.tapSingleRecognizer, gestures.longPressRecognizer, gestures.panRecognizer, gestures.swipeRecognizer, gestures.pinchRecognizer })
+				g.overUI = true;
+			gestures.pinchRecognizer.numberOfFingers = 2;
+			gestures.panRecognizer.delay = 0.2f;
+			gestures.swipeRecognizer.receptionTime = 0.3f;
+			gestures.swipeRecognizer.onSwipeLeft.Add(new EventDelegate(touch, "ChangePreviousDancer"));
+			gestures.swipeRecognizer.onSwipeRight.Add(new EventDelegate(touch, "ChangeNextDancer"));
+			gestures.swipeRecognizer.onSwipeUp.Add(new EventDelegate(touch, "PresentLobiPlay"));
 
 			var music = Add("PlayManager", typeof(AudioSource), typeof(PlayManager));
 			music.GetComponent<AudioSource>().playOnAwake = false;

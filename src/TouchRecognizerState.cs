@@ -1,11 +1,11 @@
 /// <summary>
-/// A touch recogniser's state: Possible (may start), Began (running), Failure (gave up until reset),
-/// Reception (just reset).
+/// A touch recogniser's state: Possible (may start; Reception is what a reset calls it), Began (running),
+/// Failure (gave up until reset).
 /// </summary>
 public enum TouchRecognizerState
 {
 	Possible,
-	Reception,
+	Reception = Possible,
 	Began,
 	Failure,
 }

@@ -42,6 +42,13 @@ namespace Tests
 
 		public static int Count<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>().Length; }
 
+		/// <summary>Runs the start's commands (tap, hold, drag, pinch, shake, wait, click...), separated by ';'.</summary>
+		public static void Do(string commands)
+		{
+			var run = new Player.Commands(TextWriter.Null);
+			foreach (var c in commands.Split(';')) run.Run(c);
+		}
+
 		/// <summary>The start's "click": the UI button of that name gets NGUI's OnClick, then a frame runs.</summary>
 		public static void Click(string name)
 		{
