@@ -9,9 +9,18 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
 	public enum ADF_MovieStatus { PrepareSuccess, NotPrepared, StartPlaying, FinishedPlaying, FailedPlaying, AdClose }
 
 	const string Provider = "stand-in";
+	static AdfurikunMovieRewardUtility s_Instance;
 	GameObject m_Source;
 	bool m_Prepared;
 	bool m_WatchToEnd;
+
+	/// <summary>The SDK's object lives for the whole run, as its Unity plug-in does: a scene's second copy goes.</summary>
+	void Awake()
+	{
+		if (s_Instance != null && s_Instance != this) { Destroy(gameObject); return; }
+		s_Instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
 
 	/// <summary>For tests only: prepares one video, which is watched to the end (a reward) or fails.</summary>
 	public void SetTestVideo(bool watchToEnd)
