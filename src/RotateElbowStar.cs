@@ -49,7 +49,7 @@ public class RotateElbowStar : MonoBehaviour
 		float speed = Vector3.Distance(this.lastPosition, current);
 		// Speed rises with movement and falls by deceleration each frame, limited to the range
 		// minSpeed to maxSpeed.
-		this.v = Mathf.Clamp (this.v + speed * delta * this.raito - this.deceleration, this.minSpeed, this.maxSpeed);
+		this.v = Mathf.Clamp (this.v + speed / delta * this.raito - this.deceleration, this.minSpeed, this.maxSpeed);
 
 		//assign speed to axis vector.
 
