@@ -23,6 +23,7 @@ namespace Player
 				case Program.TitleScene: BuildTitle(); return true;
 				case Tutorial: BuildTutorial(); return true;
 				case Boot: Add("Initializer", typeof(Initializer)); return true;
+				case Information: BuildInformation(); return true;
 			}
 			if (StageScenes().Contains(name)) { BuildStage(name); return true; }
 			return false;
@@ -33,6 +34,28 @@ namespace Player
 			var go = new GameObject(name);
 			foreach (var c in components) go.AddComponent(c);
 			return go;
+		}
+
+		/// <summary>A button that calls a method of target when clicked (NGUI's UIButton with its inspector callback).</summary>
+		static GameObject Button(string name, MonoBehaviour target, string method, bool passButton = false)
+		{
+			var go = Add(name, typeof(UISprite), typeof(BoxCollider), typeof(UIButton));
+			var call = new EventDelegate(target, method);
+			if (passButton) call.parameters = new[] { new EventDelegate.Parameter(go.GetComponent<UIButton>()) };
+			go.GetComponent<UIButton>().onClick.Add(call);
+			return go;
+		}
+
+		static void BuildInformation()
+		{
+			var info = Add("Infomation Root", typeof(UIInfo)).GetComponent<UIInfo>();
+			Add("ForbiddenPanel", typeof(UISprite), typeof(BoxCollider));
+			Add("Fade", typeof(Fade));
+			foreach (var page in new[] { "privacypolicy", "message", "howto", "others", "FAQ", "copyright", "backInfo", "closeButton" })
+				Button(page + "_btn", info, "click_" + page);
+			Button("lobiPlay_btn", info, "click_lobiPlay", true);
+			var site = Add("Site_btn", typeof(OpenBrowser));
+			Button("Site_href_btn", site.GetComponent<OpenBrowser>(), "click_href");
 		}
 
 		static void BuildTitle()
@@ -54,7 +77,7 @@ namespace Player
 
 		static void BuildStage(string name)
 		{
-			var camera = Add("Main Camera", typeof(Camera), typeof(AudioListener));
+			var camera = Add("Main Camera", typeof(Camera), typeof(AudioListener), typeof(LobiRecScene));
 			camera.tag = "MainCamera";
 			camera.transform.position = new Vector3(0f, 1.0f, -4.0f);
 			camera.transform.LookAt(new Vector3(0f, 0.6f, 0f));
@@ -76,8 +99,9 @@ namespace Player
 
 			var touch = Add("TouchManager", typeof(TouchManager)).GetComponent<TouchManager>();
 			var gestures = touch.recognizers;
-			// overUI set: the gestures start only on touches off the HUD's buttons (TouchManager's CommonStart)
-			foreach (TouchRecognizerBase g in new TouchRecognizerBase[] { gestures.tapSingleRecognizer, gestures.longPressRecognizer, gestures.panRecognizer, gestures.swipeRecognizer, gestures.pinchRecognizer })
+			// overUI set: these gestures start only off the HUD's buttons (TouchManager's CommonStart); swipes
+			// start on them (the toolbar changes the dancer, an upward swipe on REC_PLAY_btn opens Lobi Play)
+			foreach (TouchRecognizerBase g in new TouchRecognizerBase[] { gestures.tapSingleRecognizer, gestures.longPressRecognizer, gestures.panRecognizer, gestures.pinchRecognizer })
 				g.overUI = true;
 			gestures.pinchRecognizer.numberOfFingers = 2;
 			gestures.panRecognizer.delay = 0.2f;

@@ -970,6 +970,7 @@ public class UIManager : MonoBehaviour {
 		if(null == lobiRecScene || null == _RECPLAYBTN || null == _RECSTOPBTN) {
 			return;
 		}
+		StartCoroutine( presentLobiPlay() );
 	}
 	
 	// ***************************************

@@ -77,15 +77,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AQuickSwipeChangesTheDancerSkippingUnavailableOnesAndASlowOneDoesNot()
+		public void AQuickSwipeAlongTheToolbarChangesTheDancerSkippingUnavailableOnesAndASlowOneDoesNot()
 		{
 			InProcess.Stage();
 			Formation.sharedInstance.SendMessage("SetMainCharacterKey", "KamiNari0000");
-			InProcess.Do("drag 600 600 100 600 1; wait 1");
+			InProcess.Do("drag 520 80 100 80 1; wait 1");                  // from PLAY_SHARE_btn, too slow
 			Assert.Equal("KamiNari0000", Formation.sharedInstance.mainCharacterKey);
-			InProcess.Do("drag 600 600 100 600 0.1; wait 1");
+			InProcess.Do("drag 600 600 100 600 0.1; wait 1");              // off the buttons
+			Assert.Equal("KamiNari0000", Formation.sharedInstance.mainCharacterKey);
+			InProcess.Do("drag 520 80 100 80 0.1; wait 1");
 			Assert.Equal("Branevan_Fat0000", Formation.sharedInstance.mainCharacterKey);   // Bulldog is a rental, not listed
-			InProcess.Do("drag 100 600 600 600 0.1; wait 1");
+			InProcess.Do("drag 520 80 700 80 0.1; wait 1");
 			Assert.Equal("KamiNari0000", Formation.sharedInstance.mainCharacterKey);
 		}
 

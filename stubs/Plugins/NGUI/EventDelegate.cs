@@ -11,14 +11,38 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
+	/// <summary>An argument set in the inspector: an object, or one of its fields or properties.</summary>
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+		public string field;
+		public Parameter() { }
+		public Parameter(UnityEngine.Object obj) { this.obj = obj; }
+		public object value
+		{
+			get
+			{
+				if (obj == null || string.IsNullOrEmpty(@field)) return obj;
+				var t = obj.GetType();
+				var f = t.GetField(@field);
+				if (f != null) return f.GetValue(obj);
+				var p = t.GetProperty(@field);
+				return p != null ? p.GetValue(obj) : null;
+			}
+		}
+	}
+
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
+	[SerializeField] Parameter[] mParameters = new Parameter[0];
 	public bool oneShot;
 	[NonSerialized] Callback mCachedCallback;
 
 	public EventDelegate() { }
 	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
+	public Parameter[] parameters { get { return mParameters; } set { mParameters = value ?? new Parameter[0]; } }
 
 	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCachedCallback = null; } }
 	public string methodName { get { return mMethodName; } set { mMethodName = value; mCachedCallback = null; } }
@@ -43,9 +67,11 @@ public class EventDelegate
 			return true;
 		}
 		if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
-		var m = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		var m = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+			Array.ConvertAll(mParameters, p => p.value != null ? p.value.GetType() : typeof(UnityEngine.Object)), null)
+			?? Array.Find(mTarget.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), x => x.Name == mMethodName && x.GetParameters().Length == mParameters.Length);
 		if (m == null) { Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType()); return false; }
-		var result = m.Invoke(mTarget, null);
+		var result = m.Invoke(mTarget, mParameters.Length == 0 ? null : Array.ConvertAll(mParameters, p => p.value));
 		if (result is System.Collections.IEnumerator e) mTarget.StartCoroutine(e);
 		return true;
 	}
