@@ -105,6 +105,18 @@ namespace Player
 			shadow.cube = Add("ShadowCube");
 
 			BuildCameraRig();
+			BuildDebug();
+		}
+
+		/// <summary>
+		/// The debug tools: the on-screen console with its button (the GUI button "Console:False"), the touch logger,
+		/// and the memory overlay, which keeps its object across loads (DontDestroyOnLoad), so it is made once.
+		/// </summary>
+		static void BuildDebug()
+		{
+			Add("Debug", typeof(GUIConsole), typeof(GUIConsoleButton), typeof(DebugTouch));
+			if (UnityEngine.Object.FindObjectOfType<DebugMemory>() == null)
+				Add("DebugMemory", typeof(DebugMemory)).GetComponent<DebugMemory>().isDebug = true;
 		}
 
 		/// <summary>

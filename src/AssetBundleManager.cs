@@ -58,13 +58,24 @@ public static class AssetBundleManager
 	public static AssetBundleLoadAssetOperation LoadAssetAsync(string assetBundleName, string assetName, System.Type type)
 	{
 		LoadAssetBundle(assetBundleName);
-		return new AssetBundleLoadAssetOperationFull(assetBundleName, assetName, type);
+		return Started(new AssetBundleLoadAssetOperationFull(assetBundleName, assetName, type));
 	}
 
 	public static AssetBundleLoadManifestOperation Initialize(string manifestAssetBundleName)
 	{
 		LoadAssetBundle(manifestAssetBundleName);
-		return new AssetBundleLoadManifestOperation(manifestAssetBundleName, "AssetBundleManifest", typeof(AssetBundleManifest));
+		return Started(new AssetBundleLoadManifestOperation(manifestAssetBundleName, "AssetBundleManifest", typeof(AssetBundleManifest)));
+	}
+
+	/// <summary>
+	/// Runs the operation's Update, the step that the sample's manager runs each frame until it returns false. A
+	/// bundle is loaded (or has failed) once LoadAssetBundle returns, so one step starts the request or meets the
+	/// error, and the operation is done.
+	/// </summary>
+	static T Started<T>(T operation) where T : AssetBundleLoadOperation
+	{
+		operation.Update();
+		return operation;
 	}
 }
 

@@ -1,0 +1,53 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The debug tools on the stage: the on-screen console, the music keys, the asset-bundle manager.</summary>
+	[Collection("engine")]
+	public class DebugTests
+	{
+		[Fact]
+		public void TheConsoleShowsALoggedErrorUnderErrorNotUnderLog()
+		{
+			InProcess.Stage();
+			InProcess.Do("click Console:False");
+			Assert.True(Object.FindObjectOfType<GUIConsole>().isShow);
+			Debug.LogError("a debug fault");
+			InProcess.Do("click Error");
+			Assert.Contains("a debug fault", GUI.LastTexts);
+			InProcess.Do("click Log");
+			Assert.DoesNotContain("a debug fault", GUI.LastTexts);
+			Assert.Contains("Console:True", GUI.LastTexts);
+		}
+
+		[Fact]
+		public void TheMusicKeysPlayRewindAndPause()
+		{
+			InProcess.Stage();
+			var player = Object.FindObjectOfType<BGMPlayer>();
+			var music = player.GetComponent<AudioSource>();
+			InProcess.Do("key P;wait 1");
+			Assert.True(music.isPlaying && music.time > 0.9f);
+			InProcess.Do("key R");
+			Assert.True(music.time < 0.1f);
+			InProcess.Do("key P;key Space");
+			Assert.False(music.isPlaying);
+			Assert.True(player.isShowDebugButton);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void ABundleOperationIsDoneAtOnceWithItsAssetOrItsError()
+		{
+			InProcess.Stage();
+			var found = AssetBundleManager.LoadAssetAsync("alpaca.unity3d", "prefab_Alpaca", typeof(GameObject));
+			var missing = AssetBundleManager.LoadAssetAsync("nothing.unity3d", "prefab_Nothing", typeof(GameObject));
+			Assert.False(found.MoveNext());
+			Assert.Equal("prefab_Alpaca", found.GetAsset<GameObject>().name);
+			Assert.False(missing.MoveNext());
+			Assert.Null(missing.GetAsset<GameObject>());
+			AssetBundleManager.UnloadAssetBundle("alpaca.unity3d");
+		}
+	}
+}
