@@ -85,7 +85,6 @@ namespace UnityEngine
 		public T GetStatic<T>(string fieldName) { return As<T>(Field(fieldName, true)); }
 		public void Set<T>(string fieldName, T value) { m_Type.GetField(fieldName)?.SetValue(m_Target, value); }
 		public void SetStatic<T>(string fieldName, T value) { m_Type.GetField(fieldName, BindingFlags.Public | BindingFlags.Static)?.SetValue(null, value); }
-		public IntPtr GetRawObject() { return IntPtr.Zero; }
 		public void Dispose() { }
 	}
 
@@ -105,7 +104,6 @@ namespace UnityEngine.DeviceStandIns
 		readonly string m_Path;
 		public JavaFile(string path) { m_Path = path; }
 		public string getPath() { return m_Path; }
-		public string getAbsolutePath() { return Path.GetFullPath(m_Path); }
 		public bool exists() { return Directory.Exists(m_Path) || File.Exists(m_Path); }
 		public override string ToString() { return m_Path; }
 	}
@@ -115,8 +113,6 @@ namespace UnityEngine.DeviceStandIns
 	public static class AndroidEnvironment
 	{
 		public static string DIRECTORY_MUSIC = "Music";
-		public static string DIRECTORY_PICTURES = "Pictures";
-		public static string DIRECTORY_DOWNLOADS = "Download";
 		/// <summary>GAME_MUSIC_DIR, else the Music folder in the app's storage, which a device always has.</summary>
 		public static string MusicFolder
 		{
@@ -132,24 +128,17 @@ namespace UnityEngine.DeviceStandIns
 		{
 			return type == DIRECTORY_MUSIC ? new JavaFile(MusicFolder) : new JavaFile(Path.Combine(getExternalStorageDirectory().getPath(), type));
 		}
-		public static string getExternalStorageState() { return "mounted"; }
 	}
 
 	/// <summary>The player's activity handed to plug-ins.</summary>
 	public class UnityActivity
 	{
 		public override string ToString() { return "com.unity3d.player.UnityPlayerActivity"; }
-		public string getPackageName() { return Application.bundleIdentifier; }
 	}
 
 	[AndroidJavaStandIn("com.unity3d.player.UnityPlayer")]
 	public static class UnityPlayer
 	{
 		public static readonly UnityActivity currentActivity = new UnityActivity();
-		public static void UnitySendMessage(string gameObject, string method, string arg)
-		{
-			var go = GameObject.Find(gameObject);
-			if (go != null) go.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
-		}
 	}
 }

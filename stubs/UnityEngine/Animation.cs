@@ -17,7 +17,6 @@ namespace UnityEngine
 	public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
 	public enum AvatarTarget { Root, Body, LeftFoot, RightFoot, LeftHand, RightHand }
 	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely, BasedOnRenderers = 1 }
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
@@ -50,9 +49,7 @@ namespace UnityEngine
 		public float duration { get; internal set; }
 		public int fullPathHash { get; internal set; }
 		public int nameHash { get; internal set; }
-		public bool anyState { get; internal set; }
 		public bool IsName(string name) { return Animator.StringToHash(name) == nameHash; }
-		public bool IsUserName(string name) { return IsName(name); }
 	}
 
 	public struct AnimationEvent
@@ -67,13 +64,9 @@ namespace UnityEngine
 	public class AnimationClip : Motion
 	{
 		public float length = 1f;
-		public float frameRate = 30f;
 		public WrapMode wrapMode;
 		public bool legacy;
 		public AnimationEvent[] events = new AnimationEvent[0];
-		public bool isLooping { get { return wrapMode == WrapMode.Loop; } }
-		public void AddEvent(AnimationEvent e) { events = events.Concat(new[] { e }).ToArray(); }
-		public void SampleAnimation(GameObject go, float time) { }
 	}
 	public class Motion : Object { }
 
@@ -196,18 +189,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class Avatar : Object { public bool isHuman = true; public bool isValid = true; }
-
 	public class Animator : Behaviour
 	{
 		[SerializeField] RuntimeAnimatorController m_Controller;
-		public Avatar avatar;
-		public bool applyRootMotion;
 		public AnimatorCullingMode cullingMode;
-		public AnimatorUpdateMode updateMode;
 		public float speed = 1f;
 		public bool fireEvents = true;
-		public bool logWarnings = true;
 		readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 		readonly HashSet<string> m_Triggers = new HashSet<string>();
 		AnimatorState m_Current, m_Next;
@@ -227,20 +214,9 @@ namespace UnityEngine
 		}
 		public bool isHuman { get { return true; } }
 		public bool isInitialized { get { return m_Controller != null; } }
-		public bool hasRootMotion { get { return false; } }
-		public int layerCount { get { return 1; } }
-		public float humanScale { get { return 1f; } }
 		public float leftFeetBottomHeight { get { return 0f; } }
-		public float rightFeetBottomHeight { get { return 0f; } }
 		public Vector3 deltaPosition { get { return Vector3.zero; } }
-		public Quaternion deltaRotation { get { return Quaternion.identity; } }
 		public Vector3 velocity { get { return Vector3.zero; } }
-		public Vector3 bodyPosition { get { var h = GetBoneTransform(HumanBodyBones.Hips); return h != null ? h.position : transform.position; } set { } }
-		public Quaternion bodyRotation { get { return transform.rotation; } set { } }
-		public Vector3 rootPosition { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public bool isMatchingTarget { get; private set; }
-		public bool stabilizeFeet;
 		/// <summary>The stand-in keeps where the head was told to look, for those who check it.</summary>
 		public Vector3 lookAtPosition { get; private set; }
 		public float lookAtWeight { get; private set; }
@@ -278,7 +254,6 @@ namespace UnityEngine
 		// ------------------------------------------------------------ parameters
 		AnimatorControllerParameter Declared(string name) { var r = Root; return r == null ? null : r.parameters.FirstOrDefault(p => p.name == name); }
 		public AnimatorControllerParameter[] parameters { get { var r = Root; return r == null ? new AnimatorControllerParameter[0] : r.parameters; } }
-		public int parameterCount { get { return parameters.Length; } }
 		public void SetFloat(string name, float value) { m_Params[name] = value; }
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
 		public void SetFloat(int id, float value) { SetFloat(NameOf(id), value); }
@@ -296,8 +271,6 @@ namespace UnityEngine
 		public void SetTrigger(int id) { SetTrigger(NameOf(id)); }
 		public void ResetTrigger(string name) { m_Triggers.Remove(name); }
 		public void ResetTrigger(int id) { ResetTrigger(NameOf(id)); }
-		/// <summary>Whether a trigger is set and not yet used by a transition (for those who check it).</summary>
-		public bool IsTriggerSet(string name) { return m_Triggers.Contains(name); }
 		string NameOf(int id)
 		{
 			var d = parameters.FirstOrDefault(p => StringToHash(p.name) == id);
@@ -326,10 +299,6 @@ namespace UnityEngine
 			return new AnimatorTransitionInfo { normalizedTime = m_FadeDuration > 0f ? m_FadeTime / m_FadeDuration : 1f, duration = m_FadeDuration, nameHash = StringToHash(name), fullPathHash = StringToHash(name) };
 		}
 		public bool IsInTransition(int layer) { return m_Next != null; }
-		public bool HasState(int layer, int stateID) { return FindState(stateID) != null; }
-		public float GetLayerWeight(int layer) { return 1f; }
-		public void SetLayerWeight(int layer, float weight) { }
-		public string GetLayerName(int layer) { return "Base Layer"; }
 
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
@@ -361,9 +330,6 @@ namespace UnityEngine
 		}
 
 		public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart, MatchTargetWeightMask weightMask, float startNormalizedTime, float targetNormalizedTime = 1f) { }
-		public void InterruptMatchTarget(bool completeMatch = true) { isMatchingTarget = false; }
-		public void Rebind() { m_Current = null; m_Next = null; m_Params.Clear(); m_Triggers.Clear(); }
-		public void StopPlayback() { }
 
 		/// <summary>The bone object: a descendant named after the humanoid bone.</summary>
 		public Transform GetBoneTransform(HumanBodyBones bone)
@@ -375,12 +341,9 @@ namespace UnityEngine
 		// ------------------------------------------------------------ IK (kept, not solved)
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 p) { m_IKPos[(int)goal] = p; }
 		public Vector3 GetIKPosition(AvatarIKGoal goal) { return m_IKPos[(int)goal]; }
-		public void SetIKRotation(AvatarIKGoal goal, Quaternion r) { m_IKRot[(int)goal] = r; }
 		public Quaternion GetIKRotation(AvatarIKGoal goal) { return m_IKRot[(int)goal]; }
 		public void SetIKPositionWeight(AvatarIKGoal goal, float w) { m_IKPosWeight[(int)goal] = w; }
 		public float GetIKPositionWeight(AvatarIKGoal goal) { return m_IKPosWeight[(int)goal]; }
-		public void SetIKRotationWeight(AvatarIKGoal goal, float w) { m_IKRotWeight[(int)goal] = w; }
-		public float GetIKRotationWeight(AvatarIKGoal goal) { return m_IKRotWeight[(int)goal]; }
 		public void SetLookAtPosition(Vector3 p) { lookAtPosition = p; }
 		public void SetLookAtWeight(float weight) { lookAtWeight = weight; }
 		public void SetLookAtWeight(float weight, float bodyWeight) { lookAtWeight = weight; }
@@ -482,7 +445,6 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public AnimationClip[] clips = new AnimationClip[0];
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 		public AnimationState this[string name]
@@ -506,8 +468,6 @@ namespace UnityEngine
 		public void CrossFade(string name, float fadeLength = 0.3f) { Play(name); }
 		public void Stop() { foreach (var s in m_States.Values) s.enabled = false; }
 		public void Stop(string name) { var s = this[name]; if (s != null) s.enabled = false; }
-		public AnimationClip GetClip(string name) { return this[name]?.clip; }
-		public void AddClip(AnimationClip c, string name) { clips = clips.Concat(new[] { c }).ToArray(); }
 		public System.Collections.IEnumerator GetEnumerator() { return m_States.Values.GetEnumerator(); }
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21 }
 	public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
 	public enum AudioClipLoadType { DecompressOnLoad, CompressedInMemory, Streaming }
-	public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
 
 	public sealed class AudioClip : Object
 	{
@@ -21,19 +20,11 @@ namespace UnityEngine
 		public int samples { get { return channels == 0 ? 0 : m_Data.Length / channels; } }
 		public float length { get { return frequency == 0 ? 0f : (float)samples / frequency; } }
 		public AudioDataLoadState loadState { get; internal set; } = AudioDataLoadState.Loaded;
-		public bool isReadyToPlay { get { return loadState == AudioDataLoadState.Loaded; } }
-		public bool preloadAudioData { get { return true; } }
 		public AudioClipLoadType loadType { get; internal set; } = AudioClipLoadType.DecompressOnLoad;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
 			return new AudioClip { name = name, channels = channels, frequency = frequency, m_Data = new float[lengthSamples * channels] };
-		}
-		public bool GetData(float[] data, int offsetSamples)
-		{
-			int start = offsetSamples * channels;
-			for (int i = 0; i < data.Length; i++) data[i] = start + i < m_Data.Length ? m_Data[start + i] : 0f;
-			return true;
 		}
 		public bool SetData(float[] data, int offsetSamples)
 		{
@@ -41,7 +32,6 @@ namespace UnityEngine
 			for (int i = 0; i < data.Length && start + i < m_Data.Length; i++) m_Data[start + i] = data[i];
 			return true;
 		}
-		public bool LoadAudioData() { return loadState == AudioDataLoadState.Loaded; }
 
 		/// <summary>Decodes an MP3 or PCM WAV file; a clip whose loadState is Failed when the bytes are not one.</summary>
 		internal static AudioClip Decode(byte[] data, string ext, string name)
@@ -126,9 +116,7 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake = true;
-		public float panStereo, spatialBlend, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f;
 		public int priority = 128;
-		public bool bypassEffects, ignoreListenerVolume, ignoreListenerPause;
 		double m_Position;      // seconds into the clip
 		float m_Delay;          // seconds left before a delayed start
 		bool m_Playing, m_Paused;
@@ -161,11 +149,9 @@ namespace UnityEngine
 		}
 		public void Play(ulong delaySamples) { Play(); }
 		public void PlayDelayed(float delay) { Play(); m_Delay = delay; }
-		public void PlayScheduled(double time) { Play(); }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Pause() { if (m_Playing) m_Paused = true; }
-		public void UnPause() { m_Paused = false; }
 		public void Stop() { m_Playing = false; m_Paused = false; m_Position = 0.0; m_Delay = 0f; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
@@ -203,23 +189,5 @@ namespace UnityEngine
 		}
 		public float[] GetOutputData(int numSamples, int channel) { var s = new float[numSamples]; GetOutputData(s, channel); return s; }
 
-		/// <summary>Magnitudes of a discrete Fourier transform of the output window (samples.Length bins).</summary>
-		public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
-		{
-			int n = samples.Length * 2;
-			var x = new float[n];
-			GetOutputData(x, channel);
-			for (int k = 0; k < samples.Length; k++)
-			{
-				double re = 0, im = 0;
-				for (int t = 0; t < n; t++)
-				{
-					double w = window == FFTWindow.Rectangular ? 1.0 : 0.5 - 0.5 * Math.Cos(2 * Math.PI * t / (n - 1));
-					double a = 2 * Math.PI * k * t / n;
-					re += x[t] * w * Math.Cos(a); im -= x[t] * w * Math.Sin(a);
-				}
-				samples[k] = (float)(Math.Sqrt(re * re + im * im) / n);
-			}
-		}
 	}
 }

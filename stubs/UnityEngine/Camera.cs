@@ -18,9 +18,6 @@ namespace UnityEngine
 		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-		public RenderTexture targetTexture;
-		public bool useOcclusionCulling = true;
-		public DepthTextureMode depthTextureMode;
 		float m_Aspect = -1f;
 
 		public static Camera main
@@ -31,8 +28,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public int pixelWidth { get { return Mathf.RoundToInt(rect.width * Screen.width); } }
 		public int pixelHeight { get { return Mathf.RoundToInt(rect.height * Screen.height); } }
@@ -42,7 +37,6 @@ namespace UnityEngine
 			get { return m_Aspect > 0f ? m_Aspect : (pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight); }
 			set { m_Aspect = value; }
 		}
-		public void ResetAspect() { m_Aspect = -1f; }
 		public Vector3 velocity { get { return Vector3.zero; } }
 
 		float HalfHeight(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
@@ -64,7 +58,6 @@ namespace UnityEngine
 		public Vector3 ViewportToScreenPoint(Vector3 v) { var r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
 		public Vector3 ScreenToViewportPoint(Vector3 s) { var r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
 		public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
 		public Ray ViewportPointToRay(Vector3 v)
 		{
 			Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
@@ -100,10 +93,7 @@ namespace UnityEngine
 				return m;
 			}
 		}
-		public void Render() { }
 	}
-
-	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
 
 	public static class GeometryUtility
 	{
@@ -125,15 +115,6 @@ namespace UnityEngine
 			for (int i = 0; i < planes.Length; i++)
 				if (planes[i].GetDistanceToPoint(inside) < 0f) planes[i] = new Plane(-planes[i].normal, -planes[i].distance);
 			return planes;
-		}
-		public static bool TestPlanesAABB(Plane[] planes, Bounds b)
-		{
-			foreach (var p in planes)
-			{
-				Vector3 v = new Vector3(p.normal.x >= 0 ? b.max.x : b.min.x, p.normal.y >= 0 ? b.max.y : b.min.y, p.normal.z >= 0 ? b.max.z : b.min.z);
-				if (p.GetDistanceToPoint(v) < 0f) return false;
-			}
-			return true;
 		}
 	}
 }

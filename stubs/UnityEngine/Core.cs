@@ -16,17 +16,12 @@ namespace UnityEngine
 		internal static float s_TimeSinceLevelLoad;
 		public static float deltaTime { get { return FrameStep * s_TimeScale; } }
 		public static float unscaledDeltaTime { get { return FrameStep; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static float time { get { return s_Time; } }
 		public static float fixedTime { get { return s_Time; } }
 		public static float unscaledTime { get { return s_Realtime; } }
 		public static float realtimeSinceStartup { get { return s_Realtime; } }
-		public static float timeSinceLevelLoad { get { return s_TimeSinceLevelLoad; } }
 		public static int frameCount { get { return s_FrameCount; } }
-		public static int captureFramerate { get; set; }
-		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Mathf.Max(0f, value); } }
 		internal static void Advance() { s_Time += deltaTime; s_TimeSinceLevelLoad += deltaTime; s_Realtime += FrameStep; }
 		internal static void ResetClock() { s_Time = s_Realtime = s_TimeSinceLevelLoad = 0f; s_FrameCount = 0; s_TimeScale = 1f; }
 	}
@@ -35,7 +30,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		/// <summary>Where log lines go; standard output unless the host points it elsewhere.</summary>
 		public static TextWriter Output = Console.Out;
 		static void Write(LogType type, string message, string stack)
@@ -47,13 +41,10 @@ namespace UnityEngine
 		static string Text(object m) { return m == null ? "Null" : (m is Object o && !o ? "null" : m.ToString()); }
 		public static void Log(object message) { Write(LogType.Log, Text(message), null); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, Text(message), null); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, Text(message), null); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace); }
 		public static void LogException(Exception e, Object context) { LogException(e); }
 		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
@@ -62,11 +53,9 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 a, Vector3 b, Color c, float d = 0f, bool depthTest = true) { }
 		public static void DrawRay(Vector3 a, Vector3 d) { }
 		public static void DrawRay(Vector3 a, Vector3 d, Color c, float t = 0f, bool depthTest = true) { }
-		public static void Break() { }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
 	public static class Screen
 	{
@@ -96,17 +85,8 @@ namespace UnityEngine
 				if (landscape != (width > height)) { int w = s_Width; s_Width = s_Height; s_Height = w; }
 			}
 		}
-		public static void SetResolution(int w, int h, bool fullscreen) { Read(); s_Width = w; s_Height = h; }
 		internal static void ResetSize() { s_Width = -1; }
-		public static float dpi { get { return 320f; } }
-		public static int sleepTimeout { get; set; }
-		public static bool autorotateToPortrait { get; set; } = true;
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-		public static bool fullScreen { get; set; } = true;
 	}
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -117,7 +97,6 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
 		static LogCallback s_Legacy;
-		public static void RegisterLogCallback(LogCallback handler) { s_Legacy = handler; }
 		internal static void RaiseLog(string condition, string stack, LogType type)
 		{
 			logMessageReceived?.Invoke(condition, stack, type);
@@ -137,17 +116,9 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static string version { get { return "1.0.0"; } }
-		public static string bundleIdentifier { get { return "com.example.dancestage"; } }
-		public static string identifier { get { return bundleIdentifier; } }
-		public static string unityVersion { get { return "5.6.0f3"; } }
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
 		public static SystemLanguage systemLanguage
 		{
 			get
@@ -159,7 +130,6 @@ namespace UnityEngine
 		}
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static string loadedLevelName { get { return Engine.LoadedScene; } }
-		public static int loadedLevel { get { return Engine.LoadedSceneIndex; } }
 		public static void LoadLevel(string name) { Engine.RequestSceneLoad(name, false); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestSceneLoad(name, true); }
 		/// <summary>Opening a page is the device's work: the stand-in logs the address.</summary>
@@ -209,7 +179,5 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0f) { float v; return Data.floats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { string v; return Data.strings.TryGetValue(key, out v) ? v : defaultValue; }
 		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-		public static void DeleteKey(string key) { Remove(key); Save(); }
-		public static void DeleteAll() { s_Store = new Store(); Save(); }
 	}
 }

@@ -17,15 +17,9 @@ namespace UnityEngine
 		public FontStyle fontStyle;
 		public TextAnchor alignment;
 		public bool wordWrap;
-		public bool richText = true;
 		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyleState hover = new GUIStyleState();
 		public GUIStyleState active = new GUIStyleState();
 		public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
-	}
-	public class GUISkin : ScriptableObject
-	{
-		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle(), textField = new GUIStyle(), textArea = new GUIStyle();
 	}
 	public class GUIContent
 	{
@@ -46,7 +40,6 @@ namespace UnityEngine
 		public static bool enabled = true;
 		public static int depth;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
-		public static GUISkin skin { get; set; } = new GUISkin();
 
 		/// <summary>The host's "click": the GUI button with this caption is pressed in the next frame.</summary>
 		public static void Click(string caption) { s_PendingClick = caption; }
@@ -81,25 +74,15 @@ namespace UnityEngine
 		public static void Box(Rect position, string text, GUIStyle style) { Show(text); }
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static string TextField(Rect position, string text) { Show(text); return text; }
-		public static string TextArea(Rect position, string text) { Show(text); return text; }
 		public static bool Toggle(Rect position, bool value, string text) { return Press(text) ? !value : value; }
-		public static float HorizontalSlider(Rect position, float value, float left, float right) { return value; }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect view) { return scroll; }
 		public static void EndScrollView() { }
-		public static void BeginGroup(Rect position) { }
-		public static void EndGroup() { }
 	}
 
 	public static class GUILayout
 	{
 		public static GUILayoutOption Width(float w) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
-		public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption(); }
-		public static GUILayoutOption MinHeight(float h) { return new GUILayoutOption(); }
-		public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption(); }
-		public static GUILayoutOption MaxHeight(float h) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandWidth(bool e) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandHeight(bool e) { return new GUILayoutOption(); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Press(text); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Press(text); }
 		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Press(content.text); }
@@ -109,15 +92,12 @@ namespace UnityEngine
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Press(text) ? !value : value; }
 		public static string TextField(string text, params GUILayoutOption[] options) { GUI.Show(text); return text; }
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
-		public static void BeginArea(Rect area) { }
-		public static void EndArea() { }
 		public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] options) { return scroll; }
 		public static void EndScrollView() { }
 	}

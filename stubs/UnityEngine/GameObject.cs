@@ -42,7 +42,6 @@ namespace UnityEngine
 		public bool isStatic;
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 		public bool CompareTag(string t) { return m_Tag == t; }
-		public GameObject gameObjectAsset { get { return this; } }
 
 		public void SetActive(bool value)
 		{
@@ -130,21 +129,5 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) { return Engine.FindGameObject(name); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			var go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
-			switch (type)
-			{
-				case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
-				case PrimitiveType.Capsule: go.AddComponent<CapsuleCollider>(); break;
-				default: go.AddComponent<BoxCollider>(); break;
-			}
-			return go;
-		}
 	}
 }

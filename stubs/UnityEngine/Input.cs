@@ -12,12 +12,10 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
-		public float pressure { get; set; }
 		public TouchType type { get; set; }
 	}
 
@@ -43,9 +41,6 @@ namespace UnityEngine
 		public bool enabled { get; set; }
 		public Quaternion attitude { get; set; } = Quaternion.identity;
 		public Vector3 gravity { get { return Input.acceleration; } }
-		public Vector3 rotationRate { get; set; }
-		public Vector3 userAcceleration { get; set; }
-		public float updateInterval { get; set; } = 0.1f;
 	}
 
 	public static class Input
@@ -60,11 +55,8 @@ namespace UnityEngine
 		static bool s_Mouse, s_MouseDown, s_MouseUp;
 		static Vector3 s_MousePosition;
 
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool compensateSensors { get; set; } = true;
 		public static Gyroscope gyro { get; } = new Gyroscope();
-		public static DeviceOrientation deviceOrientation { get { return Screen.width > Screen.height ? DeviceOrientation.LandscapeLeft : DeviceOrientation.Portrait; } }
 
 		// ------------------------------------------------------------ what the host feeds
 		/// <summary>The touches of the next frame (the host's tap, hold, drag and pinch commands).</summary>
@@ -113,26 +105,16 @@ namespace UnityEngine
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
-		public static bool touchSupported { get { return true; } }
 		public static Vector3 acceleration { get { return s_Acceleration; } }
 		public static int accelerationEventCount { get { return s_AccEvents.Length; } }
-		public static AccelerationEvent GetAccelerationEvent(int index) { return s_AccEvents[index]; }
-		public static AccelerationEvent[] accelerationEvents { get { return (AccelerationEvent[])s_AccEvents.Clone(); } }
-		public static Vector3 mousePosition { get { return s_MousePosition; } }
 		public static bool GetMouseButton(int button) { return button == 0 && s_Mouse; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUp; }
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 		public static bool GetKey(string name) { return GetKey(KeyByName(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyByName(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(KeyByName(name)); }
-		public static bool anyKey { get { return s_Held.Count > 0 || s_Mouse; } }
-		public static bool anyKeyDown { get { return s_Down.Count > 0 || s_MouseDown; } }
-		public static float GetAxis(string axis) { return 0f; }
-		public static bool GetButton(string button) { return false; }
-		public static bool GetButtonDown(string button) { return false; }
 		static KeyCode KeyByName(string name)
 		{
 			KeyCode k;

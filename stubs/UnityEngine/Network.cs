@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) { AddField(fieldName, Convert.ToBase64String(contents)); }
 		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
 		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", m_Fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); } }
 	}
@@ -30,8 +29,6 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
-		public int bytesDownloaded { get { return m_Bytes.Length; } }
 		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 		public override bool keepWaiting { get { return !isDone; } }
 
@@ -41,8 +38,6 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) { Fetch(url, postData, headers); }
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 
 		/// <summary>Fetches at once, so a run takes the same frames every time.</summary>
 		void Fetch(string address, byte[] post, Dictionary<string, string> headers)
@@ -83,8 +78,6 @@ namespace UnityEngine
 		public byte[] bytes { get { return m_Bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(m_Bytes); return t; } }
-		public Texture2D textureNonReadable { get { return texture; } }
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(m_Bytes); }
 		public AudioClip audioClip { get { return GetAudioClip(false); } }
 		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
 		public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(threeD, stream, AudioType.UNKNOWN); }
@@ -113,19 +106,12 @@ namespace UnityEngine
 	public class AssetBundleRequest : AsyncOperation
 	{
 		public Object asset { get; internal set; }
-		public Object[] allAssets { get; internal set; }
 	}
-	public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
 
 	public class AssetBundleManifest : Object
 	{
 		public string[] bundles = new string[0];
-		public string[] GetAllAssetBundles() { return bundles; }
-		public string[] GetAllDependencies(string bundle) { return new string[0]; }
-		public string[] GetDirectDependencies(string bundle) { return new string[0]; }
-		public Hash128 GetAssetBundleHash(string bundle) { return new Hash128(); }
 	}
-	public struct Hash128 { }
 
 	/// <summary>A bundle: {"assets": {"name.prefab": {prefab}, "Motions/x.overrideController": {"type": ..., "fields": ...}}}.</summary>
 	public class AssetBundle : Object
@@ -143,9 +129,6 @@ namespace UnityEngine
 			s_Open.Add(b);
 			return b;
 		}
-		public static AssetBundle LoadFromFile(string path) { return FromBytes(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path)); }
-		public static AssetBundle LoadFromMemory(byte[] data) { return FromBytes(data, "memory"); }
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path), isDone = true }; }
 
 		string Key(string name)
 		{
@@ -154,8 +137,6 @@ namespace UnityEngine
 				|| Path.GetFileNameWithoutExtension(k).Equals(name, StringComparison.OrdinalIgnoreCase));
 		}
 		public bool Contains(string name) { return Key(name) != null; }
-		public string[] GetAllAssetNames() { return m_Assets.Keys.ToArray(); }
-		public Object mainAsset { get { return m_Assets.Count == 0 ? null : LoadAsset(m_Assets.Keys.First()); } }
 		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object LoadAsset(string name, Type type)
@@ -173,7 +154,6 @@ namespace UnityEngine
 		public Object Load(string name, Type type) { return LoadAsset(name, type); }
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type), isDone = true }; }
 		public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
-		public AssetBundleRequest LoadAsync(string name, Type type) { return LoadAssetAsync(name, type); }
 		public Object[] LoadAllAssets() { return m_Assets.Keys.Select(k => LoadAsset(k)).ToArray(); }
 		/// <summary>Closes the bundle; with true the assets loaded from it are destroyed too.</summary>
 		public void Unload(bool unloadAllLoadedObjects)
@@ -182,6 +162,5 @@ namespace UnityEngine
 			s_Open.Remove(this);
 			m_Destroyed = true;
 		}
-		public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in s_Open.ToList()) b.Unload(unloadAllObjects); }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
 			public float lifetime { get; set; }
-			public float remainingLifetime { get { return lifetime; } set { lifetime = value; } }
 			public float startLifetime { get; set; }
 			public float size { get; set; }
 			public float startSize { get; set; }
@@ -35,9 +34,6 @@ namespace UnityEngine
 		public EmissionModule emission { get { return new EmissionModule { ps = this, rateOverTime = emissionRate }; } }
 		public MainModule main { get { return new MainModule { ps = this }; } }
 		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !m_Playing && m_Alive.Count == 0; } }
-		public bool isEmitting { get { return m_Playing && enableEmission; } }
 		public bool IsAlive() { return m_Playing || m_Alive.Count > 0; }
 		public bool IsAlive(bool withChildren) { return IsAlive(); }
 		public int particleCount { get { return m_Alive.Count; } }
@@ -54,18 +50,12 @@ namespace UnityEngine
 		public void Pause(bool withChildren) { foreach (var ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) ps.m_Paused = true; }
 		public void Clear() { m_Alive.Clear(); }
 		public void Clear(bool withChildren) { foreach (var ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) ps.m_Alive.Clear(); }
-		public void Simulate(float t) { Step(t); }
 		public void Emit(int count) { for (int i = 0; i < count && m_Alive.Count < maxParticles; i++) m_Alive.Add(startLifetime); }
 		public int GetParticles(Particle[] particles)
 		{
 			int n = Mathf.Min(particles.Length, m_Alive.Count);
 			for (int i = 0; i < n; i++) particles[i] = new Particle { lifetime = m_Alive[i], startLifetime = startLifetime, position = transform.position, size = startSize, color = startColor };
 			return n;
-		}
-		public void SetParticles(Particle[] particles, int size)
-		{
-			m_Alive.Clear();
-			for (int i = 0; i < size; i++) if (particles[i].lifetime > 0f) m_Alive.Add(particles[i].lifetime);
 		}
 
 		static void StepAll() { foreach (var ps in Object.FindObjectsOfType<ParticleSystem>()) ps.Step(Time.deltaTime); }
@@ -86,8 +76,6 @@ namespace UnityEngine
 			}
 		}
 	}
-
-	public class ParticleSystemRenderer : Renderer { }
 
 	/// <summary>A particle of the legacy particle system.</summary>
 	public struct Particle
@@ -118,7 +106,6 @@ namespace UnityEngine
 		}
 		public void Emit() { Emit(Mathf.RoundToInt(Random.Range(minEmission, maxEmission))); }
 		public void Emit(int count) { for (int i = 0; i < count; i++) m_Alive.Add(Random.Range(minEnergy, maxEnergy)); }
-		public void ClearParticles() { m_Alive.Clear(); }
 		static void StepAll() { foreach (var pe in Object.FindObjectsOfType<ParticleEmitter>()) pe.Step(Time.deltaTime); }
 		void Step(float dt)
 		{
@@ -129,6 +116,4 @@ namespace UnityEngine
 			Emit(n);
 		}
 	}
-	public class ParticleRenderer : Renderer { }
-	public class ParticleAnimator : Component { public bool autodestruct; }
 }

@@ -9,9 +9,6 @@ namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
-	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
 	public struct RaycastHit
 	{
@@ -21,8 +18,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public Vector2 textureCoord { get { return Vector2.zero; } }
-		public int triangleIndex { get { return -1; } }
 	}
 
 	public class PhysicMaterial : Object { public float bounciness, dynamicFriction = 0.6f, staticFriction = 0.6f; }
@@ -44,7 +39,6 @@ namespace UnityEngine
 			return true;
 		}
 		internal abstract bool Intersect(Ray ray, out float distance, out Vector3 normal);
-		public Vector3 ClosestPointOnBounds(Vector3 p) { var b = bounds; return Vector3.Min(Vector3.Max(p, b.min), b.max); }
 
 		// Works in the collider's unscaled local frame: the ray is brought there, scaled by the object's scale.
 		internal bool LocalRay(Ray ray, out Vector3 o, out Vector3 dir, out float scaleToWorld)
@@ -179,42 +173,14 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
-		public bool convex;
-		Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one); } }
-		public override Bounds bounds
-		{
-			get
-			{
-				var lb = LocalBounds;
-				var b = new Bounds(transform.TransformPoint(lb.center), Vector3.zero);
-				for (int i = 0; i < 8; i++)
-					b.Encapsulate(transform.TransformPoint(lb.center + Vector3.Scale(lb.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
-				return b;
-			}
-		}
-		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
-		{
-			normal = -ray.direction;
-			return bounds.IntersectRay(ray, out distance);
-		}
-	}
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f, maxDepenetrationVelocity = 1E+32f;
 		public bool isKinematic, useGravity = true, freezeRotation, detectCollisions = true;
-		public RigidbodyConstraints constraints;
 		public RigidbodyInterpolation interpolation;
-		public CollisionDetectionMode collisionDetectionMode;
-		public Vector3 centerOfMass;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 		public void AddForce(Vector3 force, ForceMode mode)
@@ -222,15 +188,8 @@ namespace UnityEngine
 			if (isKinematic) return;
 			velocity += Change(force, mode);
 		}
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += Change(torque, mode); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(force, mode); }
-		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards = 0f, ForceMode mode = ForceMode.Force)
-		{
-			Vector3 d = transform.position - position;
-			if (d.magnitude <= radius) AddForce(d.normalized * force * (1f - d.magnitude / radius), mode);
-		}
 		Vector3 Change(Vector3 f, ForceMode mode)
 		{
 			switch (mode)
@@ -241,22 +200,13 @@ namespace UnityEngine
 				default: return f;
 			}
 		}
-		public bool IsSleeping() { return velocity.sqrMagnitude < sleepThreshold && angularVelocity.sqrMagnitude < sleepThreshold; }
 		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
 	}
-
-	public class Joint : Component { public Rigidbody connectedBody; public Vector3 anchor, axis = Vector3.right; }
-	public class CharacterJoint : Joint { }
-	public class HingeJoint : Joint { }
-	public class ConfigurableJoint : Joint { }
 
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
-		public const int IgnoreRaycastLayer = 4;
 
 		static IEnumerable<RaycastHit> Hits(Ray ray, float maxDistance, int layerMask)
 		{
@@ -277,12 +227,6 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask); }
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Hits(ray, maxDistance, layerMask).OrderBy(h => h.distance).ToArray(); }
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return RaycastAll(new Ray(origin, direction), maxDistance, layerMask); }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-		{
-			return Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && (c.ClosestPointOnBounds(position) - position).magnitude <= radius).ToArray();
-		}
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
-		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
 	}
 
 	public struct LayerMask
@@ -292,8 +236,5 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) { return m.m_Mask; }
 		public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
 		static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-		public static int NameToLayer(string name) { return Array.IndexOf(s_Names, name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : ""; }
-		public static int GetMask(params string[] names) { int m = 0; foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 	}
 }

@@ -7,8 +7,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum LightType { Spot, Directional, Point, Area }
-	public enum LightShadows { None, Hard, Soft }
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 
 	public class Shader : Object
 	{
@@ -21,8 +19,6 @@ namespace UnityEngine
 			if (!s_Shaders.TryGetValue(name, out s) || !s) s_Shaders[name] = s = new Shader { name = name };
 			return s;
 		}
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
-		public bool isSupported { get { return true; } }
 		public int renderQueue { get; set; } = 2000;
 	}
 
@@ -31,7 +27,6 @@ namespace UnityEngine
 		[SerializeField] Shader m_Shader;
 		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
 		public int renderQueue { get; set; } = 2000;
-		public string[] shaderKeywords = new string[0];
 
 		public Material(Shader shader) { m_Shader = shader; }
 		public Material(Material source)
@@ -47,8 +42,6 @@ namespace UnityEngine
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		T Get<T>(string key, T fallback) { object v; return m_Props.TryGetValue(key, out v) && v is T t ? t : fallback; }
 		public bool HasProperty(string name) { return m_Props.ContainsKey(name) || m_Props.ContainsKey(name + "@offset"); }
@@ -58,19 +51,10 @@ namespace UnityEngine
 		public int GetInt(string name) { return (int)GetFloat(name); }
 		public void SetColor(string name, Color value) { m_Props[name] = value; }
 		public Color GetColor(string name) { return Get(name, Color.white); }
-		public void SetVector(string name, Vector4 value) { m_Props[name] = value; }
-		public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
 		public void SetTexture(string name, Texture value) { m_Props[name] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 		public void SetTextureOffset(string name, Vector2 value) { m_Props[name + "@offset"] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get(name + "@offset", Vector2.zero); }
-		public void SetTextureScale(string name, Vector2 value) { m_Props[name + "@scale"] = value; }
-		public Vector2 GetTextureScale(string name) { return Get(name + "@scale", Vector2.one); }
-		public void SetMatrix(string name, Matrix4x4 value) { m_Props[name] = value; }
-		public void EnableKeyword(string keyword) { if (!shaderKeywords.Contains(keyword)) shaderKeywords = shaderKeywords.Concat(new[] { keyword }).ToArray(); }
-		public void DisableKeyword(string keyword) { shaderKeywords = shaderKeywords.Where(k => k != keyword).ToArray(); }
-		public bool IsKeywordEnabled(string keyword) { return shaderKeywords.Contains(keyword); }
-		public void CopyPropertiesFromMaterial(Material m) { foreach (var p in m.m_Props) m_Props[p.Key] = p.Value; }
 		public void Lerp(Material start, Material end, float t)
 		{
 			foreach (var key in start.m_Props.Keys.Union(end.m_Props.Keys).ToList())
@@ -97,10 +81,6 @@ namespace UnityEngine
 		bool m_Instanced;
 		public bool enabled = true;
 		public bool receiveShadows = true;
-		public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
-		public bool castShadows = true;
-		public int sortingOrder, sortingLayerID;
-		public string sortingLayerName = "Default";
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial
@@ -136,22 +116,11 @@ namespace UnityEngine
 		public float startWidth = 1f, endWidth = 1f, time = 5f;
 		public void Clear() { }
 	}
-	public class LineRenderer : Renderer
-	{
-		public float startWidth = 1f, endWidth = 1f;
-		public int positionCount;
-		public bool useWorldSpace = true;
-		public void SetPosition(int index, Vector3 position) { }
-		public void SetVertexCount(int count) { positionCount = count; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-	}
 	public class SkinnedMeshRenderer : Renderer
 	{
 		[SerializeField] Mesh m_Mesh;
 		[SerializeField] float[] m_BlendWeights = new float[0];
-		public Transform rootBone;
 		public Transform[] bones = new Transform[0];
-		public bool updateWhenOffscreen;
 		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
 		public float GetBlendShapeWeight(int index) { return index >= 0 && index < m_BlendWeights.Length ? m_BlendWeights[index] : 0f; }
 		public void SetBlendShapeWeight(int index, float value)
@@ -160,7 +129,6 @@ namespace UnityEngine
 			if (index >= m_BlendWeights.Length) Array.Resize(ref m_BlendWeights, index + 1);
 			m_BlendWeights[index] = value;
 		}
-		public void BakeMesh(Mesh mesh) { }
 	}
 
 	public class MeshFilter : Component
@@ -175,13 +143,9 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public Vector3[] normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector2[] uv2 = new Vector2[0];
 		public Color[] colors = new Color[0];
-		public Vector4[] tangents = new Vector4[0];
 		public int[] triangles = new int[0];
-		public int blendShapeCount;
 		readonly List<int[]> m_SubMeshes = new List<int[]>();
-		public int vertexCount { get { return vertices.Length; } }
 		public int subMeshCount
 		{
 			get { return Math.Max(1, m_SubMeshes.Count); }
@@ -193,7 +157,6 @@ namespace UnityEngine
 			m_SubMeshes[submesh] = tris;
 			triangles = m_SubMeshes.SelectMany(t => t).ToArray();
 		}
-		public int[] GetTriangles(int submesh) { return submesh < m_SubMeshes.Count ? m_SubMeshes[submesh] : triangles; }
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; m_SubMeshes.Clear(); }
 		public Bounds bounds
 		{
@@ -217,9 +180,6 @@ namespace UnityEngine
 			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
 			normals = n;
 		}
-		public void RecalculateBounds() { }
-		public void MarkDynamic() { }
-		public void Optimize() { }
 	}
 
 	public class Light : Behaviour
@@ -227,9 +187,7 @@ namespace UnityEngine
 		public LightType type = LightType.Point;
 		public Color color = Color.white;
 		public float intensity = 1f, range = 10f, spotAngle = 30f, shadowStrength = 1f, bounceIntensity = 1f;
-		public LightShadows shadows;
 		public int cullingMask = -1;
-		public Texture cookie;
 	}
 
 	public class Projector : Behaviour
@@ -237,7 +195,6 @@ namespace UnityEngine
 		public Material material;
 		public float nearClipPlane = 0.1f, farClipPlane = 100f, fieldOfView = 30f, aspectRatio = 1f, orthographicSize = 10f;
 		public bool orthographic;
-		public int ignoreLayers;
 	}
 
 	public class Skybox : Behaviour { public Material material; }
@@ -250,39 +207,15 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawRay(Ray r) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawIcon(Vector3 center, string name) { }
-		public static void DrawFrustum(Vector3 center, float fov, float maxRange, float minRange, float aspect) { }
 	}
 
 	public static class GL
 	{
 		public static bool wireframe;
-		public const int LINES = 1, TRIANGLES = 4, QUADS = 7;
-		public static void PushMatrix() { }
-		public static void PopMatrix() { }
 		public static void Begin(int mode) { }
 		public static void End() { }
-		public static void Vertex(Vector3 v) { }
 		public static void Color(Color c) { }
-		public static void LoadOrtho() { }
 	}
 
-	public static class RenderSettings
-	{
-		public static Color ambientLight = Color.gray;
-		public static bool fog;
-		public static Color fogColor = Color.gray;
-		public static Material skybox;
-	}
-
-	public static class QualitySettings
-	{
-		public static int vSyncCount;
-		public static int antiAliasing;
-		public static int GetQualityLevel() { return 0; }
-		public static void SetQualityLevel(int index) { }
-	}
 }

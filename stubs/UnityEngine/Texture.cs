@@ -8,15 +8,12 @@ namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14, ETC_RGB4 = 34 }
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; }
-		public int anisoLevel { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -55,15 +52,8 @@ namespace UnityEngine
 			}
 		}
 		public bool LoadImage(byte[] data, bool markNonReadable) { return LoadImage(data); }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < width && y < height ? (Color)m_Pixels[y * width + x] : Color.clear; }
-		public Color[] GetPixels() { var r = new Color[m_Pixels.Length]; for (int i = 0; i < r.Length; i++) r[i] = m_Pixels[i]; return r; }
-		public void SetPixels(Color[] colors) { for (int i = 0; i < Math.Min(colors.Length, m_Pixels.Length); i++) m_Pixels[i] = colors[i]; }
-		public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
-		public void SetPixels32(Color32[] colors) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
-		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void LoadRawTextureData(IntPtr data, int size) { }
 		public void LoadRawTextureData(byte[] data) { }
 
@@ -88,7 +78,6 @@ namespace UnityEngine
 			Chunk(png, "IEND", new byte[0]);
 			return png.ToArray();
 		}
-		public byte[] EncodeToJPG() { return EncodeToPNG(); }
 		static void WriteBE(byte[] b, int o, uint v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
 		static void Chunk(Stream s, string type, byte[] data)
 		{
@@ -116,7 +105,6 @@ namespace UnityEngine
 			t.m_Pixels = (Color32[])m_Pixels.Clone();
 			return t;
 		}
-		public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); var c = new Color32[16]; for (int i = 0; i < 16; i++) c[i] = new Color32(255, 255, 255, 255); t.SetPixels32(c); return t; } }
 		public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
 	}
 

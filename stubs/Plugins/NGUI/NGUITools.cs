@@ -5,7 +5,6 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	public static float soundVolume = 1f;
 	public static GameObject AddChild(GameObject parent) { return AddChild(parent, (GameObject)null); }
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
@@ -29,8 +28,6 @@ public static class NGUITools
 		return w;
 	}
 	public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
-	public static void SetActiveChildren(GameObject go, bool state) { foreach (Transform t in go.transform) t.gameObject.SetActive(state); }
-	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
 	public static void Destroy(Object obj) { if (obj != null) Object.Destroy(obj); }
 	public static void DestroyImmediate(Object obj) { if (obj != null) Object.DestroyImmediate(obj); }
 	/// <summary>Sound output is the device's: the stand-in logs what would play.</summary>
@@ -40,7 +37,6 @@ public static class NGUITools
 		return null;
 	}
 	public static T FindInParents<T>(GameObject go) where T : Component { return go == null ? null : go.GetComponentInParent<T>(); }
-	public static GameObject GetRoot(GameObject go) { return go.transform.root.gameObject; }
 }
 
 public class UICamera : MonoBehaviour

@@ -28,7 +28,6 @@ public abstract class UITweener : MonoBehaviour
 	float mAmountPerDelta = 1000f;
 	float mStartTime = -1f;
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); } }
 	public float amountPerDelta
 	{
 		get
@@ -88,11 +87,8 @@ public abstract class UITweener : MonoBehaviour
 		Update();
 	}
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 	public void Toggle() { if (mFactor > 0f) mAmountPerDelta = -amountPerDelta; else mAmountPerDelta = Mathf.Abs(amountPerDelta); enabled = true; }
 	public void ResetToBeginning() { mStartTime = -1f; mFactor = amountPerDelta < 0f ? 1f : 0f; Sample(mFactor, false); }
-	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
 	/// <summary>Starts a tween of type T on the object (adding it when missing), as NGUI's Begin methods do.</summary>
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener

@@ -11,7 +11,6 @@ public abstract class UIRect : MonoBehaviour
 	{
 		public Transform target;
 		public float relative;
-		public int absolute;
 		public AnchorPoint() { }
 		public AnchorPoint(float relative) { this.relative = relative; }
 	}
@@ -34,19 +33,16 @@ public abstract class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 	[SerializeField] protected Color mColor = Color.white;
 	[SerializeField] protected int mDepth;
 	[SerializeField] protected int mWidth = 100;
 	[SerializeField] protected int mHeight = 100;
-	public Pivot pivot = Pivot.Center;
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 	public int width { get { return mWidth; } set { mWidth = value; } }
 	public int height { get { return mHeight; } set { mHeight = value; } }
 	public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
-	public virtual void MarkAsChanged() { }
 }
 
 public class UILabel : UIWidget
@@ -62,7 +58,6 @@ public class UISprite : UIWidget
 	[SerializeField] float mFillAmount = 1f;
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
 	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
-	public void MakePixelPerfect() { }
 }
 
 public class UITexture : UIWidget
@@ -82,14 +77,10 @@ public class UIPanel : UIRect
 	public float height { get { return baseClipRegion.w; } }
 	public Vector2 GetViewSize() { return new Vector2(baseClipRegion.z, baseClipRegion.w); }
 	public float width { get { return baseClipRegion.z; } }
-	public void Refresh() { }
 }
 
 public class UIRoot : MonoBehaviour
 {
-	public int manualHeight = 1280;
-	public int manualWidth = 720;
-	public float pixelSizeAdjustment { get { return (float)manualHeight / Mathf.Max(1, Screen.height); } }
 }
 
 public class UIPlaySound : MonoBehaviour
@@ -111,7 +102,6 @@ public class UIButton : MonoBehaviour
 		get { return enabled && mEnabled; }
 		set { mEnabled = value; var c = GetComponent<Collider>(); if (c != null) c.enabled = value; }
 	}
-	public string normalSprite;
 	protected virtual void OnClick()
 	{
 		if (current != null || !isEnabled) return;
@@ -133,7 +123,6 @@ public class UIScrollView : MonoBehaviour
 	public Movement movement = Movement.Horizontal;
 	public bool disableDragIfFits;
 	public UIProgressBar verticalScrollBar;
-	public UIProgressBar horizontalScrollBar;
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 	public delegate void OnDragNotification();
 	public OnDragNotification onDragFinished;
@@ -166,8 +155,6 @@ public class UIScrollView : MonoBehaviour
 	public bool isDragging { get; private set; }
 	public void ResetPosition() { transform.localPosition = Vector3.zero; var p = panel; if (p != null) p.clipOffset = Vector2.zero; }
 	public void MoveRelative(Vector3 relative) { transform.localPosition += relative; var p = panel; if (p != null) p.clipOffset -= new Vector2(relative.x, relative.y); }
-	public void UpdatePosition() { }
-	public void RestrictWithinBounds(bool instant) { }
 }
 
 /// <summary>Lays its children out in a row (or column) of cells.</summary>
@@ -211,7 +198,6 @@ public class UICenterOnChild : MonoBehaviour
 {
 	public delegate void OnCenterCallback(GameObject centeredObject);
 	public OnCenterCallback onCenter;
-	public float springStrength = 8f;
 	GameObject mCenteredObject;
 	public GameObject centeredObject { get { return mCenteredObject; } }
 
