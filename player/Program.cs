@@ -55,9 +55,9 @@ namespace Player
 				switch (p[0])
 				{
 					case "wait": Engine.Run(F(p[1])); break;
-					case "tap": Touches(new Vector2(F(p[1]), F(p[2])), null, 0f, 0); break;
-					case "hold": Touches(new Vector2(F(p[1]), F(p[2])), null, 0f, Frames(F(p[3]))); break;
-					case "drag": Touches(new Vector2(F(p[1]), F(p[2])), new Vector2(F(p[3]), F(p[4])), 0f, Frames(F(p[5]))); break;
+					case "tap": Touches(new Vector2(F(p[1]), F(p[2])), null, 0); break;
+					case "hold": Touches(new Vector2(F(p[1]), F(p[2])), null, Frames(F(p[3]))); break;
+					case "drag": Touches(new Vector2(F(p[1]), F(p[2])), new Vector2(F(p[3]), F(p[4])), Frames(F(p[5]))); break;
 					case "pinch": Pinch(new Vector2(F(p[1]), F(p[2])), F(p[3]), F(p[4]), Frames(F(p[5]))); break;
 					case "shake": Shake(); break;
 					case "key":
@@ -78,7 +78,7 @@ namespace Player
 		}
 
 		/// <summary>One finger: down at from, moved to to (if any) over the frames, then up.</summary>
-		static void Touches(Vector2 from, Vector2? to, float unused, int frames)
+		static void Touches(Vector2 from, Vector2? to, int frames)
 		{
 			Vector2 end = to ?? from;
 			Vector2 last = from;
@@ -149,14 +149,10 @@ namespace Player
 		/// <summary>A scene object by name or path; only active ones unless includeInactive.</summary>
 		public static GameObject Find(string name, bool includeInactive)
 		{
-			foreach (var g in Engine.SceneObjects())
-			{
-				if (!includeInactive && !g.activeInHierarchy) continue;
-				if (g.name == name) return g;
-				if (name.Contains("/") && PathOf(g).EndsWith("/" + name)) return g;
-			}
-			return null;
+			return Engine.SceneObjects().FirstOrDefault(g => (includeInactive || g.activeInHierarchy) && Named(g, name));
 		}
+		/// <summary>Whether the object has the name, or a path ending in it.</summary>
+		static bool Named(GameObject g, string name) { return g.name == name || (name.Contains("/") && PathOf(g).EndsWith("/" + name)); }
 		static string PathOf(GameObject g)
 		{
 			string path = "/" + g.name;
@@ -166,7 +162,7 @@ namespace Player
 
 		void Show(string name)
 		{
-			var all = Engine.SceneObjects().Where(g => g.name == name || (name.Contains("/") && PathOf(g).EndsWith("/" + name))).ToList();
+			var all = Engine.SceneObjects().Where(g => Named(g, name)).ToList();
 			if (all.Count == 0) { output.WriteLine("show " + name + ": none"); return; }
 			foreach (var go in all) output.WriteLine("show " + name + ": " + Describe(go));
 		}

@@ -121,14 +121,15 @@ namespace UnityEngine
 		public AnimationClip[] clipAssets = new AnimationClip[0];
 		public virtual AnimationClip[] animationClips { get { return clipAssets; } }
 		internal virtual RuntimeAnimatorController Root { get { return this; } }
+		AnimationClip ClipOf(AnimatorState s) { return clipAssets.FirstOrDefault(x => x != null && x.name == s.clip); }
 		internal virtual float LengthOf(AnimatorState s)
 		{
-			var c = clipAssets.FirstOrDefault(x => x != null && x.name == s.clip);
+			var c = ClipOf(s);
 			return c != null && c.length > 0f ? c.length : s.length;
 		}
 		internal virtual AnimationEvent[] EventsOf(AnimatorState s)
 		{
-			var c = clipAssets.FirstOrDefault(x => x != null && x.name == s.clip);
+			var c = ClipOf(s);
 			return c != null && c.events.Length > 0 ? c.events : s.events;
 		}
 	}
@@ -169,12 +170,13 @@ namespace UnityEngine
 		}
 		public AnimationClip this[string name]
 		{
-			get { var p = m_Clips.FirstOrDefault(x => x.originalClip != null && x.originalClip.name == name); return p == null ? null : p.overrideClip ?? p.originalClip; }
-			set { var p = m_Clips.FirstOrDefault(x => x.originalClip != null && x.originalClip.name == name); if (p != null) p.overrideClip = value; }
+			get { var p = PairOf(name); return p == null ? null : p.overrideClip ?? p.originalClip; }
+			set { var p = PairOf(name); if (p != null) p.overrideClip = value; }
 		}
 		public AnimationClip this[AnimationClip clip] { get { return clip == null ? null : this[clip.name]; } set { if (clip != null) this[clip.name] = value; } }
 		public override AnimationClip[] animationClips { get { return m_Clips.Select(p => p.overrideClip ?? p.originalClip).ToArray(); } }
-		internal AnimationClip Override(string clip) { var p = m_Clips.FirstOrDefault(x => x.originalClip != null && x.originalClip.name == clip); return p?.overrideClip; }
+		AnimationClipPair PairOf(string clip) { return m_Clips.FirstOrDefault(x => x.originalClip != null && x.originalClip.name == clip); }
+		internal AnimationClip Override(string clip) { return PairOf(clip)?.overrideClip; }
 		internal override float LengthOf(AnimatorState s)
 		{
 			var o = Override(s.clip);
@@ -387,9 +389,9 @@ namespace UnityEngine
 		void FireEvents(AnimatorState s, float from, float to)
 		{
 			if (to <= from) return;
+			float len = Mathf.Max(1E-6f, m_Controller.LengthOf(s));
 			foreach (var e in m_Controller.EventsOf(s))
 			{
-				float len = Mathf.Max(1E-6f, m_Controller.LengthOf(s));
 				float at = e.time / len;   // event time is in seconds of the clip
 				for (float cycle = Mathf.Floor(from); cycle <= Mathf.Floor(to); cycle++)
 				{

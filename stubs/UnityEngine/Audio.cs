@@ -188,6 +188,5 @@ namespace UnityEngine
 			}
 		}
 		public float[] GetOutputData(int numSamples, int channel) { var s = new float[numSamples]; GetOutputData(s, channel); return s; }
-
 	}
 }

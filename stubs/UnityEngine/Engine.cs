@@ -363,7 +363,8 @@ namespace UnityEngine
 			return InvokeSafe(target, m, m.GetParameters().Length == 1 ? new[] { arg } : null);
 		}
 
-		internal static void SendToObject(Object target, string name) { Call(target, name); }
+		/// <summary>A new ScriptableObject gets Awake and OnEnable, as Unity gives a loaded or created asset.</summary>
+		internal static void AwakeAsset(ScriptableObject asset) { Call(asset, "Awake"); Call(asset, "OnEnable"); }
 
 		static object InvokeSafe(object target, MethodInfo m, object[] args)
 		{
@@ -497,22 +498,14 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
+		static void StopRoutines(MonoBehaviour owner, Func<Routine, bool> match)
 		{
-			foreach (var r in s_Routines.Where(r => r.owner == owner && r.root == routine).ToList()) Finish(r);
+			foreach (var r in s_Routines.Where(r => r.owner == owner && match(r)).ToList()) Finish(r);
 		}
-		internal static void StopCoroutine(MonoBehaviour owner, Coroutine c)
-		{
-			foreach (var r in s_Routines.Where(r => r.owner == owner && r.handle == c).ToList()) Finish(r);
-		}
-		internal static void StopCoroutine(MonoBehaviour owner, string name)
-		{
-			foreach (var r in s_Routines.Where(r => r.owner == owner && r.name == name).ToList()) Finish(r);
-		}
-		internal static void StopAllCoroutines(MonoBehaviour owner)
-		{
-			foreach (var r in s_Routines.Where(r => r.owner == owner).ToList()) Finish(r);
-		}
+		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine) { StopRoutines(owner, r => r.root == routine); }
+		internal static void StopCoroutine(MonoBehaviour owner, Coroutine c) { StopRoutines(owner, r => r.handle == c); }
+		internal static void StopCoroutine(MonoBehaviour owner, string name) { StopRoutines(owner, r => r.name == name); }
+		internal static void StopAllCoroutines(MonoBehaviour owner) { StopRoutines(owner, r => true); }
 
 		// ---------------------------------------------------------------- Invoke
 		class InvokeEntry { public MonoBehaviour owner; public string name; public float at; public float repeat; }

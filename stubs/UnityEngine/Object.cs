@@ -82,8 +82,7 @@ namespace UnityEngine
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
 			Serializer.FillDefaults(so);
-			Engine.SendToObject(so, "Awake");
-			Engine.SendToObject(so, "OnEnable");
+			Engine.AwakeAsset(so);
 			return so;
 		}
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }

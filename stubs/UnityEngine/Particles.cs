@@ -39,17 +39,18 @@ namespace UnityEngine
 		public int particleCount { get { return m_Alive.Count; } }
 		public float time { get { return m_Time; } set { m_Time = value; } }
 
+		ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }; }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
 		{
-			foreach (var ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) { ps.m_Playing = true; ps.m_Paused = false; ps.m_Time = 0f; }
+			foreach (var ps in Systems(withChildren)) { ps.m_Playing = true; ps.m_Paused = false; ps.m_Time = 0f; }
 		}
 		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { foreach (var ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) ps.m_Playing = false; }
+		public void Stop(bool withChildren) { foreach (var ps in Systems(withChildren)) ps.m_Playing = false; }
 		public void Pause() { m_Paused = true; }
-		public void Pause(bool withChildren) { foreach (var ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) ps.m_Paused = true; }
+		public void Pause(bool withChildren) { foreach (var ps in Systems(withChildren)) ps.m_Paused = true; }
 		public void Clear() { m_Alive.Clear(); }
-		public void Clear(bool withChildren) { foreach (var ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) ps.m_Alive.Clear(); }
+		public void Clear(bool withChildren) { foreach (var ps in Systems(withChildren)) ps.m_Alive.Clear(); }
 		public void Emit(int count) { for (int i = 0; i < count && m_Alive.Count < maxParticles; i++) m_Alive.Add(startLifetime); }
 		public int GetParticles(Particle[] particles)
 		{

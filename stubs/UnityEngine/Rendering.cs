@@ -217,5 +217,4 @@ namespace UnityEngine
 		public static void End() { }
 		public static void Color(Color c) { }
 	}
-
 }

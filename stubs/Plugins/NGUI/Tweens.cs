@@ -103,6 +103,12 @@ public abstract class UITweener : MonoBehaviour
 		comp.enabled = true;
 		return comp;
 	}
+
+	/// <summary>A tween begun with no duration jumps to its end and stops.</summary>
+	protected void EndIfInstant()
+	{
+		if (duration <= 0f) { Sample(1f, true); enabled = false; }
+	}
 }
 
 public class TweenAlpha : UITweener
@@ -132,7 +138,7 @@ public class TweenAlpha : UITweener
 		var comp = Begin<TweenAlpha>(go, duration);
 		comp.from = comp.value;
 		comp.to = alpha;
-		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		comp.EndIfInstant();
 		return comp;
 	}
 }
@@ -157,7 +163,7 @@ public class TweenTransform : UITweener
 		var comp = Begin<TweenTransform>(go, duration);
 		comp.from = from; comp.to = to;
 		comp.mPos = go.transform.position; comp.mRot = go.transform.rotation; comp.mScale = go.transform.localScale;
-		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		comp.EndIfInstant();
 		return comp;
 	}
 }
@@ -170,7 +176,7 @@ public class TweenScale : UITweener
 	{
 		var comp = Begin<TweenScale>(go, duration);
 		comp.from = go.transform.localScale; comp.to = scale;
-		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		comp.EndIfInstant();
 		return comp;
 	}
 }
@@ -188,7 +194,7 @@ public class TweenPosition : UITweener
 	{
 		var comp = Begin<TweenPosition>(go, duration);
 		comp.from = go.transform.localPosition; comp.to = pos;
-		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		comp.EndIfInstant();
 		return comp;
 	}
 }
