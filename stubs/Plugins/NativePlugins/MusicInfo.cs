@@ -29,9 +29,9 @@ namespace NativePlugins
 				.Where(f => Path.GetExtension(f).Equals(".mp3", StringComparison.OrdinalIgnoreCase))
 				.OrderBy(f => f, StringComparer.Ordinal).ToList();
 		}
-		static List<string> AlbumFolders()
+		static List<string> AlbumFolders(List<string> songs)
 		{
-			return Songs().Select(Path.GetDirectoryName).Distinct().Where(d => Picture(d) != null).ToList();
+			return songs.Select(Path.GetDirectoryName).Distinct().Where(d => Picture(d) != null).ToList();
 		}
 		static string Picture(string folder)
 		{
@@ -57,7 +57,7 @@ namespace NativePlugins
 
 		public static string GetMusicDataJSON(object activity)
 		{
-			var songs = Songs(); var albums = AlbumFolders();
+			var songs = Songs(); var albums = AlbumFolders(songs);
 			return MiniJSON.Json.Serialize(new Dictionary<string, object> { { "MusicInfo", songs.Select(s => (object)Entry(s, songs, albums)).ToList() } });
 		}
 
@@ -78,7 +78,7 @@ namespace NativePlugins
 		public static string GetPlayListsMembers(object activity, long playlistId)
 		{
 			var lists = PlayListFiles();
-			var songs = Songs(); var albums = AlbumFolders();
+			var songs = Songs(); var albums = AlbumFolders(songs);
 			var members = new List<object>();
 			if (playlistId >= 0 && playlistId < lists.Count)
 			{
@@ -97,12 +97,12 @@ namespace NativePlugins
 
 		public static bool isAlbumArtExist(object activity, long albumId)
 		{
-			var albums = AlbumFolders();
+			var albums = AlbumFolders(Songs());
 			return albumId >= 0 && albumId < albums.Count;
 		}
 		public static byte[] GetAlbumArt(object activity, long albumId)
 		{
-			var albums = AlbumFolders();
+			var albums = AlbumFolders(Songs());
 			return albumId >= 0 && albumId < albums.Count ? File.ReadAllBytes(Picture(albums[(int)albumId])) : null;
 		}
 
