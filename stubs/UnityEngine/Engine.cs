@@ -102,7 +102,7 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Frame();
 		}
 
-		/// <summary>Destroys every object (kept ones too) and resets time, input and pending work, for a fresh start.</summary>
+		/// <summary>Destroys every object (kept ones too) and resets time, the screen, input and pending work, for a fresh start.</summary>
 		public static void Reset()
 		{
 			foreach (var go in s_Roots.ToArray()) if (go) DestroyNow(go);
@@ -110,7 +110,7 @@ namespace UnityEngine
 			s_DeferredAwake.Clear(); s_DeferDepth = 0;
 			s_PendingScene = null; s_PendingSceneOp = null; LoadedScene = ""; s_SceneNames.Clear();
 			ExceptionCount = 0; s_FixedAccumulator = 0f;
-			Time.ResetClock(); Input.Clear(); GUI.Clear(); Resources.ClearCache(); PlayerPrefs.Reload();
+			Time.ResetClock(); Screen.ResetSize(); Input.Clear(); GUI.Clear(); Resources.ClearCache(); PlayerPrefs.Reload();
 		}
 
 		internal static AsyncOperation RequestSceneLoad(string name, bool async)
