@@ -86,7 +86,9 @@ namespace Player
 			if (s_HudSetUp != UIManager.sharedInstance)
 			{
 				s_HudSetUp = UIManager.sharedInstance;
-				mainScene.onStart.Add(new EventDelegate(s_HudSetUp, "Setup"));
+				// Setup finds the loading window and the dialogs while they are active; they are hidden right after
+				foreach (var method in new[] { "Setup", "HideIndicator", "eventDelegetOnClickNo", "eventDelegetOnClickSubmit" })
+					mainScene.onStart.Add(new EventDelegate(s_HudSetUp, method));
 			}
 
 			var loader = Add("Loader", typeof(Loader)).GetComponent<Loader>();
@@ -116,7 +118,9 @@ namespace Player
 			Add("Fade", typeof(Fade));
 			var touchSprite = Add("TouchSprite", typeof(Animator), typeof(TouchSpriteController));
 			touchSprite.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animation/TouchSprite");
-			Add("Touch Camera", typeof(Camera)).GetComponent<Camera>().depth = 2;
+			var touchCamera = Add("Touch Camera", typeof(Camera)).GetComponent<Camera>();
+			touchCamera.depth = 2;
+			touchCamera.orthographic = true;
 			Add("AdfurikunMovieRewardUtility", typeof(AdfurikunMovieRewardUtility));
 			Add("AdfurikunManager", typeof(AdfurikunManager));
 			Add("MessageDispatcher", typeof(MessageDispatcher));

@@ -58,16 +58,22 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ARentalDancerCannotBeDecidedAndClosingWithoutAChangeLoadsNothing()
+		public void ARentalDancerShowsTheRentalInfoCannotBeDecidedAndClosingWithoutAChangeLoadsNothing()
 		{
 			using (var server = new ServerRun("[{\"app_code\":\"Bulldog0000\"}]"))
 			{
 				InProcess.Stage(serverUrl: server.Url);
+				foreach (var window in new[] { "Loading_Window", "Generic_Window", "Generic_SubWindow", "REC_STOP_btn" })
+					Assert.Null(GameObject.Find(window));      // hidden until the code asks for them
 				InProcess.Click("BT_MENU_btn");
 				Engine.Run(0.5f);
+				var rentalInfo = GameObject.Find("Menu_Extension_Panel").GetComponent<UIPanel>();
+				Assert.Equal(0f, rentalInfo.alpha);              // under Alpaca
 				var dancers = Strip("Dancer_ScrollView");
 				dancers.SetPage(13);
 				Assert.Equal("Bulldog0000", dancers.GetSelectedKey());
+				Engine.Run(0.5f);
+				Assert.Equal(1f, rentalInfo.alpha);
 				InProcess.Click("Decide_btn");
 				Engine.Run(1f);
 				Assert.True(GameObject.Find("Menu_Table") != null);

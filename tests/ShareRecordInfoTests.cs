@@ -79,7 +79,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheRecordTimerStopsAtRecTimeAndASwipeUpOnTheRecordButtonOpensLobiPlay()
+		public void TheRecordTimerStopsAtRecTimeShowsItsCountdownEachTimeAndASwipeUpOnTheRecordButtonOpensLobiPlay()
 		{
 			InProcess.Stage();
 			var recorder = Object.FindObjectOfType<LobiRecScene>();
@@ -88,6 +88,11 @@ namespace Tests
 			Assert.False(recorder.isCapturing);
 			Assert.InRange(recorder.capturedSeconds, 15.4f, 15.6f);       // recTime 15 and its half-second margin
 			Assert.Equal(1, recorder.postViewsPresented);
+			Assert.Null(GameObject.Find("REC_TIMER_label"));
+			InProcess.Click("REC_PLAY_btn");
+			Engine.Run(2f);
+			Assert.Equal("13", GameObject.Find("REC_TIMER_label").GetComponent<UILabel>().text);
+			Engine.Run(15f);
 
 			InProcess.Do("drag 640 80 640 500 0.1; wait 2");                // up from REC_PLAY_btn
 			Assert.Equal(1, recorder.playViewsPresented);

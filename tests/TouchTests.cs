@@ -22,21 +22,31 @@ namespace Tests
 			Engine.Run(2f);
 		}
 		static bool Marked() { return GameObject.Find("TouchSprite").GetComponent<Animator>().GetBool("isTouch"); }
+		/// <summary>Whether the touch marker stands under the screen point "x y" as the touch camera sees it.</summary>
+		static bool MarkerAt(string point)
+		{
+			var p = point.Split(' ').Select(float.Parse).ToArray();
+			var marker = GameObject.Find("Touch Camera").GetComponent<Camera>().WorldToScreenPoint(GameObject.Find("TouchSprite").transform.position);
+			return Vector2.Distance(new Vector2(p[0], p[1]), marker) < 1f;
+		}
 
 		[Fact]
-		public void ATapOnADancerReachesItAndATapBesideItOrOnTheHudDoesNot()
+		public void ATapOnADancerReachesItAndATapBesideItOrOnTheHudDoesNotAndTheMarkerGoesUnderTheFinger()
 		{
 			Dancing();
 			InProcess.Do("tap 60 700");
 			Assert.False(Body.IsInTransition(0) || Body.GetCurrentAnimatorStateInfo(0).IsName("Down"));
+			Assert.True(MarkerAt("60 700"));
 			InProcess.Do("wait 1; tap 680 1220");         // on BT_MENU_btn
 			Assert.False(Marked());
 			InProcess.Do("click Close_btn; wait 1");
 
-			InProcess.Do("tap " + ScreenOf(Dancer));
+			string dancer = ScreenOf(Dancer);
+			InProcess.Do("tap " + dancer);
 			Assert.True(Body.GetNextAnimatorStateInfo(0).IsName("Down"));  // the TapSpecialize on the solo Alpaca
 			Assert.Equal("tap", SEManager.sharedInstance.GetComponent<AudioSource>().clip.name);
 			Assert.True(Marked());
+			Assert.True(MarkerAt(dancer));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
