@@ -11,6 +11,7 @@ public static class SaveData
 	private const string KEY_INTRODUCTION = "introduction";
 
 	private static bool? mIsIntroduction;
+	private static int mIntroductionFrame;
 
 	public static bool isSawOtameshiTutorial
 	{
@@ -19,8 +20,9 @@ public static class SaveData
 	}
 
 	/// <summary>
-	/// True for the whole of the first launch. The first read of a launch records that the
-	/// introduction has been shown, so later launches get false.
+	/// True on the first launch while its first stage loads, where the introduction is built; later
+	/// stages of that launch get false. The first read of a launch records that the introduction
+	/// has been shown, so later launches get false.
 	/// </summary>
 	public static bool isIntroduction
 	{
@@ -29,8 +31,9 @@ public static class SaveData
 			if (mIsIntroduction == null) {
 				mIsIntroduction = PlayerPrefs.GetInt(KEY_INTRODUCTION, 1) != 0;
 				PlayerPrefs.SetInt(KEY_INTRODUCTION, 0);
+				mIntroductionFrame = Time.frameCount;
 			}
-			return mIsIntroduction.Value;
+			return mIsIntroduction.Value && Time.frameCount == mIntroductionFrame;
 		}
 	}
 

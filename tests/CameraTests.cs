@@ -71,22 +71,6 @@ namespace Tests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
-		[Fact]
-		public void TheFirstRunsIntroductionHoldsTheShotUntilResetIntroduction()
-		{
-			InProcess.Start();
-			Engine.LoadScene("equalizerW");
-			Engine.Run(2f);
-			var shot = Sequencer.sequencerData[0].controller;
-			Assert.True(shot.isHold);
-			Assert.Equal(CameraSequencer.CameraSequencerMode.Invalid, Sequencer.mode);
-			Sequencer.SendMessage("ResetIntroduction");
-			Engine.Run(1f);
-			Assert.Equal(CameraSequencer.CameraSequencerMode.Sequence, Sequencer.mode);
-			Assert.False(shot.isHold);
-			Assert.Equal(0, Engine.ExceptionCount);
-		}
-
 		/// <summary>Where each wrap mode puts a path of duration 1 at t = 1.25, as a share of the path.</summary>
 		static readonly float[] ShareAt125 = { 1f, 1f, 1f, 1f, 0.25f, 0.75f, 0.8535534f };
 

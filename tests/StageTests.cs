@@ -49,25 +49,32 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheFirstLaunchsIntroductionRunsOnItsAnimationEventsOnceTheRestoreCheckReports()
+		public void TheFirstLaunchsIntroductionRunsOnItsAnimationEventsThenHandsOverToTheCameraForThisAndLaterStages()
 		{
 			InProcess.Start();
-			Engine.LoadScene("equalizerW");
-			Engine.Run(4f);
+			Engine.LoadScene(Player.Program.TitleScene);
+			InProcess.Do("wait 4; tap 300 600; wait 0.5; tap 300 600; wait 0.5; tap 300 600; wait 2");
 			var dancer = Formation.sharedInstance.dancers[0];
-			Assert.True(dancer.GetComponent<SADanceBaseModifier>().isHidden);
-			Assert.NotNull(dancer.GetComponent<Introduction>());
-
-			// the hidden dancer's animator stands still, so its Introduction state's events can't give the
-			// first trigger, and nothing in the game sends the restore check: the test stands in for both
-			dancer.SendMessage("SetTriggerIntroduction");
-			dancer.SendMessage("SetCheckedRestoreHostingContents");
+			var sequencer = Object.FindObjectOfType<CameraSequencer>();
+			var se = SEManager.sharedInstance.GetComponent<AudioSource>();
+			var sounds = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < 100 && dancer.GetComponent<Introduction>() != null; i++)
+			{
+				Assert.True(sequencer.sequencerData[0].controller.isHold);
+				Engine.Run(0.1f);
+				if (se.clip != null && !sounds.Contains(se.clip.name)) sounds.Add(se.clip.name);
+			}
+			Assert.Equal(new[] { "introduction_fall", "introduction_bow", "introduction_jump" }, sounds);
+			Assert.False(dancer.GetComponent<SADanceBaseModifier>().isHidden);
 			Engine.Run(1f);
-			Assert.False(dancer.GetComponent<SADanceBaseModifier>().isHidden);
-			Assert.NotNull(dancer.GetComponent<Introduction>());
-			Engine.Run(6f);     // the state's own events: ShowDiscription, then the second trigger
-			Assert.False(dancer.GetComponent<SADanceBaseModifier>().isHidden);
-			Assert.Null(dancer.GetComponent<Introduction>());
+			Assert.Equal(CameraSequencer.CameraSequencerMode.Sequence, sequencer.mode);
+
+			// a stage chosen later in the same launch moves its camera with the music
+			InProcess.Do("click BT_MENU_btn; wait 1; click Stage_Next_btn; wait 0.5; click Decide_btn; wait 3; click PLAY_PLAY_btn");
+			Assert.Equal("AR", Engine.LoadedScene);
+			Vector3 start = Camera.main.transform.position;
+			Engine.Run(1f);
+			Assert.True(Vector3.Distance(start, Camera.main.transform.position) > 0.5f);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 

@@ -199,7 +199,7 @@ namespace UnityEngine
 		public bool fireEvents = true;
 		readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 		readonly HashSet<string> m_Triggers = new HashSet<string>();
-		AnimatorState m_Current, m_Next;
+		AnimatorState m_Current, m_Next, m_Entered;
 		float m_Time, m_NextTime;           // normalised times
 		float m_FadeTime, m_FadeDuration;
 		readonly Vector3[] m_IKPos = new Vector3[4];
@@ -309,7 +309,7 @@ namespace UnityEngine
 		void PlayState(AnimatorState s, string name, float normalizedTime)
 		{
 			if (s == null) { Debug.LogWarning("Animator.Play: state " + name + " could not be found"); return; }
-			m_Current = s; m_Next = null;
+			m_Current = s; m_Next = null; m_Entered = null;
 			m_Time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
 		}
 		public void CrossFade(string stateName, float normalizedDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -377,7 +377,9 @@ namespace UnityEngine
 			var state = m_Current;
 			m_Time += Advance(state, d);
 			if (!state.loop && m_Time > 1f) m_Time = Mathf.Max(before, 1f);
-			if (fireEvents) FireEvents(state, before, m_Time);
+			// the first frame of a state also fires its events at time 0, even at speed 0
+			if (fireEvents) FireEvents(state, m_Entered != state ? before - 1E-6f : before, m_Time);
+			m_Entered = state;
 			if (m_Next == null && m_Current == state) CheckTransitions();
 			foreach (var mb in GetComponents<MonoBehaviour>()) if (mb.isActiveAndEnabled) Engine.Call(mb, "OnAnimatorIK", 0);
 		}
@@ -393,7 +395,7 @@ namespace UnityEngine
 			foreach (var e in m_Controller.EventsOf(s))
 			{
 				float at = e.time / len;   // event time is in seconds of the clip
-				for (float cycle = Mathf.Floor(from); cycle <= Mathf.Floor(to); cycle++)
+				for (float cycle = Mathf.Max(0f, Mathf.Floor(from)); cycle <= Mathf.Floor(to); cycle++)
 				{
 					if (!s.loop && cycle > 0f) break;
 					float t = cycle + at;
