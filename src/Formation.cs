@@ -483,6 +483,13 @@ public class Formation : MonoBehaviour {
     private IEnumerator CreateChildren(FormationFlag flag, ResultCreateChildren resultCreateChildren) {
         resultCreateChildren.isError = false;
         string characterKey = this.mainCharacterKey;
+        // Random draws each build's character from the available ones.
+        if (characterKey == "Random0000") {
+            do {
+                characterKey = GetRandomCharacterKey();
+            } while (RentalDancerManager.sharedInstance.GetDancerStatus(characterKey) != RentalDancerManager.DancerStatus.Available);
+            this.lastCharacterKey = characterKey;
+        }
 
         string danceName;
         if ((flag & FormationFlag.RandomDance) != 0) {

@@ -58,6 +58,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void RandomStagesTheDancersOfADrawnCharacterAndEachShakeDrawsAnother()
+		{
+			InProcess.Stage();
+			InProcess.Click("BT_MENU_btn");
+			Engine.Run(0.5f);
+			var dancers = Strip("Dancer_ScrollView");
+			dancers.SetPage(Resource00Util.CreateCharacterSelectArray().IndexOf("Random0000"));
+			Assert.Equal("Random0000", dancers.GetSelectedKey());
+			InProcess.Click("Decide_btn");
+			Engine.Run(3f);
+			string first = Formation.sharedInstance.dancers[0].name;
+			Assert.StartsWith("prefab_", first);
+			InProcess.Do("shake; wait 2");
+			Assert.StartsWith("prefab_", Formation.sharedInstance.dancers[0].name);
+			Assert.NotEqual(first, Formation.sharedInstance.dancers[0].name);
+			InProcess.Do("click PLAY_PLAY_btn; wait 1");
+			Assert.Equal("Random0000", Formation.sharedInstance.mainCharacterKey);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void ARentalDancerShowsTheRentalInfoCannotBeDecidedAndClosingWithoutAChangeLoadsNothing()
 		{
 			using (var server = new ServerRun("[{\"app_code\":\"Bulldog0000\"}]"))
