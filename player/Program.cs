@@ -31,6 +31,7 @@ namespace Player
 				if (!commands.Run(line)) break;
 				if (Application.Quitting) break;
 			}
+			GAManager.sharedInstance.EndGA();
 			Console.Out.Flush();
 			return 0;
 		}

@@ -18,6 +18,12 @@ namespace Player
 
 		public static bool Build(string name)
 		{
+			// the analytics plug-in's object lives for the run from the first scene, where its session starts
+			if (UnityEngine.Object.FindObjectOfType<GoogleAnalyticsV4>() == null)
+			{
+				Add("GoogleAnalyticsV4", typeof(GoogleAnalyticsV4));
+				GAManager.sharedInstance.StartGA();
+			}
 			switch (name)
 			{
 				case Program.TitleScene: BuildTitle(); return true;
@@ -124,7 +130,6 @@ namespace Player
 			Add("AdfurikunMovieRewardUtility", typeof(AdfurikunMovieRewardUtility));
 			Add("AdfurikunManager", typeof(AdfurikunManager));
 			Add("MessageDispatcher", typeof(MessageDispatcher));
-			Add("GoogleAnalyticsV4", typeof(GoogleAnalyticsV4));
 			Add("ReleasePause", typeof(ReleasePause));
 
 			var floor = Add("Floor", typeof(MeshRenderer));

@@ -58,24 +58,20 @@ namespace Tests
 		[Fact]
 		public void ARecordingStartedAndStoppedReachesThePostViewAndItsResultReachesAnalytics()
 		{
-			var log = new StringWriter();
-			Debug.Output = log;
-			try
-			{
-				InProcess.Stage();
-				var recorder = Object.FindObjectOfType<LobiRecScene>();
-				recorder.SetTestPostResult("{\"try_post\":1,\"twitter_share\":1}");
-				InProcess.Click("REC_PLAY_btn");
-				Engine.Run(2f);
-				Assert.True(recorder.isCapturing);
-				InProcess.Click("REC_STOP_btn");
-				Engine.Run(2f);
-				Assert.False(recorder.isCapturing);
-				Assert.Equal(1, recorder.postViewsPresented);
-				Assert.Contains("GA event:Main:PostVideo:Twitter:0", log.ToString());
-				Assert.Equal(0, Engine.ExceptionCount);
-			}
-			finally { Debug.Output = System.Console.Out; }
+			InProcess.Stage();
+			var recorder = Object.FindObjectOfType<LobiRecScene>();
+			recorder.SetTestPostResult("{\"try_post\":1,\"twitter_share\":1}");
+			InProcess.Click("REC_PLAY_btn");
+			Engine.Run(2f);
+			Assert.True(recorder.isCapturing);
+			InProcess.Click("REC_STOP_btn");
+			Engine.Run(2f);
+			Assert.False(recorder.isCapturing);
+			Assert.Equal(1, recorder.postViewsPresented);
+			var analytics = Object.FindObjectOfType<GoogleAnalyticsV4>();
+			Assert.True(analytics.sessionStarted);
+			Assert.Contains("event:Main/PostVideo/Twitter/0", analytics.hits);
+			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
 		[Fact]

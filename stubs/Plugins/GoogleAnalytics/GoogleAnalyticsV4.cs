@@ -10,6 +10,9 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 	/// <summary>What was sent, in order: "screen:NAME" or "event:category/action/label/value".</summary>
 	public readonly List<string> hits = new List<string>();
 
+	/// <summary>The plug-in's object lives for the whole run.</summary>
+	void Awake() { DontDestroyOnLoad(gameObject); }
+
 	public void StartSession() { sessionStarted = true; Debug.Log("GoogleAnalyticsV4: session started, version " + bundleVersion); }
 	public void StopSession() { sessionStarted = false; }
 	public void LogScreen(string title) { hits.Add("screen:" + title); Debug.Log("GoogleAnalyticsV4: screen " + title); }
