@@ -67,6 +67,8 @@ namespace Player
 						break;
 					case "click": Click(line.Trim().Substring(5).Trim()); break;
 					case "show": Show(line.Trim().Substring(4).Trim()); break;
+					case "pause": Engine.ApplicationPause(true); Engine.Frame(); break;
+					case "resume": Engine.ApplicationPause(false); Engine.Frame(); break;
 					case "quit": return false;
 					default: output.WriteLine("unknown command: " + p[0]); break;
 				}
@@ -164,8 +166,9 @@ namespace Player
 		void Show(string name)
 		{
 			var all = Engine.SceneObjects().Where(g => Named(g, name)).ToList();
-			if (all.Count == 0) { output.WriteLine("show " + name + ": none"); return; }
+			if (all.Count == 0) output.WriteLine("show " + name + ": none");
 			foreach (var go in all) output.WriteLine("show " + name + ": " + Describe(go));
+			foreach (var text in GUI.LastTexts) output.WriteLine("show GUI: " + text);
 		}
 
 		/// <summary>What the screen shows of an object: active, position, and what its widgets hold.</summary>

@@ -25,14 +25,12 @@ namespace Tests
 			using (var server = new ServerRun("[{\"app_code\":\"Frog0000\"}]"))
 			{
 				InProcess.Start(server.Url);
-				var manager = RentalDancerManager.sharedInstance;
 				InProcess.Frames(2);
 				Assert.Equal(ById.Where(k => k != "Bulldog0000"), Resource00Util.CreateCharacterSelectArray().Cast<string>());
 				Assert.Equal(new[] { "EqualizerW0000", "AR0000", "Live0000" }, Resource00Util.CreateStageSelectArray().Cast<string>());
 
 				File.WriteAllText(server.ProductsFile, "[{\"app_code\":\"Bulldog0000\"}]");
-				manager.SendMessage("OnApplicationPause", false);
-				InProcess.Frames(2);
+				InProcess.Do("pause; resume; wait 0.1");
 				Assert.Equal(ById, Resource00Util.CreateCharacterSelectArray().Cast<string>());
 				Assert.Equal(RentalDancerManager.DancerStatus.RANTAL, RentalDancerManager.sharedInstance.GetDancerStatus("Bulldog0000"));
 			}

@@ -8,17 +8,18 @@ namespace Tests
 	public class DebugTests
 	{
 		[Fact]
-		public void TheConsoleShowsALoggedErrorUnderErrorNotUnderLog()
+		public void TheConsoleShowsALoggedErrorUnderErrorNotUnderLogBesideTheMemoryOverlay()
 		{
 			InProcess.Stage();
 			InProcess.Do("click Console:False");
 			Assert.True(Object.FindObjectOfType<GUIConsole>().isShow);
 			Debug.LogError("a debug fault");
-			InProcess.Do("click Error");
-			Assert.Contains("a debug fault", GUI.LastTexts);
-			InProcess.Do("click Log");
-			Assert.DoesNotContain("a debug fault", GUI.LastTexts);
-			Assert.Contains("Console:True", GUI.LastTexts);
+			string shown = InProcess.Do("click Error; show Debug");
+			Assert.Contains("show GUI: a debug fault", shown);
+			Assert.Contains("show GUI: total:", shown);
+			shown = InProcess.Do("click Log; show Debug");
+			Assert.DoesNotContain("a debug fault", shown);
+			Assert.Contains("show GUI: Console:True", shown);
 		}
 
 		[Fact]

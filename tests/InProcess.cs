@@ -42,11 +42,13 @@ namespace Tests
 
 		public static int Count<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>().Length; }
 
-		/// <summary>Runs the start's commands (tap, hold, drag, pinch, shake, wait, click...), separated by ';'.</summary>
-		public static void Do(string commands)
+		/// <summary>Runs the start's commands (tap, hold, drag, pinch, shake, wait, click...), separated by ';'; returns what they printed.</summary>
+		public static string Do(string commands)
 		{
-			var run = new Player.Commands(TextWriter.Null);
+			var output = new StringWriter();
+			var run = new Player.Commands(output);
 			foreach (var c in commands.Split(';')) run.Run(c);
+			return output.ToString();
 		}
 
 		/// <summary>The start's "click": the UI button of that name gets NGUI's OnClick, then a frame runs.</summary>

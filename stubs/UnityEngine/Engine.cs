@@ -95,6 +95,12 @@ namespace UnityEngine
 			Time.Advance();
 		}
 
+		/// <summary>The app going to the background (true) or coming back: OnApplicationPause to every active object.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (var mb in Live()) if (!mb.m_Destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnApplicationPause", paused);
+		}
+
 		/// <summary>Runs frames for the given simulated seconds.</summary>
 		public static void Run(float seconds)
 		{
