@@ -67,6 +67,8 @@ namespace Player
 		static void BuildTitle()
 		{
 			Add("TitleScne", typeof(TitleScne));
+			// the shaders that Formation finds by name for the dancers' materials, kept from the first scene on
+			Add("Shaders", typeof(DependanceShaders), typeof(DontDestroyGameObject)).GetComponent<DependanceShaders>().shaderList = new[] { Shader.Find("Standard") };
 			Add("Title", typeof(GUITexture), typeof(Title));
 			Add("Fade", typeof(Fade));
 		}
@@ -139,15 +141,26 @@ namespace Player
 
 			BuildCameraRig();
 			BuildDebug();
+			// the stage's own props (Assets/Resources/Stages/<scene>.prefab): the sky and the fireworks of the live, the
+			// camera picture of AR, the music-reactive set of the equalizer
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Stages/" + name));
 		}
 
 		/// <summary>
-		/// The debug tools: the on-screen console with its button (the GUI button "Console:False"), the touch logger,
-		/// and the memory overlay, which keeps its object across loads (DontDestroyOnLoad), so it is made once.
+		/// The debug tools: the on-screen console with its button (the GUI button "Console:False"), its test buttons, the
+		/// touch logger, the arrow keys that move the Debug object, a capsule fitted to the first dancer's collider, a
+		/// collider's measured bounds (on the Ignore Raycast layer, out of the taps' way), and the memory overlay, which
+		/// keeps its object across loads (DontDestroyOnLoad), so it is made once.
 		/// </summary>
 		static void BuildDebug()
 		{
-			Add("Debug", typeof(GUIConsole), typeof(GUIConsoleButton), typeof(DebugTouch));
+			var debug = Add("Debug", typeof(GUIConsole), typeof(GUIConsoleButton), typeof(DebugTouch), typeof(GUIConsoleTest), typeof(DebugDancer));
+			var capsule = Add("Capsule", typeof(MeshRenderer), typeof(TestCapsule));
+			capsule.GetComponent<TestCapsule>().isVisible = true;
+			capsule.transform.parent = debug.transform;
+			var bounds = Add("Bounds", typeof(BoxCollider), typeof(TestBounds));
+			bounds.layer = 2;
+			bounds.transform.parent = debug.transform;
 			if (UnityEngine.Object.FindObjectOfType<DebugMemory>() == null)
 				Add("DebugMemory", typeof(DebugMemory)).GetComponent<DebugMemory>().isDebug = true;
 		}

@@ -254,131 +254,158 @@ namespace Tests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
+		static GameObject Prop(string path) { return Player.Commands.Find(path, true); }
+		static T Prop<T>(string path) where T : Component { return Prop(path).GetComponent<T>(); }
+
+		/// <summary>The live's sky: meteors cross it and burn out, the UFO shows on its dome trailing sparks, the stars blink, the balloon bobs; boards stand on a circle, and the opening firework, its sparks and its smoke go out.</summary>
 		[Fact]
-		public void AMeteorCrossesTheSkyAndIsDestroyedAtTheEndOfItsLifeAndSpentEffectsGo()
+		public void TheLivesSkyHasMeteorsAUfoBlinkingStarsAndABobbingBalloonAndItsOpeningFireworkBurnsOut()
 		{
-			InProcess.Start();
-			var prefab = new GameObject("Meteor");
-			prefab.AddComponent<TrailRenderer>();
-			prefab.AddComponent<MeteorBody>().life = 100f;
-			var sky = new GameObject("Sky");
-			sky.SetActive(false);
-			sky.transform.position = new Vector3(0f, 10f, 30f);
-			var meteors = sky.AddComponent<Meteor>();
-			meteors.meteorPrefab = prefab;
-			meteors.intervalMin = meteors.intervalMax = 0.5f;
-			meteors.lifeMin = meteors.lifeMax = 1f;
-			sky.SetActive(true);
-			var firework = new GameObject("Firework");
-			firework.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-			firework.AddComponent<Firework>().life = 0.5f;
-			var sparks = new GameObject("Sparks").AddComponent<ParticleSystem>();
-			sparks.loop = false; sparks.duration = sparks.startLifetime = 0.5f;
-			sparks.gameObject.AddComponent<AutoDestroyShuriken>();
-			Engine.Run(0.55f);
-			Assert.Equal(1, sky.transform.childCount);
-			var meteor = sky.transform.GetChild(0);
-			Assert.Equal(10f, meteor.localPosition.magnitude, 1);
+			InProcess.Stage("Live", 0.1f);
+			var sky = Prop("Meteors").transform;
+			var stars = Prop<Renderer>("Stars").material;
+			var balloon = Prop("Balloon").transform;
+			var ufo = Prop<Renderer>("UFO");
+			var heights = new System.Collections.Generic.List<float>();
+			var amounts = new System.Collections.Generic.HashSet<float>();
+			for (int i = 0; i < 600 && (sky.childCount == 0 || !ufo.enabled); i++) { Engine.Frame(); heights.Add(balloon.position.y); amounts.Add(stars.GetFloat("_Amount")); }
+			var meteor = sky.GetChild(0);
 			Assert.InRange(meteor.GetComponent<TrailRenderer>().startWidth, 0.09f, 0.2f);
 			var from = meteor.localPosition;
 			Engine.Frame();
 			Assert.Equal(from + meteor.GetComponent<MeteorBody>().speed, meteor.localPosition);
-			Assert.True(firework.GetComponent<Renderer>().material.color.a < 1f);
+			Assert.Equal(17.5f, ufo.transform.position.magnitude, 2);
+			Assert.InRange(Mathf.Asin(ufo.transform.position.y / 17.5f) * Mathf.Rad2Deg, 22.4f, 67.6f);
+			Assert.True(Prop<ParticleSystem>("UFO/Trail").particleCount > 0);
+			Assert.True(amounts.Count > 10 && amounts.All(a => a >= 1f && a <= 3f));
+			Assert.True(heights.Max() - heights.Min() > 0.05f && heights.Max() <= 6f);
+			var alcor = Prop("Alcor");
+			if (alcor.activeSelf) Near((Camera.main.transform.position - alcor.transform.position).normalized, alcor.transform.forward);   // shown one time in three
 
-			Engine.Run(1f);
+			var mesh = Prop<MeshFilter>("Boards").mesh;
+			Assert.Equal(4, mesh.subMeshCount);
+			Assert.All(mesh.vertices, v => { Assert.Equal(12f, new Vector2(v.x, v.z).magnitude, 3); Assert.InRange(v.y, 1.79f, 4.21f); });
+			Assert.NotNull(Prop<ShootFirework>("Fireworks").fireworkPrefab.GetComponent<Firework>());
+			Engine.Run(3.5f);
 			Assert.True(meteor == null);
-			Assert.True(firework == null);
-			Assert.True(sparks == null);
+			Assert.True(Prop("Fireworks/Firework") == null);
+			Assert.True(Prop("Fireworks/Sparks") == null);
+			Assert.True(Prop("Fireworks/Smoke") == null);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
+		/// <summary>The equalizer's set: the music's level raises its bars, lights and sparks, drives its speakers and disc, and its lights and camera follow a drifting point.</summary>
 		[Fact]
-		public void StageObjectsTurnToTheCameraAndCamerasCloseOnTheirTarget()
+		public void TheEqualizersSetFollowsTheMusicAndItsLightsAndCameraFollowADriftingPoint()
 		{
-			InProcess.Start();
-			var cam = MainCamera(new Vector3(0f, 1f, -10f));
-			var star = new GameObject("Alcor");
-			star.transform.position = new Vector3(5f, 5f, 5f);
-			star.AddComponent<Alcor>().probably = 100f;
-			var board = new GameObject("Board").AddComponent<SACameraBuilboard>();
-			var target = new GameObject("Target").transform;
-			var follow = new GameObject("Follow").AddComponent<SASmoothFollow>();
-			follow.target = target;
-			var look = new GameObject("Look").AddComponent<SASmoothLookAt>();
-			look.transform.position = new Vector3(0f, 0f, -5f);
-			look.target = target;
-			target.position = new Vector3(0f, 0f, 5f);
-			Engine.Run(2f);
-			Near((cam.transform.position - star.transform.position).normalized, star.transform.forward);
-			Near((cam.transform.position - board.transform.position).normalized, board.transform.forward);
-			Near(new Vector3(0f, 0f, -5f), follow.transform.position - new Vector3(0f, follow.transform.position.y, 0f));
-			Assert.InRange(follow.transform.position.y, 4f, 5f);
-			Near(Vector3.forward, look.transform.forward);
-			Assert.Equal(0, Engine.ExceptionCount);
-		}
-
-		[Fact]
-		public void AHeldButtonRepeatsItsClickAndAShopListGivesEachItemItsNameAndImage()
-		{
-			InProcess.Start();
-			var button = new GameObject("Button");
-			int clicks = 0;
-			button.AddComponent<UIButton>().onClick.Add(new EventDelegate(() => clicks++));
-			button.AddComponent<RepeatButton>().interval = 5;
-			button.SendMessage("OnPress", true);
-			Engine.Run(1f);
-			button.SendMessage("OnPress", false);
-			Engine.Run(1f);
-			Assert.Equal(5, clicks);
-
-			var item = new GameObject("Item");
-			var list = new GameObject("List");
-			list.SetActive(false);
-			var shop = list.AddComponent<ShopScrollView>();
-			shop.itemObj = item;
-			shop.charNameLabel = item.AddComponent<UILabel>();
-			shop.charImageSprite = item.AddComponent<UISprite>();
-			shop.itemNameList = new[] { "Frog", "Crab" };
-			shop.itemImageList = new[] { "select_Frog", "select_Crab" };
-			list.SetActive(true);
+			InProcess.Stage("equalizerW");
+			Assert.True(Prop("StartSync") == null);   // gone once the formation was done
+			var source = Object.FindObjectOfType<SAManager>().GetComponent<SAAbstractDataSource>();
+			source.enabled = false;
+			source.current = 0.1f;
 			Engine.Frame();
-			var items = list.transform.Cast<Transform>().Select(t => t.name + " " + t.GetComponent<UILabel>().text + " " + t.GetComponent<UISprite>().spriteName);
-			Assert.Equal(new[] { "item0 Frog select_Frog", "item1 Crab select_Crab" }, items);
+			source.current = 0.6f;
+			InProcess.Frames(2);
+			Assert.Equal(new[] { 0.6f, 0.6f, 0.6f, 1f }, Enumerable.Range(0, 4).Select(i => Prop("Equalizer/Bar" + i).transform.localScale.y));
+			Assert.Equal(0.6f, Prop<Light>("Beat Light").intensity);
+			Assert.Equal(0.6f, Prop<Renderer>("Panel").material.color.g, 3);
+			Assert.Equal(6, Prop<ParticleSystem>("Sparks").particleCount);
+			Assert.InRange(Prop<ParticleEmitter>("Old Sparks").particleCount, 10, 20);
+			Assert.Equal(0.6f, Prop<Animation>("Disc")["Spin"].speed);
+			var woofer = Prop<Animator>("Woofer");
+			Assert.Equal(0.6f, woofer.speed);
+			Assert.Equal(0.6f, woofer.GetFloat("level"));
+			Assert.Equal(0.4f, Prop<Animator>("Speaker").speed, 3);   // the beat turned the speaker's modifier over
+
+			var drift = Prop("Focus/Drift").transform;
+			var start = drift.position;
+			Engine.Run(3f);
+			Assert.NotEqual(start, drift.position);
+			Near((Camera.main.transform.position - Prop("Equalizer").transform.position).normalized, Prop("Equalizer").transform.forward);
+			Assert.True(Vector3.Angle(Prop("Spotlight").transform.forward, drift.position - Prop("Spotlight").transform.position) < 10f);
+			var follow = Prop("Follow Light").transform.position - drift.position;
+			Assert.Equal(3f, new Vector2(follow.x, follow.z).magnitude, 1);
+			var sub = Prop<Camera>("Sub Camera");
+			Assert.True(Vector3.Angle(sub.transform.forward, drift.position + Vector3.up - sub.transform.position) < 1f);
+			Vector3 tl = Camera.main.WorldToScreenPoint(Prop("Panel/TopLeft").transform.position), br = Camera.main.WorldToScreenPoint(Prop("Panel/BottomRight").transform.position);
+			Assert.Equal(new Rect(tl.x / Screen.width, br.y / Screen.height, (br.x - tl.x) / Screen.width, (tl.y - br.y) / Screen.height), sub.rect);
+			Assert.False(GL.wireframe);
+			var ball = Prop<Rigidbody>("Gravity Sphere/Ball");
+			Assert.True(ball.velocity.x < 0f && ball.velocity.y < 0f);
+			Prop("Panel/TopLeft").SetActive(false);
+			Engine.Frame();
+			Assert.False(sub.enabled);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
+		/// <summary>AR shows the device camera's picture on an upright board that turns to the camera within its range, hides its stage set, and spins a cube.</summary>
 		[Fact]
-		public void WhenTheMusicGetsLoudTriggersChangeTheirLightMaterialAndAnimatorAndModifiersFollow()
+		public void ARShowsTheCameraPictureOnABoardTurnedToTheCameraHidesItsSetAndSpinsACube()
+		{
+			InProcess.Stage("AR");
+			var board = Prop("WebCam").transform;
+			var picture = board.GetComponent<Renderer>().material.mainTexture as WebCamTexture;
+			Assert.True(picture.isPlaying);
+			Assert.Equal(512, picture.width);
+			var toCamera = Camera.main.transform.position - board.position;
+			Near(new Vector3(toCamera.x, 0f, toCamera.z).normalized, board.forward);
+			board.position = new Vector3(30f, 1.5f, 0f);
+			Engine.Frame();
+			Assert.Equal(225f, board.eulerAngles.y, 2);
+			Assert.False(Prop<Renderer>("Stage/Set").enabled);
+			var cube = Prop("Cube").transform;
+			var turn = cube.rotation;
+			Engine.Frame();
+			Assert.True(Quaternion.Angle(turn * Quaternion.Euler(1f, 5f, 3f), cube.rotation) < 0.01f);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		/// <summary>
+		/// From the title on, the shaders are kept; the stage's debug tools move with the arrow keys, measure a collider and fit a capsule
+		/// to a dancer that was there first; the console's test buttons answer a tap at their place and a click of a caption that the
+		/// console's filters show too; the HUD's dancer arrows repeat while held and the rental panel lists the shop's dancers.
+		/// </summary>
+		[Fact]
+		public void TheDebugToolsAnswerKeysTapsAndClicksAndTheHudsDancerArrowsRepeatWhileHeld()
 		{
 			InProcess.Start();
-			var manager = new GameObject("SAManager");
-			var sa = manager.AddComponent<SAManager>();
-			manager.AddComponent<SAVolumeDataSource>();
-			var clip = AudioClip.Create("music", 44100, 1, 44100, true);
-			clip.SetData(Enumerable.Range(0, 44100).Select(i => i < 22050 ? 0f : (i / 50) % 2 == 0 ? 0.8f : -0.8f).ToArray(), 0);
-			sa.audioSource = new GameObject("Music").AddComponent<AudioSource>();
-			sa.audioSource.clip = clip;
-			var light = new GameObject("Light").AddComponent<SALightTrigger>();
-			var material = new GameObject("Panel").AddComponent<SAMaterialLerpTrigger>();
-			material.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-			material.from = new Material(Shader.Find("Standard")) { color = Color.black };
-			material.to = new Material(Shader.Find("Standard")) { color = Color.white };
-			var d = Dancer();
-			d.SetActive(true);
-			d.AddComponent<SAAnimatorTransitionTrigger>().parameterName = "danceSpeed";
-			d.AddComponent<SAAnimatorModifier>();
-			var animator = d.GetComponent<Animator>();
-			sa.audioSource.Play();
-			Engine.Run(0.4f);
-			Assert.Equal(0f, animator.speed);
-			Assert.Equal(1f, light.GetComponent<Light>().intensity);
-			Assert.Equal(1f, animator.GetFloat("danceSpeed"));
+			PlayerPrefs.SetInt("introduction", 0);
+			Engine.LoadScene(Player.Program.TitleScene);
+			Engine.Run(1f);
+			Engine.LoadScene("equalizerW");
+			Engine.Run(3f);
+			Assert.Equal(new[] { Shader.Find("Standard") }, Prop<DependanceShaders>("Shaders").shaderList);
+			InProcess.Do("key UpArrow; key RightArrow");
+			Near(new Vector3(0.1f, 0f, 0.1f), Prop("Debug").transform.position);
+			var bounds = Prop<TestBounds>("Debug/Bounds");
+			Near(new Vector3(0.1f, 0f, 0.1f), bounds.boundsA.center);
+			Assert.Equal(Vector3.one, bounds.actualSize);
+			Assert.False(Prop<Renderer>("Debug/Capsule").enabled);   // no dancer yet at its first frame: it stays off
 
-			Engine.Run(0.3f);
-			Assert.Equal(0.8f, animator.speed, 2);
-			Assert.Equal(0.8f, light.GetComponent<Light>().intensity, 2);
-			Assert.Equal(0.8f, material.GetComponent<Renderer>().material.color.g, 2);
-			Assert.Equal(0.8f, animator.GetFloat("danceSpeed"), 2);
+			InProcess.Do("click Console:False; click Error");
+			Engine.Frame();
+			Assert.Contains("Log:0", GUI.LastTexts);                  // the test button's error, under the console's Error filter
+			InProcess.Do("tap " + (Screen.width - 50) + " " + (Screen.height - 150) + "; click Warning");
+			Engine.Frame();
+			Assert.Equal(new[] { "Log:1", "Log:2" }, GUI.LastTexts.Where(t => t.StartsWith("Log:")));
+
+			var shop = Prop("Menu_Extension_Panel/Shop_ScrollView").transform;
+			Assert.Equal(new[] { "item0 Bulldog select_Bulldog" }, shop.Cast<Transform>().Select(t => t.name + " " + t.GetComponentInChildren<UILabel>(true).text + " " + t.GetComponent<UISprite>().spriteName));
+			InProcess.Do("click BT_MENU_btn; wait 1");
+			var dancers = Prop<ScrollBanner>("Dancer_ScrollView");
+			int page = dancers.nowBanner;
+			var next = Prop("Dancer_Next_btn");
+			next.SendMessage("OnPress", true);                          // as UICamera presses it (the placeholder banners lie over the arrow)
+			Engine.Run(2f);
+			next.SendMessage("OnPress", false);
+			Engine.Run(1f);
+			Assert.Equal(page + 2, dancers.nowBanner);
+
+			Engine.LoadScene("Live");
+			Engine.Run(1f);
+			var body = Formation.sharedInstance.GetComponentInChildren<CapsuleCollider>();
+			Near(body.transform.position + body.transform.rotation * body.center, Prop("Debug/Capsule").transform.position);
+			Assert.True(Prop<Renderer>("Debug/Capsule").enabled);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}

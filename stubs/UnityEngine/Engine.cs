@@ -77,6 +77,7 @@ namespace UnityEngine
 			StepRoutines(false);
 			PreLateUpdate?.Invoke();
 			foreach (var mb in Live()) if (Runs(mb)) Call(mb, "LateUpdate");
+			Render();
 			GUI.BeginFrame();
 			foreach (var mb in Live()) if (Runs(mb)) Call(mb, "OnGUI");
 			GUI.EndFrame();
@@ -99,6 +100,14 @@ namespace UnityEngine
 		public static void ApplicationPause(bool paused)
 		{
 			foreach (var mb in Live()) if (!mb.m_Destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnApplicationPause", paused);
+		}
+
+		/// <summary>Each enabled camera renders, by depth (nothing is drawn): the scripts on its object get OnPreRender, then OnPostRender.</summary>
+		static void Render()
+		{
+			foreach (var camera in Object.FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled).OrderBy(c => c.depth))
+				foreach (var message in new[] { "OnPreRender", "OnPostRender" })
+					foreach (var mb in camera.GetComponents<MonoBehaviour>()) if (Runs(mb)) Call(mb, message);
 		}
 
 		/// <summary>Runs frames for the given simulated seconds.</summary>

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): the immediate-mode GUI. Nothing is drawn; a button returns
-// true in the frame after the host's "click" command names its caption, and labels are kept so that the
-// host can show what the screen would say.
+// true in the frame after the host's "click" command names its caption (each button that shows it), or when
+// a finger taps within its rect, and labels are kept so that the host can show what the screen would say.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -35,6 +36,7 @@ namespace UnityEngine
 	{
 		static string s_PendingClick, s_ActiveClick;
 		static bool s_Clicked;
+		static Rect? s_Hot;
 		static readonly List<string> s_Texts = new List<string>(), s_LastTexts = new List<string>();
 		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
 		public static bool enabled = true;
@@ -47,26 +49,43 @@ namespace UnityEngine
 		public static bool LastClickHandled { get; private set; }
 		/// <summary>The texts that the last frame's GUI showed (buttons and labels).</summary>
 		public static IList<string> LastTexts { get { return s_LastTexts.AsReadOnly(); } }
-		internal static void BeginFrame() { s_ActiveClick = s_PendingClick; s_PendingClick = null; s_Clicked = false; s_Texts.Clear(); }
+		internal static void BeginFrame()
+		{
+			s_ActiveClick = s_PendingClick; s_PendingClick = null; s_Clicked = false; s_Texts.Clear();
+			if (Input.touches.Any(t => t.fingerId == 0 && t.phase == TouchPhase.Began)) s_Hot = null;
+		}
 		internal static void EndFrame()
 		{
 			if (s_ActiveClick != null) LastClickHandled = s_Clicked;
 			s_ActiveClick = null;
 			s_LastTexts.Clear(); s_LastTexts.AddRange(s_Texts);
 		}
-		internal static void Clear() { s_PendingClick = s_ActiveClick = null; s_Texts.Clear(); s_LastTexts.Clear(); LastClickHandled = false; }
-		internal static bool Press(string caption)
+		internal static void Clear() { s_PendingClick = s_ActiveClick = null; s_Hot = null; s_Texts.Clear(); s_LastTexts.Clear(); LastClickHandled = false; }
+		internal static bool Press(string caption, Rect? position = null)
 		{
 			s_Texts.Add(caption);
-			if (s_ActiveClick != null && s_ActiveClick == caption && enabled && !s_Clicked) { s_Clicked = true; return true; }
+			if (!enabled) return false;
+			if (s_ActiveClick != null && s_ActiveClick == caption) { s_Clicked = true; return true; }
+			return position.HasValue && Tapped(position.Value);
+		}
+		/// <summary>The first finger as IMGUI's mouse (GUI space has y from the top): down within the rect makes the button hot, up within the hot button presses it.</summary>
+		static bool Tapped(Rect position)
+		{
+			foreach (var t in Input.touches)
+			{
+				if (t.fingerId != 0) continue;
+				bool inside = position.Contains(new Vector2(t.position.x, Screen.height - t.position.y));
+				if (t.phase == TouchPhase.Began && inside) s_Hot = position;
+				else if (t.phase == TouchPhase.Ended && s_Hot == position) return inside;
+			}
 			return false;
 		}
 		internal static void Show(string text) { s_Texts.Add(text); }
 
-		public static bool Button(Rect position, string text) { return Press(text); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Press(text); }
-		public static bool Button(Rect position, GUIContent content) { return Press(content.text); }
-		public static bool Button(Rect position, Texture image) { return Press(image != null ? image.name : ""); }
+		public static bool Button(Rect position, string text) { return Press(text, position); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Press(text, position); }
+		public static bool Button(Rect position, GUIContent content) { return Press(content.text, position); }
+		public static bool Button(Rect position, Texture image) { return Press(image != null ? image.name : "", position); }
 		public static void Label(Rect position, string text) { Show(text); }
 		public static void Label(Rect position, string text, GUIStyle style) { Show(text); }
 		public static void Label(Rect position, GUIContent content) { Show(content.text); }
