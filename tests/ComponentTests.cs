@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -34,13 +35,6 @@ namespace Tests
 			return d;
 		}
 
-		static void Dance(GameObject dancer)
-		{
-			var a = dancer.GetComponent<Animator>();
-			a.SetBool("isDance", true);
-			a.Play("Dance");
-		}
-
 		static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.001f, expected + " != " + actual); }
 
 		static Camera MainCamera(Vector3 position)
@@ -51,56 +45,101 @@ namespace Tests
 			return cam;
 		}
 
-		[Fact]
-		public void ATailHangsToTheGroundAndBendsWhenItsRootMoves()
-		{
-			InProcess.Start();
-			var d = Dancer();
-			var body = new GameObject("Body").AddComponent<SkinnedMeshRenderer>();
-			body.transform.parent = d.transform;
-			d.AddComponent<Appearance>();
-			var root = Bone("Tail", d.transform.Find("Hips"), 0, -0.05f, -0.1f);
-			var bones = new[] { root, Bone("Tail1", root, 0, 0, -0.3f) };
-			var tip = Bone("Tail2", bones[1], 0, 0, -0.3f);
-			var tail = bones.Select((b, i) => { var t = b.gameObject.AddComponent<TailBone>(); t.child = i == 0 ? bones[1] : tip; t.boneAxis = new Vector3(0, 0, -1); t.ratio = 1f; return t; }).ToArray();
-			d.AddComponent<TailManager>().tailBones = tail;
-			var shape = d.AddComponent<TailBlendShape>();
-			shape.meshRenderer = body; shape.target = tip; shape.ground = 0.2f; shape.ratio = 100f;
-			d.SetActive(true);
-			Engine.Run(6f);
-			Assert.InRange(tip.position.y, 0.05f, 0.12f);
-			Assert.True(body.GetBlendShapeWeight(0) > 5f);
+		static Formation F { get { return Formation.sharedInstance; } }
 
-			d.transform.position = new Vector3(1f, 0f, 0f);
+		/// <summary>The formation of a character chosen as the menu chooses it, after some seconds of frames.</summary>
+		static GameObject[] Choose(string key, float seconds = 1f)
+		{
+			F.SendMessage("SetMainCharacterKey", key);
+			F.SendMessage("SetFormation", FormationFlag.UpdateDancer);
+			Engine.Run(seconds);
+			return F.dancers;
+		}
+
+		/// <summary>Shakes the formation on (each shake draws the dancers' looks again) until done holds.</summary>
+		static GameObject[] ShakeUntil(System.Func<GameObject[], bool> done)
+		{
+			var d = F.dancers;
+			for (int seed = 0; !done(d) && seed < 50; seed++)
+			{
+				Random.InitState(seed);
+				F.SendMessage("SetFormationShake");
+				Engine.Run(1f);
+				d = F.dancers;
+			}
+			Assert.True(done(d));
+			return d;
+		}
+
+		static Renderer Body(GameObject dancer) { return dancer.transform.Find("Body").GetComponent<Renderer>(); }
+
+		static bool Shows(GameObject dancer, string part) { return dancer.transform.Find(part).gameObject.activeSelf; }
+
+		[Fact]
+		public void ATailHangsPressesItsBlendShapesAndBendsWhenItsRootMoves()
+		{
+			using (var server = new ServerRun("[{\"app_code\":\"Bulldog0000\"}]"))
+			{
+				InProcess.Stage(serverUrl: server.Url);
+				// the rented Bulldog: its tail stands out behind and bends when its root moves; a shake may draw its fat body, heavier while idle
+				RentalDancerManager.sharedInstance.SetRentalActive("Bulldog0000");
+				var dog = Choose("Bulldog0000", 3f)[0];
+				var end = dog.transform.Find("Tail/Tail1/TailEnd");
+				Assert.True(dog.transform.Find("Tail").position.z - end.position.z > 0.25f);
+				dog.transform.position += Vector3.right;
+				Engine.Frame();
+				Assert.True(end.position.x < dog.transform.position.x - 0.1f);
+				dog = ShakeUntil(d => d[0].GetComponent<Appearance>().actualScale.x > 1f)[0];
+				Assert.Equal(80f, ((SkinnedMeshRenderer)Body(dog)).GetBlendShapeWeight(0));
+			}
+
+			// the Parakeet's tail: while it pops in, the tip low by the floor presses the body's first blend shape
+			var p = Choose("Parakeet0000")[0];
+			Transform root = p.transform.Find("Tail"), tip = root.Find("Tail1/TailEnd");
+			var body = (SkinnedMeshRenderer)Body(p);
+			Assert.True(body.GetBlendShapeWeight(0) > 10f);
+			// the thorns' shapes rise and fall at random while the tip turns
+			float turn = tip.localEulerAngles.z;
+			var thorns = Enumerable.Range(0, 30).Select(i => { Engine.Frame(); return body.GetBlendShapeWeight(2); }).ToArray();
+			Assert.True(thorns.Distinct().Count() > 10 && thorns.Max() > 50f && thorns.All(w => w >= 0f && w <= 100f));
+			Assert.Equal(90f, Mathf.DeltaAngle(turn, tip.localEulerAngles.z), 1);
+			Engine.Run(2f);
+			Assert.True(tip.position.y < root.position.y - 0.1f);
+
+			// dancing, each frame starts from the rest pose: the tail stands out behind, and bends when its root moves
+			InProcess.Do("click PLAY_PLAY_btn; wait 1");
+			Assert.True(root.position.z - tip.position.z > 0.25f);
+			Assert.True(body.GetBlendShapeWeight(0) < 1f);
+			p.transform.position += Vector3.right;
 			Engine.Frame();
-			Assert.True(tip.position.x < 0.5f);
+			Assert.True(tip.position.x < p.transform.position.x - 0.1f);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
 		[Fact]
 		public void LipBonesOpenAndCloseWhileDancing()
 		{
-			InProcess.Start();
-			var d = Dancer();
-			var head = d.transform.Find("Hips/Head");
-			var lips = d.AddComponent<LipSynching>();
-			lips.upperLip = Bone("UpperLip", head, 0, 0.02f, 0.1f); lips.lowerLip = Bone("LowerLip", head, 0, -0.02f, 0.1f);
-			var beak = d.AddComponent<LipSynching2>();
-			beak.upperLip = Bone("UpperBeak", head, 0, 0.02f, 0.1f); beak.lowerLip = Bone("LowerBeak", head, 0, -0.02f, 0.1f);
-			d.SetActive(true);
-			Engine.Run(1f);
-			Assert.Equal(Quaternion.identity, lips.lowerLip.localRotation);
-
-			Dance(d);
-			var angles = Enumerable.Range(0, 60).Select(i =>
+			// a loud song, so that the dancers' animators run
+			string song = Path.Combine(InProcess.Start(), "loud.mp3");
+			Mp3.Write(song, 8f, true);
+			PlayerPrefs.SetInt("introduction", 0);
+			Engine.LoadScene("equalizerW");
+			Engine.Run(3f);
+			PlayManager.sharedInstance.SetURL("file://" + song);
+			PlayManager.sharedInstance.StartCoroutine(PlayManager.sharedInstance.LoadAudioClip());
+			InProcess.Frames(2);
+			PlayManager.sharedInstance.Play();
+			foreach (var (key, upper, lower) in new[] { ("Frog0000", "UpperLip", "LowerLip"), ("Parakeet0000", "UpperBeak", "LowerBeak") })
 			{
-				Engine.Frame();
-				return new[] { lips.upperLip, lips.lowerLip, beak.upperLip, beak.lowerLip }.Select(t => Mathf.Round(Mathf.DeltaAngle(0f, t.localEulerAngles.y))).ToArray();
-			}).ToArray();
-			foreach (int k in new[] { 0, 2 })
-			{
-				Assert.Contains(angles, a => a[k] == -5f && a[k + 1] == 5f);
-				Assert.Contains(angles.Skip(30), a => a[k] == 0f && a[k + 1] == 0f);
+				var d = Choose(key)[0];
+				Transform[] lips = { d.transform.Find(upper), d.transform.Find(lower) };
+				var angles = Enumerable.Range(0, 45).Select(i =>
+				{
+					Engine.Frame();
+					return lips.Select(t => Mathf.Round(Mathf.DeltaAngle(0f, t.localEulerAngles.y))).ToArray();
+				}).ToArray();
+				Assert.Contains(angles, a => a[0] == -5f && a[1] == 5f);
+				Assert.Contains(angles.Skip(20), a => a[0] == 0f && a[1] == 0f);
 			}
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
@@ -108,61 +147,67 @@ namespace Tests
 		[Fact]
 		public void FeetAndLowHandsAreHeldByIKAndTheHeadTurnsToTheCameraAfterACut()
 		{
-			InProcess.Start();
-			var cam = MainCamera(new Vector3(0f, 1f, 4f));
-			var sequencer = new GameObject("CameraSequencer").AddComponent<CameraSequencer>();
-			var d = Dancer();
-			var feet = d.AddComponent<FootIKController>();
-			feet.leftFoot = d.transform.Find("Hips/LeftFoot"); feet.rightFoot = d.transform.Find("Hips/RightFoot");
-			d.AddComponent<HandIKController>().thickness = 1.1f;
-			var face = d.AddComponent<FaceTrackCamera>();
-			face.probably = 100;
-			d.SetActive(true);
-			d.transform.position = new Vector3(0f, 0.2f, 0f);
-			Engine.Run(0.5f);
-			var a = d.GetComponent<Animator>();
-			Assert.Equal(new Vector3(-0.1f, 0f, 0f), a.GetIKPosition(AvatarIKGoal.LeftFoot));
+			InProcess.Stage();
+			var crab = Choose("Crab0000")[0];
+			var a = crab.GetComponent<Animator>();
+			crab.transform.position = new Vector3(0f, -0.5f, 0f);
+			Engine.Frame();
+			foreach (var side in new[] { "Left", "Right" })
+			{
+				var foot = a.GetBoneTransform(side == "Left" ? HumanBodyBones.LeftFoot : HumanBodyBones.RightFoot).position;
+				var hand = a.GetBoneTransform(side == "Left" ? HumanBodyBones.LeftHand : HumanBodyBones.RightHand).position;
+				Assert.Equal(new Vector3(foot.x, 0f, foot.z), a.GetIKPosition(side == "Left" ? AvatarIKGoal.LeftFoot : AvatarIKGoal.RightFoot));
+				Assert.Equal(new Vector3(hand.x, 0.1f, hand.z), a.GetIKPosition(side == "Left" ? AvatarIKGoal.LeftHand : AvatarIKGoal.RightHand));
+			}
 			Assert.Equal(1f, a.GetIKPositionWeight(AvatarIKGoal.RightFoot));
-			Assert.Equal(new Vector3(0.4f, 1.1f, 0f), a.GetIKPosition(AvatarIKGoal.RightHand));
-			Assert.Equal(0f, a.lookAtWeight);
 
-			sequencer.mode = CameraSequencer.CameraSequencerMode.Sequence;
-			sequencer.current = 1;
-			Engine.Run(0.5f);
-			Assert.Equal(cam.transform.position, a.lookAtPosition);
+			// the shots move on while the music plays
+			InProcess.Click("PLAY_PLAY_btn");
+			for (int i = 0; i < 600 && a.lookAtWeight <= 0.3f; i++) Engine.Frame();
+			Assert.True(Vector3.Distance(Camera.main.transform.position, a.lookAtPosition) < 0.1f);
 			Assert.True(a.lookAtWeight > 0.3f);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
 		[Fact]
-		public void ARagdollAppearanceDropsInFromTheTopOfTheViewAndGetsUpOnTheGround()
+		public void ADancerMayEnterWithItsOwnEffectAndDanceOrDropInAsARagdoll()
 		{
-			InProcess.Start();
-			MainCamera(new Vector3(0f, 1f, -4f));
-			var d = Dancer();
-			var hips = d.transform.Find("Hips");
-			var body = hips.gameObject.AddComponent<Rigidbody>();
-			hips.gameObject.AddComponent<SphereCollider>();
-			var ragdoll = d.AddComponent<RagdollHelper>();
-			d.AddComponent<AppearanceRagdoll>();
-			d.AddComponent<SADanceBaseModifier>();
-			d.SetActive(true);
-			Engine.Frame();
-			Assert.True(body.isKinematic);
+			InProcess.Stage();
+			// the thunder gods: Kami's own entrance effect above it, with its sound; Nari gets the stage's
+			var d = Choose("KamiNari0000", 0.5f);
+			var effects = GameObject.Find("Root Effect").transform.Cast<Transform>().ToArray();
+			Assert.Equal(new[] { "AppearanceSpecial1(Clone)", "Appearance(Clone)" }, effects.Select(t => t.name));
+			Assert.Equal(d[0].transform.position + new Vector3(0f, 1.5f, 0f), effects[0].position);
+			Assert.Equal("appearance_special1", Object.FindObjectOfType<SEManager>().GetComponent<AudioSource>().clip.name);
 
-			d.SendMessage("Prepare");
-			Assert.Equal(1f + 4f * Mathf.Tan(30f * Mathf.Deg2Rad), d.transform.position.y, 2);
+			// Fat Branevan dances Branevan's house in place of its catalogue's jazz
+			var fat = Choose("Branevan_Fat0000")[0];
+			Assert.Equal("d011_jazz01", ResourceData.GetCharacterDanceName("Branevan_Fat0000"));
+			Assert.Equal("d001_house01", ((AnimatorOverrideController)fat.GetComponent<Animator>().runtimeAnimatorController)["dance"].name);
+
+			// Branevan drops in limp from the top of the view and falls to the ground
+			var b = Choose("Branevan0000")[0];
+			var ragdoll = b.GetComponent<RagdollHelper>();
+			Transform hips = b.transform.Find("Hips"), head = hips.Find("Spine/Chest/Neck/Head");
 			Assert.True(ragdoll.ragdolled);
-			Assert.False(d.GetComponent<Animator>().enabled);
-			Assert.False(body.isKinematic);
+			Assert.True(b.transform.position.y > 2f);
+			Assert.False(b.GetComponent<Animator>().enabled);
+			Assert.False(hips.GetComponent<Rigidbody>().isKinematic);
+			// its head's joint only turns: the head keeps its place and a fast swing is damped
+			var skull = head.GetComponent<Rigidbody>();
+			head.localPosition += Vector3.up;
+			skull.velocity = Vector3.right;
+			Engine.Frame();
+			Assert.Equal(new Vector3(0f, 0.08f, 0f), head.localPosition);
+			Assert.True(skull.velocity.x < 1f);
+			Engine.Run(4f);
+			Assert.Equal(0f, b.transform.position.y);
 
-			hips.position = new Vector3(0f, 0.2f, 0f);
-			hips.rotation = Quaternion.Euler(-90f, 0f, 0f);
+			// getting up (nothing in the game asks it yet) gives it back to the animator
 			ragdoll.ragdolled = false;
 			Engine.Frame();
-			Assert.Equal(0f, d.transform.position.y);
-			Assert.True(body.isKinematic);
-			Assert.True(d.GetComponent<Animator>().GetBool("triggerGetUpFromBack"));
+			Assert.True(hips.GetComponent<Rigidbody>().isKinematic);
+			Assert.True(b.GetComponent<Animator>().GetBool("triggerGetUpFromBelly"));
 			Engine.Run(1f);
 			Assert.False(ragdoll.ragdolled);
 			Assert.Equal(0, Engine.ExceptionCount);
@@ -171,86 +216,95 @@ namespace Tests
 		[Fact]
 		public void ABoneChainFollowsItsReferenceAndStepsLeaveFootprints()
 		{
-			InProcess.Start();
-			var reference = new GameObject("Reference").transform;
-			var referenceChild = Bone("ReferenceChild", reference, 0, 1f);
-			var chains = new[] { new GameObject("Chain"), new GameObject("Chain2") };
-			chains[0].SetActive(false);
-			foreach (var c in chains) Bone("Child", c.transform, 0, 1f);
-			var interpolation = chains[0].AddComponent<InterpolationRotation>();
-			interpolation.reference = reference;
-			interpolation.Setup();
-			chains[0].SetActive(true);
-			chains[1].AddComponent<SlerpRotation>().reference = reference;
-			var footprint = new GameObject("Footprint");
-			footprint.transform.position = new Vector3(0f, -10f, 0f);
-			var d = Dancer();
-			d.AddComponent<CreateFootprint>().footprint = footprint;
-			d.SetActive(true);
-			Engine.Frame();
-			reference.localRotation = Quaternion.Euler(0f, 0f, 40f);
-			referenceChild.localRotation = Quaternion.Euler(0f, 0f, 20f);
+			InProcess.Stage();
+			// the Alpaca's right ear mirrors the left joint by joint; the tuft on its head follows the neck part way
+			var head = F.dancers[0].transform.Find("Hips/Spine/Chest/Neck/Head");
+			Transform left = head.Find("LeftEar"), right = head.Find("RightEar");
+			left.localRotation = Quaternion.Euler(0f, 10f, 20f);
+			left.GetChild(0).localRotation = Quaternion.Euler(0f, 0f, 30f);
+			head.parent.localRotation = Quaternion.Euler(30f, 0f, 0f);
 			Engine.Run(1f);
-			Assert.Equal(40f, chains[0].transform.localEulerAngles.z, 1);
-			Assert.Equal(20f, chains[0].transform.GetChild(0).localEulerAngles.z, 1);
-			Assert.InRange(chains[1].transform.localEulerAngles.z, 1f, 20f);
+			Assert.Equal(new[] { -10f, -20f, -30f }, new[] { right.localEulerAngles.y, right.localEulerAngles.z, right.GetChild(0).localEulerAngles.z }.Select(x => Mathf.Round(Mathf.DeltaAngle(0f, x))));
+			Assert.InRange(head.Find("Hair").localEulerAngles.x, 1f, 29f);
 
-			d.transform.position = new Vector3(0f, 0f, 1f);
+			// the crown of the Beetles' lead sits on its head
+			Choose("Beetle0000");
+			var lead = ShakeUntil(d => d[0].name.StartsWith("prefab_Beetle") && Shows(d[0], "Crown"))[0];
+			Near(lead.transform.Find("Hips/Spine/Chest/Neck/Head/CrownPoint").position, lead.transform.Find("Crown").position);
+
+			// a Crab stamps both feet as it comes in, and again where it steps to
+			var crab = Choose("Crab0000", 0f)[0];
 			Engine.Frame();
-			var prints = Object.FindObjectsOfType<Transform>().Where(t => t.name == "Footprint(Clone)").Select(t => t.position).OrderBy(p => p.x + p.z).ToArray();
-			Assert.Equal(new[] { new Vector3(-0.1f, 0.01f, 0f), new Vector3(0.1f, 0.01f, 0f), new Vector3(-0.1f, 0.01f, 1f), new Vector3(0.1f, 0.01f, 1f) }, prints);
+			crab.transform.position += new Vector3(0f, 0f, 1f);
+			Engine.Frame();
+			var prints = Object.FindObjectsOfType<Transform>().Where(t => t.name == "Footprint(Clone)").Select(t => t.position).OrderBy(p => p.z).ThenBy(p => p.x).ToArray();
+			Assert.Equal(4, prints.Length);
+			Assert.All(prints, p => Assert.Equal(0.01f, p.y));
+			Assert.Equal(new[] { 0f, 0f, 1f, 1f }, prints.Select(p => Mathf.Round(p.z)));
+			Assert.True(prints[0].x < 0f && prints[1].x > 0f);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
 		[Fact]
 		public void ADancersLooksAreDrawnFromItsSetsAndChangeWithTheDance()
 		{
-			InProcess.Start();
-			new GameObject("Dancers").AddComponent<Formation>();
-			var d = Dancer();
-			var body = new GameObject("Body").AddComponent<SkinnedMeshRenderer>();
-			body.transform.parent = d.transform;
-			var plain = new Material(Shader.Find("Standard")) { name = "plain" };
-			var shiny = new Material(Shader.Find("Standard")) { name = "shiny" };
-			body.sharedMaterials = new[] { plain, plain };
-			var appearance = d.AddComponent<Appearance>();
-			d.AddComponent<ChangeTexture>().textureSets = new[] { new TextureSet { material = plain, ratio = 0 }, new TextureSet { material = shiny, isSpecular = true } };
-			var scroll = d.AddComponent<ScrollNormal>();
-			var bodyType = d.AddComponent<ChangeBodyType>();
-			bodyType.meshRenderer = body;
-			bodyType.bodyTypes = new[] { new BodyTypeData { isFat = true, size = 1.2f } };
-			bodyType.bodyTypeBlends = new[] { new BodyTypeBlend { fat = 50f, fatIdle = 80f } };
-			var blink = d.AddComponent<AnimateTexture>();
-			blink.targetRenderer = body; blink.index = 1; blink.intervalMin = blink.intervalMax = 0.2f;
-			blink.animateTextureData = new[] { new AnimateTextureData { offset = new Vector2(0.5f, 0f), time = 0.2f } };
-			d.AddComponent<ShowController>().showEvents = new[] { new ShowEvent { t = 0.5f, isShow = false }, new ShowEvent { t = 1f, isShow = true } };
-			var eyes = new GameObject("Eyes");
-			eyes.transform.parent = d.transform;
-			eyes.SetActive(false);
-			var showEyes = d.AddComponent<ShowTyrannosaurusEyes>();
-			showEyes.eyes = eyes; showEyes.probability = 100;
-			var hand = d.transform.Find("Hips/LeftHand");
-			var star = Bone("Star", hand, 0, 0).gameObject.AddComponent<RotateElbowStar>();
-			d.SetActive(true);
-			Engine.Frame();
-			Assert.Equal("shiny", body.sharedMaterial.name);
-			Assert.Same(shiny, scroll.normalMaterial);
-			Assert.Equal(Vector3.one * 1.2f, appearance.actualScale);
-			Assert.Equal(80f, body.GetBlendShapeWeight(0));
-			Assert.True(eyes.activeSelf);
+			InProcess.Stage();
+			// from the menu a dancer takes its first set; a shake draws by the sets' ratios
+			var mimela = Choose("Mimela0000")[0];
+			Assert.Equal("Mimela_green", Body(mimela).sharedMaterial.name);
+			var spec = mimela.transform.Find("Specular");
+			Near((mimela.transform.Find("SpecularCamera").position - spec.position).normalized, spec.forward);
+			mimela = ShakeUntil(d => Body(d[0]).sharedMaterial.name == "Mimela_metallic")[0];
+			Assert.Same(Body(mimela).sharedMaterial, mimela.GetComponent<ScrollNormal>().normalMaterial);
 
-			appearance.isOver = true;
-			Dance(d);
-			Engine.Run(0.3f);
-			Assert.Equal(50f, body.GetBlendShapeWeight(0));
-			Assert.False(body.enabled);
-			Assert.Equal(new Vector2(0.5f, 0f), body.materials[1].GetTextureOffset("_MainTex"));
-			Engine.Run(0.5f);
-			Assert.True(body.enabled);
+			// the Parakeet's tyrannosaurus eyes: never when chosen from the menu, sometimes after a shake
+			Assert.False(Shows(Choose("Parakeet0000")[0], "TyrannosaurusEyes"));
+			ShakeUntil(d => Shows(d[0], "TyrannosaurusEyes"));
 
-			float spin = star.transform.localEulerAngles.x;
-			for (int i = 0; i < 10; i++) { hand.position += new Vector3(0.05f, 0f, 0f); Engine.Frame(); }
-			Assert.InRange(star.transform.localEulerAngles.x - spin, 9f, 10.1f);
+			Choose("Beetle0000");
+			var shell = Body(ShakeUntil(d => Body(d[0]).sharedMaterial.shader.name == "Bumped Specular")[0]).sharedMaterial;
+			Assert.Equal(new[] { "Beetle_black", "Beetle_normal" }, new[] { "_MainTex", "_BumpMap" }.Select(t => shell.GetTexture(t).name));
+
+			Assert.Equal(new[] { "Banana_Peeled_flesh", "Banana_Peeled_peel" }, Body(Choose("Banana_Peeled0000")[0]).sharedMaterials.Select(m => m.name));
+			ShakeUntil(d => Body(d[0]).sharedMaterials[1].name == "Banana_Peeled_peel_spotted");
+
+			// a banana's sticker: the set's mark, shown on some bananas only
+			var banana = Choose("Banana_NonPeeled0000")[0];
+			Assert.Equal(new[] { "Banana_yellow", "Banana_sticker" }, new[] { Body(banana).sharedMaterial.name, banana.transform.Find("Sticker").GetComponent<Projector>().material.name });
+			var bunch = ShakeUntil(d => d.Length > 5);
+			Assert.True(bunch.Any(x => Shows(x, "Sticker")) && bunch.Any(x => !Shows(x, "Sticker")));
+
+			// the Konnyaku's wet sheen: its body's normal map wobbles
+			var wet = Body(Choose("KonnyakuL0000")[0]).sharedMaterial;
+			var wobble = Enumerable.Range(0, 10).Select(i => { Engine.Frame(); return wet.GetTextureOffset("_BumpMap"); }).ToArray();
+			Assert.True(wobble.Distinct().Count() == 10 && wobble.All(o => Mathf.Abs(o.x) <= 0.05f && Mathf.Abs(o.y) <= 0.05f));
+
+			// the heart side of Heart Branevan's body takes the texture's next tile
+			var uv = ((SkinnedMeshRenderer)Body(Choose("Branevan_Heart0000")[0])).sharedMesh.uv;
+			Assert.True(uv[0].x > 1f && uv[0].x % 1f == 0.25f && uv[1].x == 0.75f);
+
+			// the Frog blinks
+			var frog = Body(Choose("Frog0000")[0]);
+			for (int i = 0; i < 180 && frog.materials[0].GetTextureOffset("_MainTex") == Vector2.zero; i++) Engine.Frame();
+			Assert.Equal(new Vector2(0.5f, 0f), frog.materials[0].GetTextureOffset("_MainTex"));
+
+			// the Compass's elbow star spins with the elbow's speed as it pops in
+			var star = Choose("Compass0000")[0].transform.Find("Hips/Spine/Chest/LeftShoulder/LeftUpperArm/LeftLowerArm/ElbowStar");
+			float spin = star.localEulerAngles.x;
+			InProcess.Frames(10);
+			Assert.InRange(star.localEulerAngles.x - spin, 9f, 10.1f);
+
+			// Nari flickers like lightning as each dance starts, once it has popped in (skipped here, as the introduction skips it)
+			var nari = Choose("KamiNari0000")[1];
+			nari.SendMessage("Skip");
+			InProcess.Click("PLAY_PLAY_btn");
+			var shown = new System.Collections.Generic.List<bool>();
+			for (int i = 0; i < 150; i++)
+			{
+				Engine.Frame();
+				if (shown.Count == 0 || shown.Last() != Body(nari).enabled) shown.Add(Body(nari).enabled);
+			}
+			Assert.Equal(new[] { true, false, true, false, true }, shown);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
