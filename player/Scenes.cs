@@ -148,13 +148,13 @@ namespace Player
 
 		/// <summary>
 		/// The debug tools: the on-screen console with its button (the GUI button "Console:False"), its test buttons, the
-		/// touch logger, the arrow keys that move the Debug object, a capsule fitted to the first dancer's collider, a
-		/// collider's measured bounds (on the Ignore Raycast layer, out of the taps' way), and the memory overlay, which
-		/// keeps its object across loads (DontDestroyOnLoad), so it is made once.
+		/// touch logger, a capsule fitted to the first dancer's collider, a collider's measured bounds (on the Ignore
+		/// Raycast layer, out of the taps' way), and the memory overlay, which keeps its object across loads
+		/// (DontDestroyOnLoad), so it is made once.
 		/// </summary>
 		static void BuildDebug()
 		{
-			var debug = Add("Debug", typeof(GUIConsole), typeof(GUIConsoleButton), typeof(DebugTouch), typeof(GUIConsoleTest), typeof(DebugDancer));
+			var debug = Add("Debug", typeof(GUIConsole), typeof(GUIConsoleButton), typeof(DebugTouch), typeof(GUIConsoleTest));
 			var capsule = Add("Capsule", typeof(MeshRenderer), typeof(TestCapsule));
 			capsule.GetComponent<TestCapsule>().isVisible = true;
 			capsule.transform.parent = debug.transform;

@@ -9,41 +9,7 @@ namespace Tests
 	[Collection("engine")]
 	public class ComponentTests
 	{
-		static Transform Bone(string name, Transform parent, float x, float y, float z = 0f)
-		{
-			var t = new GameObject(name).transform;
-			t.parent = parent;
-			t.localPosition = new Vector3(x, y, z);
-			return t;
-		}
-
-		/// <summary>An inactive dancer (activate it once its parts are set): humanoid bones and the dancers' animator controller.</summary>
-		static GameObject Dancer()
-		{
-			var d = new GameObject("Dancer");
-			d.SetActive(false);
-			var hips = Bone("Hips", d.transform, 0, 0.5f);
-			Bone("Head", hips, 0, 0.4f);
-			foreach (var side in new[] { "Left", "Right" })
-			{
-				float x = side == "Left" ? -0.1f : 0.1f;
-				Bone(side + "UpperArm", hips, x, 0.3f);
-				Bone(side + "Hand", hips, 4 * x, 0.3f);
-				Bone(side + "Toes", Bone(side + "Foot", hips, x, -0.45f), 0, -0.03f, 0.06f);
-			}
-			d.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animation/Dancer");
-			return d;
-		}
-
 		static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.001f, expected + " != " + actual); }
-
-		static Camera MainCamera(Vector3 position)
-		{
-			var cam = new GameObject("Main Camera").AddComponent<Camera>();
-			cam.tag = "MainCamera";
-			cam.transform.position = position;
-			return cam;
-		}
 
 		static Formation F { get { return Formation.sharedInstance; } }
 
@@ -415,7 +381,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// From the title on, the shaders are kept; the stage's debug tools move with the arrow keys, measure a collider and fit a capsule
+		/// From the title on, the shaders are kept; the arrow keys move the Alpaca, the stage's debug tools measure a collider and fit a capsule
 		/// to a dancer that was there first; the console's test buttons answer a tap at their place and a click of a caption that the
 		/// console's filters show too; the HUD's dancer arrows repeat while held and the rental panel lists the shop's dancers.
 		/// </summary>
@@ -429,10 +395,12 @@ namespace Tests
 			Engine.LoadScene("equalizerW");
 			Engine.Run(3f);
 			Assert.Equal(new[] { Shader.Find("Standard") }, Prop<DependanceShaders>("Shaders").shaderList);
+			var alpaca = Formation.sharedInstance.dancers[0].transform;
+			Vector3 start = alpaca.position;
 			InProcess.Do("key UpArrow; key RightArrow");
-			Near(new Vector3(0.1f, 0f, 0.1f), Prop("Debug").transform.position);
+			Assert.True(Vector3.Distance(start + new Vector3(0.1f, 0f, 0.1f), alpaca.position) < 0.01f);
 			var bounds = Prop<TestBounds>("Debug/Bounds");
-			Near(new Vector3(0.1f, 0f, 0.1f), bounds.boundsA.center);
+			Near(Vector3.zero, bounds.boundsA.center);
 			Assert.Equal(Vector3.one, bounds.actualSize);
 			Assert.False(Prop<Renderer>("Debug/Capsule").enabled);   // no dancer yet at its first frame: it stays off
 

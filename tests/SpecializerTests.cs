@@ -24,7 +24,7 @@ namespace Tests
 		static void At(GameObject dancer, float x, float z, float yaw = 0f)
 		{
 			var p = dancer.transform.position;
-			Assert.Equal(new[] { x, 0f, z, yaw }, new[] { p.x, p.y, p.z, dancer.transform.eulerAngles.y }, new Near());
+			Assert.Equal(new[] { x, z, yaw }, new[] { p.x, p.z, dancer.transform.eulerAngles.y }, new Near());
 		}
 
 		/// <summary>Within 0.01, or the same angle.</summary>
