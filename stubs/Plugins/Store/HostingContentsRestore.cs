@@ -8,6 +8,7 @@ public class HostingContentsRestore : MonoBehaviour
 {
 	void LateUpdate()
 	{
-		BroadcastMessage("SetCheckedRestoreHostingContents", SendMessageOptions.DontRequireReceiver);
+		foreach (Transform dancer in transform)
+			dancer.SendMessage("SetCheckedRestoreHostingContents", SendMessageOptions.DontRequireReceiver);
 	}
 }
