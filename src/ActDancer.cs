@@ -72,8 +72,8 @@ public class ActDancer : MonoBehaviour {
 
     IEnumerator StartDancer()
     {
-        // Waits while Appearance stays enabled; finishes at once without a ragdoll helper or
-        // Appearance.
+        // Waits while Appearance stays enabled, then lets a ragdoll dancer get up; finishes at
+        // once without a ragdoll helper.
         if (ragdollHelper != null) {
             Appearance appearance = this.GetComponent<Appearance>();
             if (appearance != null) {
@@ -81,6 +81,7 @@ public class ActDancer : MonoBehaviour {
                     yield return null;
                 }
             }
+            getupTime = Time.time;
         }
     }
 

@@ -91,10 +91,7 @@ namespace Tests
 			PlayerPrefs.SetInt("introduction", 0);
 			Engine.LoadScene("equalizerW");
 			Engine.Run(3f);
-			PlayManager.sharedInstance.SetURL("file://" + song);
-			PlayManager.sharedInstance.StartCoroutine(PlayManager.sharedInstance.LoadAudioClip());
-			InProcess.Frames(2);
-			PlayManager.sharedInstance.Play();
+			InProcess.PlaySong(song);
 			foreach (var (key, upper, lower) in new[] { ("Frog0000", "UpperLip", "LowerLip"), ("Parakeet0000", "UpperBeak", "LowerBeak") })
 			{
 				var d = Choose(key)[0];
@@ -169,13 +166,22 @@ namespace Tests
 			Engine.Run(4f);
 			Assert.Equal(0f, b.transform.position.y);
 
-			// getting up (nothing in the game asks it yet) gives it back to the animator
-			ragdoll.ragdolled = false;
+			// while a song plays: once its appearance is over it gets up, back to the animator, and dances to the song
+			string song = Path.Combine(Application.persistentDataPath, "loud.mp3");
+			Mp3.Write(song, 60f, true);
+			InProcess.PlaySong(song);
+			var animator = b.GetComponent<Animator>();
+			for (int i = 0; i < 3000 && !animator.enabled; i++) Engine.Frame();
+			Assert.False(b.GetComponent<Appearance>().enabled);
 			Engine.Frame();
 			Assert.True(hips.GetComponent<Rigidbody>().isKinematic);
-			Assert.True(b.GetComponent<Animator>().GetBool("triggerGetUpFromBelly"));
-			Engine.Run(1f);
+			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("GetUpFromBelly"));
+			Engine.Run(2f);
+			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Dance"));
+			Engine.Run(3f);
+			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Dance"));
 			Assert.False(ragdoll.ragdolled);
+			Assert.True(animator.speed * animator.GetFloat("danceSpeed") > 0.5f);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 

@@ -61,6 +61,16 @@ namespace Tests
 		}
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+
+		/// <summary>The player loads the song from its file and plays it.</summary>
+		public static void PlaySong(string file)
+		{
+			var pm = PlayManager.sharedInstance;
+			pm.SetURL("file://" + file);
+			pm.StartCoroutine(pm.LoadAudioClip());
+			Frames(2);
+			pm.Play();
+		}
 	}
 
 	/// <summary>The game server stand-in, started on a free loopback port with a products file.</summary>

@@ -15,15 +15,6 @@ namespace Tests
 			return a.speed * a.GetFloat("danceSpeed");
 		}
 
-		static void PlaySong(string file)
-		{
-			var pm = PlayManager.sharedInstance;
-			pm.SetURL("file://" + file);
-			pm.StartCoroutine(pm.LoadAudioClip());
-			InProcess.Frames(2);
-			pm.Play();
-		}
-
 		[Fact]
 		public void LouderMusicMakesTheDancersDanceFasterAndStoppingPausesThem()
 		{
@@ -41,7 +32,7 @@ namespace Tests
 			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Dance"));
 			float silent = DanceSpeed(dancer);
 
-			PlaySong(loud);
+			InProcess.PlaySong(loud);
 			Engine.Run(1f);
 			Assert.True(DanceSpeed(dancer) > silent + 0.5f);
 

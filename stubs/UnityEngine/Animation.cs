@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Animator with a plain state machine (states with tags,
-// lengths and animation events, parameters, trigger and exit-time transitions, cross-fades), humanoid bones
-// found as child objects named after HumanBodyBones, IK goals kept, and OnAnimatorIK sent each frame.
+// lengths and animation events, parameters, entry, trigger and exit-time transitions, cross-fades; enabled
+// again, it starts anew at its entry), humanoid bones found as child objects named after HumanBodyBones,
+// IK goals kept, and OnAnimatorIK sent each frame.
 // No pose is computed: the blank placeholder rigs have nothing to move.
 using System;
 using System.Collections.Generic;
@@ -93,7 +94,7 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimatorTransition
 	{
-		public string from = "";           // "" or "*" = any state
+		public string from = "";           // "" or "*" = any state; "Entry" = where the machine is entered
 		public string to = "";
 		public string trigger = "";        // a trigger or bool parameter that must be set
 		public string ifNot = "";          // a bool parameter that must be clear
@@ -200,6 +201,7 @@ namespace UnityEngine
 		readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 		readonly HashSet<string> m_Triggers = new HashSet<string>();
 		AnimatorState m_Current, m_Next, m_Entered;
+		bool m_AtEntry;
 		float m_Time, m_NextTime;           // normalised times
 		float m_FadeTime, m_FadeDuration;
 		readonly Vector3[] m_IKPos = new Vector3[4];
@@ -250,8 +252,10 @@ namespace UnityEngine
 		{
 			if (m_Current != null || Root == null) return;
 			m_Current = FindState(Root.defaultState) ?? Root.states.FirstOrDefault();
-			m_Time = 0f;
+			m_Time = 0f; m_AtEntry = true;
 		}
+		/// <summary>As Unity: an Animator enabled again starts its state machine anew, at its entry.</summary>
+		internal void Reenter() { m_Current = null; m_Next = null; m_Entered = null; }
 
 		// ------------------------------------------------------------ parameters
 		AnimatorControllerParameter Declared(string name) { var r = Root; return r == null ? null : r.parameters.FirstOrDefault(p => p.name == name); }
@@ -309,7 +313,7 @@ namespace UnityEngine
 		void PlayState(AnimatorState s, string name, float normalizedTime)
 		{
 			if (s == null) { Debug.LogWarning("Animator.Play: state " + name + " could not be found"); return; }
-			m_Current = s; m_Next = null; m_Entered = null;
+			m_Current = s; m_Next = null; m_Entered = null; m_AtEntry = false;
 			m_Time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
 		}
 		public void CrossFade(string stateName, float normalizedDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -326,6 +330,7 @@ namespace UnityEngine
 		{
 			if (s == null) { Debug.LogWarning("Animator.CrossFade: state " + name + " could not be found"); return; }
 			EnsureState();
+			m_AtEntry = false;
 			if (m_Current == null || duration <= 0f) { PlayState(s, name, startTime); return; }
 			m_Next = s; m_NextTime = float.IsNegativeInfinity(startTime) ? 0f : startTime;
 			m_FadeTime = 0f; m_FadeDuration = duration;
@@ -366,6 +371,13 @@ namespace UnityEngine
 		{
 			EnsureState();
 			if (m_Current == null) return;
+			if (m_AtEntry)
+			{
+				// the first entry transition whose condition holds picks the state, else the default stays
+				m_AtEntry = false;
+				var entry = Root.transitions.FirstOrDefault(t => t.from == "Entry" && Holds(t));
+				if (entry != null) PlayState(FindState(entry.to), entry.to, 0f);
+			}
 			float d = dt * speed;
 			if (m_Next != null)
 			{
@@ -415,22 +427,27 @@ namespace UnityEngine
 				bool any = t.from == "" || t.from == "*";
 				if (!any && t.from != m_Current.name) continue;
 				if (any && t.to == m_Current.name) continue;
-				bool ok = true;
-				if (!string.IsNullOrEmpty(t.trigger))
-				{
-					object b;
-					ok = m_Triggers.Contains(t.trigger) || (m_Params.TryGetValue(t.trigger, out b) && b is bool bb && bb);
-				}
-				if (ok && !string.IsNullOrEmpty(t.ifNot)) ok = !GetBool(t.ifNot);
-				if (ok && !string.IsNullOrEmpty(t.intParameter)) ok = GetInteger(t.intParameter) == t.intEquals;
-				if (ok && t.exitTime >= 0f) ok = m_Time >= t.exitTime;
-				if (ok && string.IsNullOrEmpty(t.trigger) && string.IsNullOrEmpty(t.ifNot) && string.IsNullOrEmpty(t.intParameter) && t.exitTime < 0f) ok = false;
-				if (!ok) continue;
-				if (!string.IsNullOrEmpty(t.trigger)) m_Triggers.Remove(t.trigger);
+				if (!Holds(t)) continue;
 				var target = FindState(t.to);
 				if (target != null) StartFade(target, t.to, t.duration, 0f);
 				return;
 			}
+		}
+		/// <summary>Whether a transition's conditions hold now; a trigger it needs is used up.</summary>
+		bool Holds(AnimatorTransition t)
+		{
+			bool ok = true;
+			if (!string.IsNullOrEmpty(t.trigger))
+			{
+				object b;
+				ok = m_Triggers.Contains(t.trigger) || (m_Params.TryGetValue(t.trigger, out b) && b is bool bb && bb);
+			}
+			if (ok && !string.IsNullOrEmpty(t.ifNot)) ok = !GetBool(t.ifNot);
+			if (ok && !string.IsNullOrEmpty(t.intParameter)) ok = GetInteger(t.intParameter) == t.intEquals;
+			if (ok && t.exitTime >= 0f) ok = m_Time >= t.exitTime;
+			if (ok && string.IsNullOrEmpty(t.trigger) && string.IsNullOrEmpty(t.ifNot) && string.IsNullOrEmpty(t.intParameter) && t.exitTime < 0f) ok = false;
+			if (ok && !string.IsNullOrEmpty(t.trigger)) m_Triggers.Remove(t.trigger);
+			return ok;
 		}
 	}
 

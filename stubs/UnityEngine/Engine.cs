@@ -228,6 +228,7 @@ namespace UnityEngine
 		{
 			if (b is MonoBehaviour mb && mb.m_Awoken && !mb.gameObject.m_IsAsset && mb.gameObject.activeInHierarchy)
 				Call(mb, mb.m_Enabled ? "OnEnable" : "OnDisable");
+			else if (b is Animator a && a.m_Enabled) a.Reenter();
 		}
 
 		internal static void ScheduleDestroy(Object obj, float delay)
