@@ -15,9 +15,11 @@ public class AndroidExternalStorage {
 		// MusicInfo call.
 		using (AndroidJavaClass MusicInfo = new AndroidJavaClass("com.example.MusicInfo"))
 		{
-			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-			MusicInfo.CallStatic("Initialize",jo);
+			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+			{
+				MusicInfo.CallStatic("Initialize",jo);
+			}
 		}
 	}
 	
@@ -72,11 +74,12 @@ public class AndroidExternalStorage {
 
 	/// <summary>
 	/// Walks subfolders first, so files in nested folders are added before files in musicDir
-	/// itself.
+	/// itself. A folder that does not exist adds nothing.
 	/// </summary>
 	public static void AddMusicToArrayList(string musicDir ,ArrayList alist)
 	{
 		Debug.Log ("Add Music: " + musicDir);
+		if (!Directory.Exists(musicDir)) return;
 		foreach (string dir in Directory.GetDirectories(musicDir))
 		{
 			AddMusicToArrayList (dir,alist);
@@ -126,10 +129,11 @@ public class AndroidExternalStorage {
 		string retval = null;
 		using (AndroidJavaClass MusicInfo = new AndroidJavaClass("com.example.MusicInfo"))
 		{	
-			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-			
-			retval = MusicInfo.CallStatic<string>("GetMusicDataJSON",jo);
+			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+			{
+				retval = MusicInfo.CallStatic<string>("GetMusicDataJSON",jo);
+			}
 		}
 		
 		return retval;
@@ -181,10 +185,11 @@ public class AndroidExternalStorage {
 		string retval = null;
 		using (AndroidJavaClass MusicInfo = new AndroidJavaClass("com.example.MusicInfo"))
 		{	
-			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-			
-			retval = MusicInfo.CallStatic<string>("GetPlayLists",jo);
+			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+			{
+				retval = MusicInfo.CallStatic<string>("GetPlayLists",jo);
+			}
 		}
 		
 		if (retval != null) {
@@ -223,10 +228,11 @@ public class AndroidExternalStorage {
 		string retval = null;
 		using (AndroidJavaClass MusicInfo = new AndroidJavaClass("com.example.MusicInfo"))
 		{	
-			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-			
-			retval = MusicInfo.CallStatic<string>("GetPlayListsMembers",jo , playlists_id);
+			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+			{
+				retval = MusicInfo.CallStatic<string>("GetPlayListsMembers",jo , playlists_id);
+			}
 		}
 		
 		if (retval != null) {

@@ -37,6 +37,6 @@ public class BillBoard : MonoBehaviour {
 		if(!YAxis)	v.y = 0;
 		if(!ZAxis)	v.z = 0;
 		
-		transform.LookAt((cameraPositionPlusOffset - v) * (isSprite ? -1.0f : 1.0f));
+		transform.LookAt(transform.position + (cameraPositionPlusOffset - v - transform.position) * (isSprite ? -1.0f : 1.0f));
 	}
 }

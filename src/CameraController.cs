@@ -124,7 +124,7 @@ public class CameraController : MonoBehaviour {
 	
 	void Update () 
 	{
-		if(cameraPosition == null || cameraTarget == null)	return;
+		if(cameraPosition == null || cameraTarget == null || controlledCamera == null)	return;
 		
 		Vector3 position, lookAt;
 		Quaternion rotation;

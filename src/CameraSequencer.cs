@@ -317,7 +317,7 @@ public partial class CameraSequencer : MonoBehaviour
 				}
 				if (!this.sequencerData[this.current].onlyFirst)
 				{
-					if (this.sequencerData[this.current].probability >= UnityEngine.Random.Range(0, 100))
+					if (this.sequencerData[this.current].probability > UnityEngine.Random.Range(0, 100))
 					{
 						break;
 					}

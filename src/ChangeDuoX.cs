@@ -218,8 +218,8 @@ public class ChangeDuoX : MonoBehaviour, ISpecializer, ISpecializerSetAssignment
 			position.x += space.x;
 		}
 
-		// Offset 0 is the duo alone, so no formation runs.
-		if(offset < 1) return true;
+		// Offset 0, and any offset past the formations, is the duo alone, so no formation runs.
+		if(offset < 1 || offset > OnSetPlacementFormations.Length) return true;
 
 		// position arrives with z from origin and x already past the duo, at 1.5 * space.x.
 		OnSetPlacementFormations[offset - 1](this, offset, dancersWork, position);

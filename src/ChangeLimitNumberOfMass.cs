@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// For slots listed in targets, sets the dancer count from limits and fills every extra place with
-/// the main dancer.
+/// the main dancer; other slots keep the formation's own count, choice and placement.
 /// </summary>
 [RequireComponent(typeof(SpecializerController))]
 public class ChangeLimitNumberOfMass : MonoBehaviour, ISpecializer, ISpecializerSetAssignment, ISpecializerSetNumber, ISpecializerSetPlacement {
@@ -15,6 +15,8 @@ public class ChangeLimitNumberOfMass : MonoBehaviour, ISpecializer, ISpecializer
 
 	// ISpecializerSetAssignment
 	bool ISpecializerSetAssignment.OnSetAssignment(int offset, AssignmentParam param) {
+		if (!isApply)
+			return false;
 		// Entry 0 is kept; all others become the same main dancer object.
 		for (int i = 1; i < param.mDancers.Length; i++)
 			param.mDancers[i] = param.dancersHash[param.mainKey] as GameObject;
@@ -23,6 +25,8 @@ public class ChangeLimitNumberOfMass : MonoBehaviour, ISpecializer, ISpecializer
 
 	// ISpecializerSetPlacement
 	bool ISpecializerSetPlacement.OnSetPlacement(int offset, GameObject[] dancersWork) {
+		if (!isApply)
+			return false;
 		Vector3 p = origin;
 		// Even slots form a triangle; odd slots place exactly two dancers, so dancersWork must
 		// hold at least two.
@@ -42,6 +46,7 @@ public class ChangeLimitNumberOfMass : MonoBehaviour, ISpecializer, ISpecializer
 						// 1.732 with unit spacing.
 						p.z = space.y * Mathf.Sqrt(3.0f) * 0.5f * numOfColumn;
 						p.x = (-space.x * 0.5f) * numOfColumn;
+						p.y = 0.0f;
 						p += origin;
 						numOfColumn++;
 						num = 0;

@@ -50,6 +50,7 @@ public class ChangeNumberOfMass : MonoBehaviour, ISpecializer, ISpecializerSetNu
 			if (num >= numOfColumn) {
 				p.z = space.y * Mathf.Sqrt(3.0f) * 0.5f * numOfColumn;
 				p.x = (-space.x * 0.5f) * numOfColumn;
+				p.y = 0.0f;
 				p += origin;
 				numOfColumn++;
 				num = 0;

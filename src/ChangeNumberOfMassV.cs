@@ -65,6 +65,7 @@ public class ChangeNumberOfMassV : MonoBehaviour, ISpecializer, ISpecializerSetN
             if (num >= MAX) {
                 p.z = space.y * Mathf.Sqrt(3.0f) * 0.5f * numOfColumn;
                 p.x = (-space.x * 0.5f) * numOfColumn;
+                p.y = 0.0f;
                 p += origin;
                 numOfColumn++;
                 // Only the first row holds one dancer; every later row holds two.

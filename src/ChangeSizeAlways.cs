@@ -65,6 +65,7 @@ public class ChangeSizeAlways : MonoBehaviour, ISpecializer, ISpecializerInitial
                         if (num >= numOfColumn) {
                             p.z = space[offset].y * Mathf.Sqrt(3.0f) * 0.5f * numOfColumn;
                             p.x = (-space[offset].x * 0.5f) * numOfColumn;
+                            p.y = 0.0f;
                             p += origin[offset];
                             numOfColumn++;
                             num = 0;

@@ -42,10 +42,9 @@ public class ChangeTexture : MonoBehaviour, IMaterialCollection
 
 		// Subtracts ratios until rand goes negative, choosing each set with weight ratio; from the
 		// menu the first set is always chosen.
-		var draw = isFromMenu ? textureSets [0] : textureSets.Where (s => (rand -= s.ratio) < 0).First ();
+		var draw = isFromMenu ? textureSets [0] : textureSets.Where (s => (rand -= s.ratio) < 0).FirstOrDefault ();
 
-		// First throws rather than returning null when nothing matches, e.g. if rand reaches
-		// total.
+		// Nothing matches when rand reaches total, e.g. when every ratio is zero.
 		if (draw == null) {
 			return;
 		}

@@ -32,13 +32,13 @@ public class ChangeTexture1 : MonoBehaviour
 			// isSpecular says.
 			m_Material = new Material (isSpecular ? shaderSpecular : shaderDiffuse);
 			// HideAndDontSave keeps the material out of the hierarchy and out of scene saves, so
-			// OnDisable destroys it.
+			// OnDestroy destroys it.
 			m_Material.hideFlags = (HideFlags.HideAndDontSave);
 		}
 		return (m_Material);
 	}
 
-	void OnDisable ()
+	void OnDestroy ()
 	{
 		if (m_Material != null) {
 			Destroy (m_Material);
@@ -57,7 +57,7 @@ public class ChangeTexture1 : MonoBehaviour
 		// Same weighted draw as ChangeTexture, without the menu override.
 		int rand = (int)(UnityEngine.Random.value * total);
 
-		var draw = textureSets.Where (s => (rand -= s.ratio) < 0).First ();
+		var draw = textureSets.Where (s => (rand -= s.ratio) < 0).FirstOrDefault ();
 
 		if (draw == null) {
 			return;

@@ -35,7 +35,7 @@ public class ChangeTextureDouble : MonoBehaviour, IMaterialCollection
 		}
 
 		// Needs two material slots on the renderer for the primary and secondary materials.
-		if (renderer.materials.Length < 2) {
+		if (renderer.sharedMaterials.Length < 2) {
 			return;
 		}
 
@@ -46,7 +46,7 @@ public class ChangeTextureDouble : MonoBehaviour, IMaterialCollection
 		var isFromMenu = Formation.sharedInstance.isFromMenu;
 
 		// Weighted pick by ratio, or the first set when coming from the menu.
-		var draw = isFromMenu ? textureSets [0] : textureSets.Where (s => (rand -= s.ratio) < 0).First ();
+		var draw = isFromMenu ? textureSets [0] : textureSets.Where (s => (rand -= s.ratio) < 0).FirstOrDefault ();
 
 		if (draw == null) {
 			return;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the world yaw within min..max degrees. The euler angles read back are 0 to 360.
+/// Keeps the world yaw within min..max degrees, read as the angle nearest the middle of that range.
 /// </summary>
 public class FixedRotation : MonoBehaviour {
 	public float min;
@@ -14,7 +14,9 @@ public class FixedRotation : MonoBehaviour {
 	// Update is called once per frame
 	void LateUpdate () {
 		Vector3 euler = transform.rotation.eulerAngles;
-		euler.y = Mathf.Clamp(euler.y, min, max);
+		// The yaw is read within half a turn of the range's middle, so a range below zero holds too.
+		float middle = (min + max) * 0.5f;
+		euler.y = Mathf.Clamp(middle + Mathf.DeltaAngle(middle, euler.y), min, max);
 		Debug.Log(euler);
 		transform.rotation = Quaternion.Euler(euler);
 	}

@@ -22,7 +22,7 @@ public class Fly : MonoBehaviour {
 	// Update is called once per frame
 	void LateUpdate () {
 		Vector3 p = transform.localPosition;
-		p.y +=  amp * Mathf.Sin(time * frequency * Mathf.PI * 2) + height;
+		p.y =  amp * Mathf.Sin(time * frequency * Mathf.PI * 2) + height;
 		p.y = Mathf.Min(p.y, limitY);
 		transform.localPosition = p;
 		time += Time.deltaTime * Random.Range(min, max);

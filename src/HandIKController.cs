@@ -14,7 +14,7 @@ public class HandIKController : MonoBehaviour
 		animator = GetComponent<Animator>();
 	}
 
-	private void Update()
+	private void OnAnimatorIK(int layerIndex)
 	{
 		Vector3 pos = animator.GetBoneTransform(HumanBodyBones.LeftHand).position;
 		if (pos.y <= thickness) {

@@ -122,10 +122,8 @@ public class InCameraPath : PathBase
 			timer = 0f;
 		}
 
-		// With no children the bounds keep their default box, so the per-frame rebuild is skipped.
-		if (transform.childCount > 0) {
-			UpdateBounds ();
-		}
+		// With no children UpdateBounds restores the default box.
+		UpdateBounds ();
 	}
 
 	void StartInCameraPath ()

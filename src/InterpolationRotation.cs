@@ -26,10 +26,10 @@ public class InterpolationRotation : MonoBehaviour
 	{
 		Transform child = transform;
 		Transform referenceChild = reference;
-		for (int i = 0; i < level; i++) {
+		for (int i = 0; i < level && i < node.Length; i++) {
 			
-			// Offset of the reference bone from its rest pose captured by Setup; node must have at
-			// least level entries or this indexes past the end.
+			// Offset of the reference bone from its rest pose captured by Setup; levels past the
+			// node entries are left alone.
 			Vector3 reference = referenceChild.localRotation.eulerAngles - node[i].reference;
 			switch (node[i].exchage) {
 			case Exchange.Nothing:

@@ -52,6 +52,7 @@ public class LoadAssetFromAssetBundle : MonoBehaviour
             if (result == null) {
                 // ロードのみ
                 assetBundle.LoadAllAssets();
+                assetBundle.Unload(false);
                 yield break;
             }
             

@@ -13,10 +13,10 @@ public class MakeAsymmetry : MonoBehaviour
 		// Assumes uv has one entry per vertex.
 		for (int i = 0; i < vertices.Length; ++i)
 		{
-			if (vertices[i].x < 0.0f && uvs[i].x > 0.0f)
+			if (vertices[i].x < 0.0f && uvs[i].x > 0.0f && uvs[i].x <= 1.0f)
 			{
 				// Subtracting -1 adds 1, shifting left-side UVs into the next tile so that side
-				// can use a different texture area.
+				// can use a different texture area; UVs already there are left as they are.
 				uvs[i].x -= -1.0f;
 			}
 		}

@@ -113,6 +113,8 @@ public class MusicScrollView : MonoBehaviour {
 			Debug.Log( "CreateMusicArray Scroll:" + move + ":" + scrollNowPos );
 		}
 		
+		// The top index is taken again from the restored scroll, as the new list may be shorter.
+		nowIndex = GetNewIndex();
 		for( int i = 0; i < mCellArray.Count; i++ ){
 			SetCellPosition( nowIndex + i );
 		}

@@ -4,15 +4,14 @@ public class SAAnimatorTransitionTrigger : SABaseTrigger {
 	public string parameterName;
 	
 	/// <summary>
-	/// Feeds the trigger value into the named float parameter of the Animator.
+	/// Feeds the trigger value into the named float parameter of the Animator; objects without an
+	/// Animator are skipped.
 	/// </summary>
 	public override void OnSATrigger(GameObject go,float value){
 		Animator animator=go.GetComponent<Animator>();
 		if(animator!=null){
 			animator.SetFloat(parameterName,value);
 			
-		}else{
-			animator.SetFloat(parameterName,0);
 		}
 	}
 }

@@ -18,8 +18,9 @@ public class SAMessageTrigger : SABaseTrigger {
 			return;
 		// send message with parameters
 		objectToSend.SendMessage(message,value,SendMessageOptions.DontRequireReceiver);
-		// Sent to both objects, so when they are the same one it receives the message twice.
-		go.SendMessage(message,value,SendMessageOptions.DontRequireReceiver);
+		// Also sent to the trigger's target, unless that is the receiver itself.
+		if (go != objectToSend)
+			go.SendMessage(message,value,SendMessageOptions.DontRequireReceiver);
 		
 	}
 }

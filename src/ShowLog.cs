@@ -44,11 +44,9 @@ public class ShowLog : TapSpecialize
        
         position = targetTransform.position;
         Vector3 target = Camera.main.transform.position-position;
-        target.x = 0.0f;
-        target.z = 0.0f;
-        // Only the vertical offset is zeroed, so the rotation looks from that vertical vector
-        // toward the camera.
-        rotation = Quaternion.LookRotation(Camera.main.transform.position-target);
+        target.y = 0.0f;
+        // The vertical offset is zeroed, so the log turns to face the camera horizontally.
+        rotation = Quaternion.LookRotation(target);
 
         speed = 0.0f;
         delayWork0 = delay0;

@@ -48,6 +48,8 @@ public class TailBone : MonoBehaviour
 
  	public void UpdateTail(bool isPass)
 	{
+		// Time standing still moves nothing; the forces below are divided by the step squared.
+		if (Time.deltaTime <= 0f) return;
 		original = trs;
 
 		// When isPass is true the rotation is not reset, so the animated pose is kept as the base.

@@ -41,8 +41,8 @@ public class TailBone2 : MonoBehaviour
     
 	void Start ()
 	{
-		// Length is divided by the x scale. It is later used directly as a world distance, so at
-		// scale 2 the segment is half length.
+		// Length is divided by the x scale, and each update multiplies it by the x scale of then,
+		// so the segment follows later scale changes.
 		length = Vector3.Distance(trs.position, child.position)/ trs.lossyScale.x;
 		current = child.position;
 		previous = child.position;
@@ -62,6 +62,7 @@ public class TailBone2 : MonoBehaviour
 		// Verlet
 		float dt = Time.deltaTime;
 		float dt2 = dt*dt;
+		float worldLength = length * trs.lossyScale.x;
 		
 		Vector3 last = current;			// 現在の位置
 		Vector3 sa = (trs.rotation * (boneAxis * stiffness))/dt2;
@@ -69,7 +70,7 @@ public class TailBone2 : MonoBehaviour
 		sa += spring/dt2;
 		
 		current = current - previous + current + sa*dt2;
-		current = (current - trs.position).normalized*length + trs.position;
+		current = (current - trs.position).normalized*worldLength + trs.position;
 
 		float parentRadius = lossyRadius;
 		float radii;
@@ -88,7 +89,7 @@ public class TailBone2 : MonoBehaviour
 	                Vector3 diff = current - col3pos;
 	                Vector3 normal = diff.normalized;
 	                current = col3pos + normal * radii;
-	                current = (current - trs.position).normalized*length + trs.position;
+	                current = (current - trs.position).normalized*worldLength + trs.position;
 	            }
 	        }
             else {
@@ -103,7 +104,7 @@ public class TailBone2 : MonoBehaviour
 	                Vector3 diff = current - col2.transform.position;
 	                Vector3 normal = diff.normalized;
 	                current = col2.transform.position + normal * radii;
-	                current = (current - trs.position).normalized*length + trs.position;
+	                current = (current - trs.position).normalized*worldLength + trs.position;
 	            }            	
             }else{
 				radii = col.lossyRadius + parentRadius;
@@ -113,7 +114,7 @@ public class TailBone2 : MonoBehaviour
 	                Vector3 diff = current - col.transform.position;
 	                Vector3 normal = diff.normalized;
 	                current = col.transform.position + normal * radii;
-	                current = (current - trs.position).normalized*length + trs.position;
+	                current = (current - trs.position).normalized*worldLength + trs.position;
 	            }            	
             }
             }
@@ -133,7 +134,7 @@ public class TailBone2 : MonoBehaviour
 	            Vector3 diff = current - temp;
 	            Vector3 normal = diff.normalized;
 	            current = temp + normal * radii;
-	            current = (current - trs.position).normalized*length + trs.position;
+	            current = (current - trs.position).normalized*worldLength + trs.position;
 	        }
         }
 

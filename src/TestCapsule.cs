@@ -31,7 +31,7 @@ public class TestCapsule : MonoBehaviour {
 			case 1:
 				break;
 			case 2:
-				q = Quaternion.Euler(0, 90, 0);
+				q = Quaternion.Euler(90, 0, 0);
 				break;
 			}
 			transform.rotation = kb.transform.rotation * q;

@@ -18,6 +18,7 @@ public class TouchDancer : MonoBehaviour, IPrepare {
     SAManager manager;
     float weight;
     bool isTouch;
+    float longPressStartTime = float.NegativeInfinity;
 
 
     /// <summary>
@@ -182,8 +183,10 @@ public class TouchDancer : MonoBehaviour, IPrepare {
                 touchSpriteController.Touch(false, false, Vector3.zero);
             }
             // Touches stay active for 2 s after release before they are cleared and the weight
-            // starts falling.
+            // starts falling, unless a new long press has started meanwhile.
+            float endTime = Time.time;
             yield return new WaitForSeconds(2.0f);
+            if (longPressStartTime >= endTime) yield break;
             RemoveAll();
             isTouch = false;
             yield break;
@@ -199,6 +202,7 @@ public class TouchDancer : MonoBehaviour, IPrepare {
         Vector3 position = new Vector3(x, y, 0);
         if (start) { 
             RayCast(position, true); 
+            longPressStartTime = Time.time;
         }
         if (touchSpriteController != null) {
             touchSpriteController.Touch(true, false, position);
@@ -246,9 +250,9 @@ public class TouchDancer : MonoBehaviour, IPrepare {
         }
         var gameObject = transform.gameObject;
         if (touchedObjects.Contains(gameObject)) {
-            // A repeated long-press start on a tracked part neither resets it nor plays the sound
-            // again.
-            if (isLongPress) {
+            // A repeated long-press start on a part that is already long-pressed neither resets it
+            // nor plays the sound again; an earlier tap's entry is replaced.
+            if (isLongPress && ((RaycastHitData)touchedObjects[gameObject]).longPress) {
                 return true;
             }
             RaycastHitData data = (RaycastHitData)touchedObjects[gameObject];

@@ -55,9 +55,9 @@ public class TutorialScene : MonoBehaviour {
 
 		for( int i = 0; i < IMAGENUM; i++ )
 		{
-			// Mouse input uses the down event, but touches count while held, so one long touch can
-			// pass several pages.
-			while( Input.touches.Length <= 0 && Input.GetMouseButtonDown(0) == false ) {
+			// Only a touch that has just begun, or the mouse's down event, turns a page, so a held
+			// touch passes one page.
+			while( (Input.touchCount <= 0 || Input.GetTouch(0).phase != TouchPhase.Began) && Input.GetMouseButtonDown(0) == false ) {
 				yield return null;
 			}
 			TweenAlpha.Begin( images[i], fadeDuration, 0.0f);	

@@ -715,10 +715,9 @@ public class UIManager : MonoBehaviour {
 			return;
 		}
 		SaveData.SetStageKey(stageFocus);
-		// StopCoroutine by name does not stop a routine started with an IEnumerator, so this call
-		// does not cancel an earlier eventChangeStage.
+		// Started by name, so that StopCoroutine by name cancels an earlier eventChangeStage.
 		StopCoroutine("eventChangeStage");
-		StartCoroutine(eventChangeStage());
+		StartCoroutine("eventChangeStage");
 	}
 	
 	private IEnumerator eventChangeStage() {

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Animator with a plain state machine (states with tags,
 // lengths and animation events, parameters, entry, trigger and exit-time transitions, cross-fades; enabled
 // again, it starts anew at its entry), humanoid bones found as child objects named after HumanBodyBones,
-// IK goals kept, and OnAnimatorIK sent each frame.
+// IK goals kept when set in OnAnimatorIK (as Unity, it ignores them set elsewhere), and OnAnimatorIK sent each frame.
 // No pose is computed: the blank placeholder rigs have nothing to move.
 using System;
 using System.Collections.Generic;
@@ -201,7 +201,7 @@ namespace UnityEngine
 		readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 		readonly HashSet<string> m_Triggers = new HashSet<string>();
 		AnimatorState m_Current, m_Next, m_Entered;
-		bool m_AtEntry;
+		bool m_AtEntry, m_InIK;
 		float m_Time, m_NextTime;           // normalised times
 		float m_FadeTime, m_FadeDuration;
 		readonly Vector3[] m_IKPos = new Vector3[4];
@@ -346,10 +346,10 @@ namespace UnityEngine
 		}
 
 		// ------------------------------------------------------------ IK (kept, not solved)
-		public void SetIKPosition(AvatarIKGoal goal, Vector3 p) { m_IKPos[(int)goal] = p; }
+		public void SetIKPosition(AvatarIKGoal goal, Vector3 p) { if (m_InIK) m_IKPos[(int)goal] = p; }
 		public Vector3 GetIKPosition(AvatarIKGoal goal) { return m_IKPos[(int)goal]; }
 		public Quaternion GetIKRotation(AvatarIKGoal goal) { return m_IKRot[(int)goal]; }
-		public void SetIKPositionWeight(AvatarIKGoal goal, float w) { m_IKPosWeight[(int)goal] = w; }
+		public void SetIKPositionWeight(AvatarIKGoal goal, float w) { if (m_InIK) m_IKPosWeight[(int)goal] = w; }
 		public float GetIKPositionWeight(AvatarIKGoal goal) { return m_IKPosWeight[(int)goal]; }
 		public void SetLookAtPosition(Vector3 p) { lookAtPosition = p; }
 		public void SetLookAtWeight(float weight) { lookAtWeight = weight; }
@@ -393,7 +393,9 @@ namespace UnityEngine
 			if (fireEvents) FireEvents(state, m_Entered != state ? before - 1E-6f : before, m_Time);
 			m_Entered = state;
 			if (m_Next == null && m_Current == state) CheckTransitions();
+			m_InIK = true;
 			foreach (var mb in GetComponents<MonoBehaviour>()) if (mb.isActiveAndEnabled) Engine.Call(mb, "OnAnimatorIK", 0);
+			m_InIK = false;
 		}
 		float Advance(AnimatorState s, float d)
 		{
