@@ -68,6 +68,13 @@ namespace Tests
 			Assert.Equal(CameraSequencer.CameraSequencerMode.Sequence, Sequencer.mode);
 			Assert.Equal(60f, Camera.main.fieldOfView);
 			AssertOnShot(Sequencer.sequencerData[1].controller);
+
+			// a shot whose camera is not found does nothing
+			var lost = new GameObject("Lost Shot").AddComponent<CameraController>();
+			lost.cameraPositionName = "Linear Path";
+			lost.cameraTargetName = "Stage Centre";
+			lost.controlledCameraName = "No Camera";
+			Engine.Run(0.5f);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 

@@ -64,6 +64,7 @@ namespace Tests
 			Transform root = p.transform.Find("Tail"), tip = root.Find("Tail1/TailEnd");
 			var body = (SkinnedMeshRenderer)Body(p);
 			Assert.True(body.GetBlendShapeWeight(0) > 10f);
+			Assert.True(root.position.y - tip.position.y > 0.2f * p.transform.lossyScale.x);   // growing, the tail hangs by its size
 			// the thorns' shapes rise and fall at random while the tip turns
 			float turn = tip.localEulerAngles.z;
 			var thorns = Enumerable.Range(0, 30).Select(i => { Engine.Frame(); return body.GetBlendShapeWeight(2); }).ToArray();
@@ -253,7 +254,7 @@ namespace Tests
 
 			// the heart side of Heart Branevan's body takes the texture's next tile
 			var uv = ((SkinnedMeshRenderer)Body(Choose("Branevan_Heart0000")[0])).sharedMesh.uv;
-			Assert.True(uv[0].x > 1f && uv[0].x % 1f == 0.25f && uv[1].x == 0.75f);
+			Assert.True(uv[0].x == 1.25f && uv[1].x == 0.75f);
 
 			// the Frog blinks
 			var frog = Body(Choose("Frog0000")[0]);
@@ -305,6 +306,7 @@ namespace Tests
 			Assert.True(Prop<ParticleSystem>("UFO/Trail").particleCount > 0);
 			Assert.True(amounts.Count > 10 && amounts.All(a => a >= 1f && a <= 3f));
 			Assert.True(heights.Max() - heights.Min() > 0.05f && heights.Max() <= 6f);
+			Assert.All(heights, h => Assert.InRange(h, 3.749f, 4.251f));   // about its height, by its amplitude
 			var alcor = Prop("Alcor");
 			if (alcor.activeSelf) Near((Camera.main.transform.position - alcor.transform.position).normalized, alcor.transform.forward);   // shown one time in three
 
@@ -320,6 +322,12 @@ namespace Tests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
+		class Hits : MonoBehaviour
+		{
+			public int count;
+			void Hit(float value) { count++; }
+		}
+
 		/// <summary>The equalizer's set: the music's level raises its bars, lights and sparks, drives its speakers and disc, and its lights and camera follow a drifting point.</summary>
 		[Fact]
 		public void TheEqualizersSetFollowsTheMusicAndItsLightsAndCameraFollowADriftingPoint()
@@ -328,10 +336,15 @@ namespace Tests
 			Assert.True(Prop("StartSync") == null);   // gone once the formation was done
 			var source = Object.FindObjectOfType<SAManager>().GetComponent<SAAbstractDataSource>();
 			source.enabled = false;
+			// a message trigger tells its receiver once; an animator trigger skips an object without an Animator
+			var hits = new GameObject("Receiver").AddComponent<Hits>();
+			hits.gameObject.AddComponent<SAMessageTrigger>().message = "Hit";
+			hits.gameObject.AddComponent<SAAnimatorTransitionTrigger>().parameterName = "level";
 			source.current = 0.1f;
 			Engine.Frame();
 			source.current = 0.6f;
 			InProcess.Frames(2);
+			Assert.Equal(1, hits.count);
 			Assert.Equal(new[] { 0.6f, 0.6f, 0.6f, 1f }, Enumerable.Range(0, 4).Select(i => Prop("Equalizer/Bar" + i).transform.localScale.y));
 			Assert.Equal(0.6f, Prop<Light>("Beat Light").intensity);
 			Assert.Equal(0.6f, Prop<Renderer>("Panel").material.color.g, 3);
@@ -378,6 +391,20 @@ namespace Tests
 			board.position = new Vector3(30f, 1.5f, 0f);
 			Engine.Frame();
 			Assert.Equal(225f, board.eulerAngles.y, 2);
+			// as a sprite the board looks away from the camera, through itself; a yaw range about zero holds a yaw just below it
+			board.GetComponent<FixedRotation>().enabled = false;
+			board.GetComponent<BillBoard>().isSprite = true;
+			Engine.Frame();
+			toCamera = Camera.main.transform.position - board.position;
+			Near(-new Vector3(toCamera.x, 0f, toCamera.z).normalized, board.forward);
+			var yaw = board.GetComponent<FixedRotation>();
+			yaw.min = -30f;
+			yaw.max = 30f;
+			yaw.enabled = true;
+			board.GetComponent<BillBoard>().enabled = false;
+			board.rotation = Quaternion.Euler(0f, -10f, 0f);
+			Engine.Frame();
+			Assert.Equal(350f, board.eulerAngles.y, 2);
 			Assert.False(Prop<Renderer>("Stage/Set").enabled);
 			var cube = Prop("Cube").transform;
 			var turn = cube.rotation;
@@ -434,6 +461,9 @@ namespace Tests
 			var body = Formation.sharedInstance.GetComponentInChildren<CapsuleCollider>();
 			Near(body.transform.position + body.transform.rotation * body.center, Prop("Debug/Capsule").transform.position);
 			Assert.True(Prop<Renderer>("Debug/Capsule").enabled);
+			body.direction = 2;                                         // a capsule along Z: the overlay's long axis turns onto it
+			Engine.Frame();
+			Near(body.transform.forward, Prop("Debug/Capsule").transform.up);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}

@@ -49,6 +49,16 @@ namespace Tests
 			Assert.False(missing.MoveNext());
 			Assert.Null(missing.GetAsset<GameObject>());
 			AssetBundleManager.UnloadAssetBundle("alpaca.unity3d");
+
+			// a bundle only preloaded is let go, so a later load of it finds its asset
+			var loader = Formation.sharedInstance.GetComponent<LoadAssetFromAssetBundle>();
+			loader.StartCoroutine(loader.LoadAsset<GameObject>(null, "prefab_Alpaca", "alpaca"));
+			InProcess.Frames(2);
+			var result = new ResultLoadAsset<GameObject>();
+			loader.StartCoroutine(loader.LoadAsset(result, "prefab_Alpaca", "alpaca"));
+			InProcess.Frames(2);
+			Assert.Equal("prefab_Alpaca", result.asset.name);
+			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
 }

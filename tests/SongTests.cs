@@ -68,10 +68,12 @@ namespace Tests
 			{
 				game.SetPrefs("{\"ints\":{\"introduction\":0,\"isSawOtameshiTutorial\":1}}");
 				game.Settings["GAME_MUSIC_DIR"] = Path.Combine(game.PersistentDir, "missing");
+				game.Settings["GAME_EXTERNAL_STORAGE"] = Directory.CreateDirectory(Path.Combine(game.PersistentDir, "card")).FullName;   // a card without a Music folder
 				var output = game.Launch("wait 4; click PLAY_SELECT_btn; wait 1; show Cell0/Label; show Cell1; click Cell0; wait 1; show PLAY_STOP_btn", "equalizerW");
 				Assert.Contains(output, l => l.StartsWith("show Cell0/Label:") && l.Contains("text=\"Ayumingo\""));
 				Assert.Contains("show Cell1: none", output);
 				Assert.Contains(output, l => l.StartsWith("show PLAY_STOP_btn: active=true"));
+				Assert.DoesNotContain(output, l => l.StartsWith("Exception:"));
 			}
 		}
 	}

@@ -112,6 +112,10 @@ namespace Tests
 			d = Slot("Banana_NonPeeled0000", 4);
 			Assert.Equal(Enumerable.Repeat("Banana_NonPeeled", 10), Names(d));
 			At(d[9], 1.5f, 3 * h);
+			// its untargeted slots keep the formation's own choice and placement
+			Assert.NotEqual("Banana_NonPeeled", Names(Slot("Banana_NonPeeled0000", 3))[1]);
+			d = Slot("Banana_NonPeeled0000", 5);
+			At(d[0], 0, 0); At(d[2], 0.5f, h);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 

@@ -35,7 +35,8 @@ namespace Tests
 		{
 			using (var game = new GameRun())
 			{
-				var output = game.Launch("wait 4; tap 300 600; wait 0.5; tap 300 600; wait 5; show Sprite_0; show Sprite_1; show Sprite_2");
+				// a finger held on the second page turns that page only
+				var output = game.Launch("wait 4; tap 300 600; wait 0.5; hold 300 600 0.5; wait 5; show Sprite_0; show Sprite_1; show Sprite_2");
 				Assert.Equal(new[] { "00Title", "01Tutrial" }, GameRun.Scenes(output));
 				Assert.Contains(output, l => l.StartsWith("show Sprite_0:") && l.Contains("alpha=0.00"));
 				Assert.Contains(output, l => l.StartsWith("show Sprite_1:") && l.Contains("alpha=0.00"));

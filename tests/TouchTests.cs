@@ -47,6 +47,17 @@ namespace Tests
 			Assert.Equal("tap", SEManager.sharedInstance.GetComponent<AudioSource>().clip.name);
 			Assert.True(Marked());
 			Assert.True(MarkerAt(dancer));
+
+			// the Frog's tap drops its log, turned to face the camera across the floor
+			Formation.sharedInstance.SendMessage("SetMainCharacterKey", "Frog0000");
+			Formation.sharedInstance.SendMessage("SetFormation", FormationFlag.UpdateDancer);
+			InProcess.Do("wait 3; click PLAY_PLAY_btn; wait 1");
+			var eye = Camera.main.transform.position;                       // the shot moves on: where the camera was at the tap
+			InProcess.Do("tap " + ScreenOf(Dancer) + "; wait 1.5");
+			var log = Dancer.transform.Find("Log");
+			Assert.True(log.gameObject.activeSelf);
+			var toCamera = eye - log.position;
+			Assert.True(Vector3.Angle(new Vector3(toCamera.x, 0f, toCamera.z), log.forward) < 1f);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -56,9 +67,9 @@ namespace Tests
 			Dancing();
 			var speeds = new System.Collections.Generic.List<float>();
 			var manager = Object.FindObjectOfType<TouchManager>();
-			InProcess.Do("hold " + ScreenOf(Dancer) + " 0.2");
+			InProcess.Do("tap " + ScreenOf(Dancer) + "; wait 0.5; hold " + ScreenOf(Dancer) + " 0.2");    // a tap first: the long press below is on the part just tapped
 			Assert.False(manager.recognizers.longPressRecognizer.isLongPress);    // shorter than "during"
-			InProcess.Do("wait 1; hold " + ScreenOf(Dancer) + " 1.5");
+			InProcess.Do("wait 0.5; hold " + ScreenOf(Dancer) + " 1.5");
 			Assert.True(Dancer.GetComponent<ActDancer>().isLongPress);
 			for (int i = 0; i < 10; i++) { Engine.Frame(); speeds.Add(Body.speed * Body.GetFloat("danceSpeed")); }
 			Assert.True(speeds.Max() - speeds.Min() > 0.2f);
