@@ -149,11 +149,13 @@ public class RagdollHelper : MonoBehaviour {
 				RaycastHit[] hits = Physics.RaycastAll(new Ray(newRootPosition, Vector3.down));
 				// If no ray hits anything but the character, the root lands at y = 0.
 				newRootPosition.y = 0;
+				bool isGround = false;
 				foreach (RaycastHit hit in hits) {
 					// The ray starts inside the character, so its own colliders are skipped and
-					// the highest other hit is the ground.
+					// the highest other hit is the ground, even below y = 0.
 					if (!hit.transform.IsChildOf(transform)) {
-						newRootPosition.y = Mathf.Max(newRootPosition.y, hit.point.y);
+						newRootPosition.y = isGround ? Mathf.Max(newRootPosition.y, hit.point.y) : hit.point.y;
+						isGround = true;
 					}
 				}
 				// Moving the root also moves the animated hips onto the ragdolled hip position.
