@@ -250,12 +250,12 @@ public class TouchDancer : MonoBehaviour, IPrepare {
         }
         var gameObject = transform.gameObject;
         if (touchedObjects.Contains(gameObject)) {
+            RaycastHitData data = (RaycastHitData)touchedObjects[gameObject];
             // A repeated long-press start on a part that is already long-pressed neither resets it
             // nor plays the sound again; an earlier tap's entry is replaced.
-            if (isLongPress && ((RaycastHitData)touchedObjects[gameObject]).longPress) {
+            if (isLongPress && data.longPress) {
                 return true;
             }
-            RaycastHitData data = (RaycastHitData)touchedObjects[gameObject];
             // A tap does not override an active long press on the same part.
             if (data.enabled && data.longPress) {
                 return true;

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): Animator with a plain state machine (states with tags,
 // lengths and animation events, parameters, entry, trigger and exit-time transitions, cross-fades; enabled
 // again, it starts anew at its entry), humanoid bones found as child objects named after HumanBodyBones,
-// IK goals kept when set in OnAnimatorIK (as Unity, it ignores them set elsewhere), and OnAnimatorIK sent each frame.
+// IK goals kept when set in OnAnimatorIK (as Unity, it ignores them set elsewhere), and OnAnimatorIK sent
+// each frame.
 // No pose is computed: the blank placeholder rigs have nothing to move.
 using System;
 using System.Collections.Generic;
