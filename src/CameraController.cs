@@ -118,6 +118,7 @@ public class CameraController : MonoBehaviour {
 	
 	private void StartController () 
 	{
+		if(controlledCamera == null)	return;
 		controlledCamera.transform.position = defaultPosition;
 		controlledCamera.transform.rotation = Quaternion.Euler(defaultRotation);
 	}

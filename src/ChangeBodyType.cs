@@ -51,7 +51,7 @@ public class ChangeBodyType : MonoBehaviour
 		var n = (int)(Random.value * sum);
 		var isInMenu = Formation.sharedInstance.isFromMenu;
 		// From the menu the first entry is always used, so the result is repeatable.
-		var typeData = isInMenu ? bodyTypes[0] : bodyTypes.Where(_s => (n -= _s.ratio) < 0).First();
+		var typeData = isInMenu ? bodyTypes[0] : bodyTypes.Where(_s => (n -= _s.ratio) < 0).FirstOrDefault();
 
 		if(typeData == null) return;
 

@@ -35,7 +35,7 @@ public class ChangeHairType : MonoBehaviour
 		var sum = hairTypes.Select(_s => _s.ratio).Sum();
 		var n = (int)(Random.value * sum);
 		var isInMenu = Formation.sharedInstance.isFromMenu;
-		var typeData = isInMenu ? hairTypes[0] : hairTypes.Where(_s => (n -= _s.ratio) < 0).First();
+		var typeData = isInMenu ? hairTypes[0] : hairTypes.Where(_s => (n -= _s.ratio) < 0).FirstOrDefault();
 
 		if(typeData == null) return;
 

@@ -44,7 +44,7 @@ public class ChangeTextureWithMark : MonoBehaviour, IMaterialCollection
 		var isFromMenu = Formation.sharedInstance.isFromMenu;
 
 		// Weighted pick by ratio, or the first set when coming from the menu.
-		var draw = isFromMenu ? textureSets [0] : textureSets.Where (s => (rand -= s.ratio) < 0).First ();
+		var draw = isFromMenu ? textureSets [0] : textureSets.Where (s => (rand -= s.ratio) < 0).FirstOrDefault ();
 
 		if (draw == null) {
 			return;

@@ -50,6 +50,8 @@ public class TailBone2 : MonoBehaviour
 
  	public void UpdateTail(bool isPass)
 	{
+		// Time standing still moves nothing; the forces below are divided by the step squared.
+		if (Time.deltaTime <= 0f) return;
 		original = trs;
 
 		if (isPass){

@@ -74,6 +74,8 @@ namespace Tests
 			lost.cameraPositionName = "Linear Path";
 			lost.cameraTargetName = "Stage Centre";
 			lost.controlledCameraName = "No Camera";
+			Engine.Frame();
+			lost.SendMessage("StartController");                      // as the sequencer starts each shot
 			Engine.Run(0.5f);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
