@@ -19,15 +19,15 @@ public class Introduction : MonoBehaviour
 		}
 	}
 
-	private bool mIsTriggerDiscription = false;
-	private bool isTriggerDiscription {
+	private bool mIsTriggerDescription = false;
+	private bool isTriggerDescription {
 		get {
-			bool ret = mIsTriggerDiscription;
-			mIsTriggerDiscription = false;
+			bool ret = mIsTriggerDescription;
+			mIsTriggerDescription = false;
 			return ret;
 		}
 		set {
-			mIsTriggerDiscription = value;
+			mIsTriggerDescription = value;
 		}
 	}
 
@@ -59,7 +59,7 @@ public class Introduction : MonoBehaviour
 			modifier.isHidden = false;
 		}
 
-		while (!isTriggerDiscription) {
+		while (!isTriggerDescription) {
 			yield return null;
 		}
 
@@ -86,7 +86,7 @@ public class Introduction : MonoBehaviour
 
 	void ShowDiscription()
 	{
-		isTriggerDiscription = true;
+		isTriggerDescription = true;
 	}
 	
 	void SetCheckedRestoreHostingContents()
