@@ -21,11 +21,11 @@ public static class CurrentAssembly
 
 	private static void InitAssemblies ()
 	{
-		var enumrator = AppDomain.CurrentDomain.GetAssemblies ();
+		var loadedAssemblies = AppDomain.CurrentDomain.GetAssemblies ();
 		var list = new List<Assembly> ();
-		foreach (var assemble in enumrator) {
-			if (Array.IndexOf (currentNames, assemble.GetName ().Name) >= 0) {
-				list.Add (assemble);
+		foreach (var assembly in loadedAssemblies) {
+			if (Array.IndexOf (currentNames, assembly.GetName ().Name) >= 0) {
+				list.Add (assembly);
 			}
 		}
 		m_Assemblies = list.ToArray ();

@@ -23,9 +23,8 @@ public class DebugMemory : MonoBehaviour {
 		uint totalReservedMemory = UnityEngine.Profiler.GetTotalReservedMemory();
 		// Integer division gives whole KB; the percentage uses double maths, so a zero reserved
 		// size gives no exception.
-		string t = string.Format("total:{0:#,##0}/{1:#,##0} Kbyte({2:f1}%)",
+		text = string.Format("total:{0:#,##0}/{1:#,##0} Kbyte({2:f1}%)",
 			 totalAllocatedMemory / 1024, totalReservedMemory / 1024, 100.0 * totalAllocatedMemory / totalReservedMemory);
-		text = t;
 	}
 
 	public static long GetApplicationUsedMemorySize() {
@@ -41,10 +40,10 @@ public class DebugMemory : MonoBehaviour {
 		}
 		// Label width is a tenth of the screen width, and the font height 1/40 of the screen
 		// height.
-		float fontSize = Screen.width / 10f;
+		float width = Screen.width / 10f;
 		float height = Screen.height / 40f;
 		var style = new GUIStyle();
 		style.fontSize = (int)height;
-		GUILayout.Label(text, style, GUILayout.Width(fontSize), GUILayout.Height(height));
+		GUILayout.Label(text, style, GUILayout.Width(width), GUILayout.Height(height));
 	}
 }

@@ -5,7 +5,7 @@ public class RepeatButton : MonoBehaviour
 {
 
 	public int interval = 25;
-	int n = 0;//フレーム処理
+	int frameCount = 0;//フレーム処理
 	bool mIsPressed = false;//押しているかどうか
 	float mNextClick = 0f;
 	float extra = 0.25f; //最初に押した時ワンテンポおいて若干短いインターバルで処理させる
@@ -24,15 +24,15 @@ public class RepeatButton : MonoBehaviour
 	void Update()
 	{	
 		// Holding fires OnClick every interval+1 frames. A frame longer than extra stops the
-		// repeat, and n carries over between presses.
+		// repeat, and frameCount carries over between presses.
 		if (mIsPressed && Time.realtimeSinceStartup < mNextClick)
 		{
 			mNextClick = Time.realtimeSinceStartup + extra;
-			n++;//カウントアップ
-			if (n > interval)//intervalで指定した時間に来たら
+			frameCount++;//カウントアップ
+			if (frameCount > interval)//intervalで指定した時間に来たら
 			{
 				SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);//Clickを発動して
-				n = 0;//カウントリセット
+				frameCount = 0;//カウントリセット
 			}
 		}
 	}
