@@ -10,8 +10,7 @@ public static class BoundsUtility
 	{
 		if (bounds.size == Vector3.zero)
 		{
-			bounds = addBounds;
-			return bounds;
+			return addBounds;
 		}
 		bounds.Encapsulate(addBounds);
 		return bounds;

@@ -118,8 +118,7 @@ public class DebugSettings : ScriptableObject
                     debugSettings.characterSubNamesHash.Add(cd.key, cd.subname);
                     // Dance and change state are stored as their enum names, not as values.
                     debugSettings.characterDancesHash.Add(cd.key, System.Enum.GetName(typeof(EnumDanceName), cd.dance));
-                    var txt_s = System.Enum.GetName(typeof(DanceChangeState), cd.change);
-                    debugSettings.characterDanceChangeHash.Add(cd.key, txt_s);
+                    debugSettings.characterDanceChangeHash.Add(cd.key, System.Enum.GetName(typeof(DanceChangeState), cd.change));
                 }
 
 

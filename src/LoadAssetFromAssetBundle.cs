@@ -14,8 +14,7 @@ public class LoadAssetFromAssetBundle : MonoBehaviour
     private static string GetAssetBundleURL(string assetBundleName)
     {
         // Bundle files are lower-case with a .unity3d extension under the manager's base URL.
-        string ret = AssetBundleManager.BaseDownloadingURL + assetBundleName.ToLower() + ".unity3d";
-        return ret;
+        return AssetBundleManager.BaseDownloadingURL + assetBundleName.ToLower() + ".unity3d";
     }
 
     private static string GetAssetBundleLocalPath(string assetBundleURL)
