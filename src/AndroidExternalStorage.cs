@@ -59,9 +59,9 @@ public class AndroidExternalStorage {
 	public static string GetExternalMusicDir()
 	{
 		string retval = null;
-		using (AndroidJavaClass Environment = new AndroidJavaClass("com.example.ExternalStorage"))
+		using (AndroidJavaClass ExternalStorage = new AndroidJavaClass("com.example.ExternalStorage"))
 		{	
-			using (AndroidJavaObject file = Environment.CallStatic<AndroidJavaObject>("GetMountedPath"))
+			using (AndroidJavaObject file = ExternalStorage.CallStatic<AndroidJavaObject>("GetMountedPath"))
 			{
 				retval = file.Call<string>("toString");
 				if (retval == string.Empty) return null;
@@ -116,10 +116,10 @@ public class AndroidExternalStorage {
 			AddMusicToArrayList(musicdir,alist);
 		}
 
-		string Externaldirmusic = GetExternalMusicDir ();
-		if (Externaldirmusic != null)
+		string externalMusicDir = GetExternalMusicDir ();
+		if (externalMusicDir != null)
 		{
-			AddMusicToArrayList(Externaldirmusic,alist);
+			AddMusicToArrayList(externalMusicDir,alist);
 		}
 		return alist;
 	}
@@ -284,8 +284,7 @@ public class AndroidExternalStorage {
 						return null;
 					}
 
-					byte[] bytes = MusicInfo.CallStatic<byte[]>("GetAlbumArt",jo , album_id);
-					return bytes;
+					return MusicInfo.CallStatic<byte[]>("GetAlbumArt",jo , album_id);
 				}
 			}
 		}

@@ -131,35 +131,35 @@ public class MusicDataManager
 
 	public IDictionary<string, object> GetMusicInfoNext( UIManager.MusicType type )
 	{
-		ArrayList array;
+		ArrayList musicList;
 		if( type == UIManager.MusicType.BASIC || type == UIManager.MusicType.QUERY )
 		{
-			array = GetMusicArray(type);
+			musicList = GetMusicArray(type);
 		}
 		else
 		{
-			array = mPlayListsMembers;
+			musicList = mPlayListsMembers;
 		}
 
 		// Wraps forward: with 5 items, index 4 goes to 0.
-		if( ++mIndex >= array.Count )
+		if( ++mIndex >= musicList.Count )
 		{
 			mIndex = 0;
 		}
 
-		return array[ mIndex ] as IDictionary<string, object>;
+		return musicList[ mIndex ] as IDictionary<string, object>;
 	}
 
 	public IDictionary<string, object> GetMusicInfoPrev( UIManager.MusicType type )
 	{
-		ArrayList array;
+		ArrayList musicList;
 		if( type == UIManager.MusicType.BASIC || type == UIManager.MusicType.QUERY )
 		{
-			array = GetMusicArray(type);
+			musicList = GetMusicArray(type);
 		}
 		else
 		{
-			array = mPlayListsMembers;
+			musicList = mPlayListsMembers;
 		}
 		
 		// Wraps back: with 5 items, index 0 goes to 4.
@@ -169,10 +169,10 @@ public class MusicDataManager
 		}
 		else
 		{
-			mIndex = array.Count - 1;
+			mIndex = musicList.Count - 1;
 		}
 		
-		return array[ mIndex ] as IDictionary<string, object>;
+		return musicList[ mIndex ] as IDictionary<string, object>;
 	}
 
 	public void SetMusicInfo( IDictionary<string, object> dict)

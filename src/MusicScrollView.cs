@@ -29,7 +29,7 @@ public class MusicScrollView : MonoBehaviour {
 	}
 
 	//縦スクロール
-	public void CreateCellListVartical( ArrayList alist, float scrollPos ){
+	public void CreateCellListVertical( ArrayList alist, float scrollPos ){
 		//もともとあるUIWidgetを全部消す
 		mCellArray.Clear();
 		// The template svCell is kept because every clone comes from it; Destroy only takes effect
@@ -45,14 +45,14 @@ public class MusicScrollView : MonoBehaviour {
 		scrollRect = NGUITools.AddWidget<UIWidget>( this.gameObject, -100 );
 		
 		//UIWidgetを生成して、セルの大きさとScrollViewの大きさから必要な数を、data配列の数からscrollの大きさを決める
-		MusicCell mCell = svCell.GetComponent<MusicCell>();
+		MusicCell templateCell = svCell.GetComponent<MusicCell>();
 		mDataList = alist;
 		
 		UIPanel panel = GetComponent<UIPanel>();
 		float scrollViewHeight = panel.GetViewSize().y;
 		
 		//一つの大きさ
-		float cellHeight = mCell.Widget.height;
+		float cellHeight = templateCell.Widget.height;
 		float totalHeight = scrollViewHeight + cellHeight;
 		
 		//生成数
@@ -68,15 +68,14 @@ public class MusicScrollView : MonoBehaviour {
 		//以上スクロールまですが、、、、
 		//addWidgetはupDateではなくなっているので、そのままでは使えないので、Cellを生成して、scrollAreaが大きければスクロールバー作る
 		
-		Vector3 cellPos = this.transform.localPosition;
 		// The offset is read before ResetPosition, so the previous scroll can be restored below.
-		float scrollNowPos = cellPos.y;
+		float scrollNowPos = this.transform.localPosition.y;
 		sv.ResetPosition();
 		baseYPos = this.transform.localPosition.y;
 		
 		
 		//生成数がリスト数より大きければ本来生成しなくて良い
-		bool instantiateFlag = false;
+		bool isScrollable = false;
 		for( int i = 0; i < alist.Count; i++ ){
 			if( i >= cellMax ){
 				break;
@@ -99,11 +98,11 @@ public class MusicScrollView : MonoBehaviour {
 			// Set only when the list holds more than totalHeight/cellHeight items; only then is
 			// scrolling kept.
 			if( i == (int)(totalHeight/cellHeight) ){
-				instantiateFlag = true;
+				isScrollable = true;
 			}
 		}
 		Debug.Log( "CreateMusicArray SetScroll" );
-		if( instantiateFlag ){
+		if( isScrollable ){
 			float move = scrollNowPos - baseYPos;
 			// Clamped so the restored offset never passes the end of the content.
 			if( move >= (maxHeight-scrollViewHeight) ){
@@ -119,7 +118,7 @@ public class MusicScrollView : MonoBehaviour {
 			SetCellPosition( nowIndex + i );
 		}
 		// When everything fits, the content widget is removed and the view snaps back.
-		if( !instantiateFlag ){
+		if( !isScrollable ){
 			Destroy( scrollRect );
 			sv.ResetPosition();
 		}
@@ -130,7 +129,7 @@ public class MusicScrollView : MonoBehaviour {
 
 	public void CreateCellListVarticalSamePosition( ArrayList alist ){
 		float yPos = this.transform.localPosition.y;
-		CreateCellListVartical( alist, yPos );
+		CreateCellListVertical( alist, yPos );
 	}
 	
 	void SetCellPosition( int index ){
@@ -192,10 +191,10 @@ public class MusicScrollView : MonoBehaviour {
 	}
 	
 	
-	public void SetScrollViewActive( bool flag ){
-		this.gameObject.SetActive( flag );
+	public void SetScrollViewActive( bool active ){
+		this.gameObject.SetActive( active );
 		
-		sv.verticalScrollBar.gameObject.SetActive( flag );
+		sv.verticalScrollBar.gameObject.SetActive( active );
 	}
 
 
