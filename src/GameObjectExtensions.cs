@@ -43,10 +43,10 @@ public static class GameObjectExtensions
     /// 対象に設定された時、全ての子を削除する
     /// </summary>
     public static void DeleteAllChild(this GameObject self){
-        foreach (Transform n in self.transform) {
+        foreach (Transform child in self.transform) {
             // Destroy takes effect at the end of the frame, so the children stay in the hierarchy
             // while this loop runs.
-            UnityEngine.Object.Destroy (n.gameObject);
+            UnityEngine.Object.Destroy (child.gameObject);
         }
     }
 }

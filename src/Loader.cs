@@ -23,40 +23,40 @@ public class Loader : MonoBehaviour
 		}
 
 		if (GameObject.FindObjectOfType<BaseLoader>() == null) {
-			GameObject obj = Instantiate(prefabBaseLoader, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject clone = Instantiate(prefabBaseLoader, Vector3.zero, Quaternion.identity) as GameObject;
 			// Strips Unity's clone suffix so the objects keep their prefab names.
-			obj.name = obj.name.Replace("(Clone)", string.Empty);
-			DontDestroyOnLoad(obj);
+			clone.name = clone.name.Replace("(Clone)", string.Empty);
+			DontDestroyOnLoad(clone);
 		}
 
 		if (GameObject.FindObjectOfType<BGMPlayer>() == null) {
-			GameObject obj = Instantiate(prefabBGMPlayer, Vector3.zero, Quaternion.identity) as GameObject;
-			obj.name = obj.name.Replace("(Clone)", string.Empty);
-			DontDestroyOnLoad(obj);
+			GameObject clone = Instantiate(prefabBGMPlayer, Vector3.zero, Quaternion.identity) as GameObject;
+			clone.name = clone.name.Replace("(Clone)", string.Empty);
+			DontDestroyOnLoad(clone);
 		}
 
 		if (GameObject.FindObjectOfType<SEManager>() == null) {
-			GameObject obj = Instantiate(prefabSE, Vector3.zero, Quaternion.identity) as GameObject;
-			obj.name = obj.name.Replace("(Clone)", string.Empty);
-			DontDestroyOnLoad(obj);
+			GameObject clone = Instantiate(prefabSE, Vector3.zero, Quaternion.identity) as GameObject;
+			clone.name = clone.name.Replace("(Clone)", string.Empty);
+			DontDestroyOnLoad(clone);
 		}
 
 		if (GameObject.FindObjectOfType<SAManager>() == null) {
-			GameObject obj = Instantiate(prefabSAManager, Vector3.zero, Quaternion.identity) as GameObject;
-			obj.name = obj.name.Replace("(Clone)", string.Empty);
-			DontDestroyOnLoad(obj);
+			GameObject clone = Instantiate(prefabSAManager, Vector3.zero, Quaternion.identity) as GameObject;
+			clone.name = clone.name.Replace("(Clone)", string.Empty);
+			DontDestroyOnLoad(clone);
 		}
 
 		if (GameObject.FindObjectOfType<Formation>() == null) {
-			GameObject obj = Instantiate(prefabDancers, Vector3.zero, Quaternion.identity) as GameObject;
-			obj.name = obj.name.Replace("(Clone)", string.Empty);
-			DontDestroyOnLoad(obj);
+			GameObject clone = Instantiate(prefabDancers, Vector3.zero, Quaternion.identity) as GameObject;
+			clone.name = clone.name.Replace("(Clone)", string.Empty);
+			DontDestroyOnLoad(clone);
 		}
 		
 		if (GameObject.FindObjectOfType<PostUserInfo>() == null) {
-			GameObject obj = Instantiate(prefabPostUserInfo, Vector3.zero, Quaternion.identity) as GameObject;
-			obj.name = obj.name.Replace("(Clone)", string.Empty);
-			DontDestroyOnLoad(obj);
+			GameObject clone = Instantiate(prefabPostUserInfo, Vector3.zero, Quaternion.identity) as GameObject;
+			clone.name = clone.name.Replace("(Clone)", string.Empty);
+			DontDestroyOnLoad(clone);
 		}
 		
 		// Detach runs before attach so the dancers are rebound from a clean state.
