@@ -17,8 +17,7 @@ public static class ResourceData
 			// Only the first "Random0000" is removed, so that entry is left out of the key list.
 			list.Remove("Random0000");
 		}
-		var keys = list.ToArray();
-		return keys;
+		return list.ToArray();
 	}
 
 	// Get From properties of character class.
@@ -26,24 +25,21 @@ public static class ResourceData
 	{	
 		var dictionaryResource = Resource00.sharedInstance.resources("Character Resource");
 		// Throws if the entry or field is missing or the field is not a string.
-		var targetValue = (string)((IDictionary<string, object>)dictionaryResource[characterKey])[subKey];
-		return targetValue;
+		return (string)((IDictionary<string, object>)dictionaryResource[characterKey])[subKey];
 	}
 	
 	// Get From properties of dance class.
 	private static string GetFromDanceResources(string danceKey, string subKey)
 	{	
 		var dictionaryResource = Resource00.sharedInstance.resources("Dance Resource");
-		var targetValue = (string)((IDictionary<string, object>)dictionaryResource[danceKey])[subKey];
-		return targetValue;
+		return (string)((IDictionary<string, object>)dictionaryResource[danceKey])[subKey];
 	}
 	
 	// Get From properties of stage class.
 	private static string GetFromStageResources(string stageKey, string subKey)
 	{	
 		var dictionaryResource = Resource00.sharedInstance.resources("Stage Resource");
-		var targetValue = (string)((IDictionary<string, object>)dictionaryResource[stageKey])[subKey];
-		return targetValue;
+		return (string)((IDictionary<string, object>)dictionaryResource[stageKey])[subKey];
 	}
 	
 	// Get From integer properties of stage class.
@@ -51,8 +47,7 @@ public static class ResourceData
 	{	
 		var dictionaryResource = Resource00.sharedInstance.resources("Stage Resource");
 		// A stored number or numeric string converts; a null value becomes 0.
-		var targetValue = System.Convert.ToInt32(((IDictionary<string, object>)dictionaryResource[stageKey])[subKey]);
-		return targetValue;
+		return System.Convert.ToInt32(((IDictionary<string, object>)dictionaryResource[stageKey])[subKey]);
 	}
 	
 	public static string[] GetCharacterResourceData (string arrayForKey)
@@ -92,15 +87,13 @@ public static class ResourceData
 			// Only the first "---" is removed; any others stay in the list.
 			list.Remove("---");
 		}
-		var keys = list.ToArray();
-		return keys;
+		return list.ToArray();
 	}
 	
 	// Get Name of Character
 	public static string GetCharacterName (string key)
 	{	
-		var value = GetFromCharacterResources(key, "Model Name");
-		return value;
+		return GetFromCharacterResources(key, "Model Name");
 	}
 	
 	public static string GetLocalizeTextKey()
@@ -112,8 +105,7 @@ public static class ResourceData
 	// Character text
 	public static string GetTextName (string key)
 	{	
-		var value = GetFromCharacterResources(key, GetLocalizeTextKey());
-		return value;
+		return GetFromCharacterResources(key, GetLocalizeTextKey());
 	}
 	
 	// Character Sub Name
@@ -133,8 +125,7 @@ public static class ResourceData
 	// Character Dance Name
 	public static string GetCharacterDanceName(string key)
 	{
-		var value = GetFromCharacterResources(key, "Dance Name");
-		return value;
+		return GetFromCharacterResources(key, "Dance Name");
 	}
 	
 	// Dance Change
@@ -142,30 +133,28 @@ public static class ResourceData
 	{
 		var value = GetFromCharacterResources(key, "Dance Change");
 		
-		DanceChangeState DanceChange = DanceChangeState.NO;
+		DanceChangeState danceChange = DanceChangeState.NO;
 		
 		// Only an exact, case-sensitive enum name is accepted; numeric strings and unknown names
 		// give NO, and a null value throws.
 		if (Enum.IsDefined(typeof(DanceChangeState), value))
 		{
-			DanceChange = (DanceChangeState)Enum.Parse(typeof(DanceChangeState), value);
+			danceChange = (DanceChangeState)Enum.Parse(typeof(DanceChangeState), value);
 		}
 		
-		return DanceChange;
+		return danceChange;
 	}
 
 	// Scene Name
 	public static string GetStageSceneName (string key)
 	{	
-		var value = GetFromStageResources(key, "Scene Name");
-		return value;
+		return GetFromStageResources(key, "Scene Name");
 	}
 	
 	// Stage text
 	public static string GetStageTextName (string key)
 	{	
-		var value = GetFromStageResources(key, GetLocalizeTextKey());
-		return value;
+		return GetFromStageResources(key, GetLocalizeTextKey());
 	}
 	
 	/// <summary>
