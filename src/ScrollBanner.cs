@@ -54,18 +54,18 @@ public class ScrollBanner : MonoBehaviour {
 	/// callbacks fired while the grid settles are ignored.
 	/// </summary>
 	public bool flg = false;
-	private int num =0;
+	private int framesSinceInit =0;
 
 	public void init(){
 		flg = false;
-		num = 0;
+		framesSinceInit = 0;
 	}
 
 	// Update is called once per frame
 	public void Update(){
-		num++;
+		framesSinceInit++;
 
-		if(num>10){
+		if(framesSinceInit>10){
 			flg = true;
 			return;
 		}
@@ -78,18 +78,18 @@ public class ScrollBanner : MonoBehaviour {
 
 		// SetPage may wrap or keep the index, so the select sound plays only if the page really
 		// changed.
-		int n = nowBanner;
+		int previousBanner = nowBanner;
 		SetPage(++nowBanner);
-		if ( n != nowBanner ) {
+		if ( previousBanner != nowBanner ) {
 			UIManager.sharedInstance.PlaySelectSE();
 		}
 	}
 
 	//前へボタン
 	public void OnClickPrev(){
-		int n = nowBanner;	
+		int previousBanner = nowBanner;	
 		SetPage(--nowBanner);
-		if( n != nowBanner ) {
+		if( previousBanner != nowBanner ) {
 			UIManager.sharedInstance.PlaySelectSE();
 		}
 	}
@@ -98,17 +98,17 @@ public class ScrollBanner : MonoBehaviour {
 	/// Called by UICenterOnChild when a banner is centered. Depends on banner names being "Banner"
 	/// followed by an index, as set in CreateDancer and CreateStage.
 	/// </summary>
-	public void DragBanner(GameObject obj){
+	public void DragBanner(GameObject centered){
 		if(!flg){
 			return;
 		}
 		
-		bannerNo = int.Parse(obj.name.Replace("Banner", ""));
+		bannerNo = int.Parse(centered.name.Replace("Banner", ""));
 		if (bannerNo == nowBanner){ return; }
 		
-		int n = nowBanner;
+		int previousBanner = nowBanner;
 		SetPage(bannerNo);
-		if ( n != nowBanner ) {
+		if ( previousBanner != nowBanner ) {
 			UIManager.sharedInstance.PlaySelectSE();
 		}
 	}
