@@ -24,11 +24,11 @@ public class ShopScrollView : MonoBehaviour {
 		{
 			charNameLabel.text = itemNameList[i];
 			charImageSprite.spriteName = itemImageList[i];
-			GameObject itemObj = GameObject.Instantiate(this.itemObj) as GameObject;
-			itemObj.transform.parent = transform;
-			itemObj.transform.localScale = Vector3.one;
-			itemObj.name = "item" + i;
-			itemList.Add(itemObj.transform);
+			GameObject item = GameObject.Instantiate(this.itemObj) as GameObject;
+			item.transform.parent = transform;
+			item.transform.localScale = Vector3.one;
+			item.name = "item" + i;
+			itemList.Add(item.transform);
 		}
 	}
 }
