@@ -8,41 +8,41 @@ public class TestCapsule : MonoBehaviour {
 
 	void Update () {
 		if (isVisible) {
-			var pc = Object.FindObjectOfType<Formation>();
-			if (pc == null) {
+			var formation = Object.FindObjectOfType<Formation>();
+			if (formation == null) {
 				return;
 			}
-			var dancer = pc.gameObject;
+			var dancer = formation.gameObject;
 			if (dancer == null) {
 				return;
 			}
-			var kb = dancer.GetComponentInChildren<CapsuleCollider>();
-			if (kb == null) {
+			var capsule = dancer.GetComponentInChildren<CapsuleCollider>();
+			if (capsule == null) {
 				isVisible = false;
 				return;
 			}
-			var q = Quaternion.identity;
+			var axisRotation = Quaternion.identity;
 			// CapsuleCollider.direction 0, 1, 2 is the X, Y, Z axis; the rotation turns the
 			// Y-aligned mesh onto it.
-			switch(kb.direction) {
+			switch(capsule.direction) {
 			case 0:
-				q = Quaternion.Euler(0, 0, 90);;
+				axisRotation = Quaternion.Euler(0, 0, 90);
 				break;
 			case 1:
 				break;
 			case 2:
-				q = Quaternion.Euler(90, 0, 0);
+				axisRotation = Quaternion.Euler(90, 0, 0);
 				break;
 			}
-			transform.rotation = kb.transform.rotation * q;
-			transform.position = kb.transform.position + kb.transform.rotation * kb.center;
-			var s = kb.transform.localScale;
-			s.x = kb.radius * 2;
+			transform.rotation = capsule.transform.rotation * axisRotation;
+			transform.position = capsule.transform.position + capsule.transform.rotation * capsule.center;
+			var scale = capsule.transform.localScale;
+			scale.x = capsule.radius * 2;
 			// The default capsule mesh is 2 units tall, so half the collider height gives a
 			// matching scale.
-			s.y = kb.height * 0.5f;
-			s.z = kb.radius * 2;
-			transform.localScale = s;
+			scale.y = capsule.height * 0.5f;
+			scale.z = capsule.radius * 2;
+			transform.localScale = scale;
 			if (!GetComponent<Renderer>().enabled) {
 				GetComponent<Renderer>().enabled = true;
 			}
