@@ -45,13 +45,13 @@ public class UIInfo : MonoBehaviour {
 		yield return new WaitForSeconds(fadeTime);
 		// ステージの変更
 		IDictionary<string,object> stageDic = Resource00.sharedInstance.getResourceDictionary("Stage Resource", SaveData.GetStageKey());
-		string stageName = (string)JsonUtility.GetProperty(stageDic , "Scene Name");
+		string sceneName = (string)JsonUtility.GetProperty(stageDic , "Scene Name");
 		
-		SceneUtility.LoadLevelWithGA(stageName , "Main");
+		SceneUtility.LoadLevelWithGA(sceneName , "Main");
 	}
 	
-	public void OpenBrowser(string _url){
-	Application.OpenURL(_url);
+	public void OpenBrowser(string url){
+	Application.OpenURL(url);
 	}
 	
 	//---------------------------------------離脱防止---------------------------------------//
