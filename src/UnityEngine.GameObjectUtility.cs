@@ -20,11 +20,11 @@ public static class GameObjectUtility  {
 		List<T> results = new List<T>();
 
 		foreach (var tf in transforms) {
-			T[] temp = tf.GetComponents<T>();
-			if (temp == null)
+			T[] components = tf.GetComponents<T>();
+			if (components == null)
 				continue;
 
-			results.AddRange (temp);
+			results.AddRange (components);
 		}
 
 		return results.ToArray ();
@@ -40,23 +40,23 @@ public static class GameObjectUtility  {
 		var comps = go.GetComponents<Component>();
 		foreach(var c in comps)
 		{
-			T arg = c as T;
-			if(arg == null)
+			T asInterface = c as T;
+			if(asInterface == null)
 			{
 				continue;
 			}
-			list.Add(arg);
+			list.Add(asInterface);
 		}
 		return list.ToArray();
 	}
 	
 	public static ISpecializerController GetSpecializerController(this GameObject go)
 	{
-		ISpecializerController handler = go.GetComponent<SpecializerController>();
-		if (handler == null) {
+		ISpecializerController controller = go.GetComponent<SpecializerController>();
+		if (controller == null) {
 			// Falls back to a shared empty instance so callers never need a null check.
 			return SpecializerControllerEmpty.sharedInstance;
 		}
-		return handler;
+		return controller;
 	}
 }
