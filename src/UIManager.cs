@@ -58,15 +58,15 @@ public class UIManager : MonoBehaviour {
 		get {
 			if(mInstance == null) {
 				var original = Resources.Load("UI Root") as GameObject;
-				var obj = Instantiate(original) as GameObject;
-				DontDestroyOnLoad(obj);
+				var root = Instantiate(original) as GameObject;
+				DontDestroyOnLoad(root);
 
 				// Places the root below the visible area at y = -100 so it does not overlap the
 				// world origin.
-				obj.transform.position = new Vector3(0.0f, -100.0f, 0.0f);
-				obj.name = "UI Root";
+				root.transform.position = new Vector3(0.0f, -100.0f, 0.0f);
+				root.name = "UI Root";
 
-				mInstance = obj.GetComponent<UIManager>();	
+				mInstance = root.GetComponent<UIManager>();	
 			}
 			return mInstance; 
 		}
@@ -182,11 +182,11 @@ public class UIManager : MonoBehaviour {
 	/// only sprites fade.
 	/// </summary>
 	private void SetupLogoWorkDataButtons(ref List<LogoWorkData> list, GameObject[] buttons, int group) {
-		foreach (var obj in buttons) {
+		foreach (var button in buttons) {
 			LogoWorkData data = new LogoWorkData();
-			data.sprite = obj.GetComponentInChildren<UISprite>();
+			data.sprite = button.GetComponentInChildren<UISprite>();
 			data.label = null;
-			data.collider = obj.GetComponentInChildren<Collider>();
+			data.collider = button.GetComponentInChildren<Collider>();
 			data.group = group;
 			list.Add (data);
 		}	
@@ -215,13 +215,13 @@ public class UIManager : MonoBehaviour {
 		GameObject[] group0buttons = { _VIDEOBTN, _INFOBTN, _MENUBTN, _SHAREBTN, _SELECTBTN, _PLAYBTN, _STOPBTN };
 		GameObject[] group1buttons = { _RECPLAYBTN, _RECSTOPBTN };
 		GameObject[] banners = { _RENTALTIMER };
-		var _list = new List<LogoWorkData>();
+		var list = new List<LogoWorkData>();
 
-		SetupLogoWorkDataButtons(ref _list, group0buttons, 0);
-		SetupLogoWorkDataButtons(ref _list, group1buttons, 1);
-		SetupLogoWorkDataBanners(ref _list, banners, 0);
+		SetupLogoWorkDataButtons(ref list, group0buttons, 0);
+		SetupLogoWorkDataButtons(ref list, group1buttons, 1);
+		SetupLogoWorkDataBanners(ref list, banners, 0);
 		
-		hideGroup = _list.ToArray();
+		hideGroup = list.ToArray();
 	}
 
 	/// <summary>
@@ -289,7 +289,7 @@ public class UIManager : MonoBehaviour {
 	// Event
 	private float screenWidth = Screen.width;
 	private float screenHeight = Screen.height;
-	private bool oriental_flg = false;
+	private bool orientationChanged_flg = false;
 	/// <summary>
 	/// Frame counter used to delay the grid rebuild after an orientation change.
 	/// </summary>
@@ -312,16 +312,16 @@ public class UIManager : MonoBehaviour {
 	public AudioClip mAutioClipAdbance = null;
 	
 	// Awake ***************************************
-	private static System.Net.Security.RemoteCertificateValidationCallback ep;
+	private static System.Net.Security.RemoteCertificateValidationCallback certificateCallback;
 	/// <summary>
 	/// Installs a certificate callback that accepts a server only when there are no SSL policy
 	/// errors. The delegate is cached statically, so every instance assigns the same object.
 	/// </summary>
 	private void Awake() {
-		if(ep == null) {
-			ep = (sender, certificate, chain, sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
+		if(certificateCallback == null) {
+			certificateCallback = (sender, certificate, chain, sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
 		}
-		System.Net.ServicePointManager.ServerCertificateValidationCallback = ep;
+		System.Net.ServicePointManager.ServerCertificateValidationCallback = certificateCallback;
 		CapturedInfo.CheckAndInitialize();
 	}
 
@@ -371,17 +371,17 @@ public class UIManager : MonoBehaviour {
 			_DANCERSCROLLVIEW.transform.localPosition = new Vector3(0.0f, 10000.0f, 0.0f);
 			_STAGESCROLLVIEW.transform.localPosition = Vector3.zero;
 
-			var pos1 = _DANCERSCROLLVIEW.transform.localPosition;
-			var grid1 = _DANCERSCROLLVIEW.GetComponent<UIGrid>();
+			var dancerPos = _DANCERSCROLLVIEW.transform.localPosition;
+			var dancerGrid = _DANCERSCROLLVIEW.GetComponent<UIGrid>();
 			// Scrolls the grid so the chosen banner sits at the origin, e.g. cellWidth 300 and
 			// index 2 gives x = -600.
-			pos1.x = -grid1.cellWidth * dancerBannerNum;
-			_DANCERSCROLLVIEW.transform.localPosition = pos1;
+			dancerPos.x = -dancerGrid.cellWidth * dancerBannerNum;
+			_DANCERSCROLLVIEW.transform.localPosition = dancerPos;
 			
-			var pos2 = _STAGESCROLLVIEW.transform.localPosition;
-			var grid2 = _STAGESCROLLVIEW.GetComponent<UIGrid>();
-			pos2.x = -grid2.cellWidth * stageBannerNum;
-			_STAGESCROLLVIEW.transform.localPosition = pos2;
+			var stagePos = _STAGESCROLLVIEW.transform.localPosition;
+			var stageGrid = _STAGESCROLLVIEW.GetComponent<UIGrid>();
+			stagePos.x = -stageGrid.cellWidth * stageBannerNum;
+			_STAGESCROLLVIEW.transform.localPosition = stagePos;
 			
 			init_flg = true;
 		}
@@ -418,19 +418,19 @@ public class UIManager : MonoBehaviour {
 			if(screenWidth != Screen.width || screenHeight != Screen.height) {
 				screenWidth = Screen.width;
 				screenHeight = Screen.height;
-				oriental_flg = true;
+				orientationChanged_flg = true;
 				_DANCERSCROLLVIEW.GetComponent<UIPanel>().enabled = false;
 				_STAGESCROLLVIEW.GetComponent<UIPanel>().enabled = false;
 			}
 	
-			if(oriental_flg) {
+			if(orientationChanged_flg) {
 				if(interval > 60) {
 					Debug.Log ("Change");
 					_DANCERSCROLLVIEW.GetComponent<UIPanel>().enabled = true;
 					_STAGESCROLLVIEW.GetComponent<UIPanel>().enabled = true;
 					_DANCERSCROLLVIEW.GetComponent<UIGrid>().Reposition();
 					_STAGESCROLLVIEW.GetComponent<UIGrid>().Reposition();
-					oriental_flg = false;
+					orientationChanged_flg = false;
 					interval = 0;
 				}else {
 					interval++;
@@ -450,7 +450,7 @@ public class UIManager : MonoBehaviour {
 		videoCam_flag = true;
 	}
 
-	public void onPushVideoButton(GameObject tmp) {
+	public void onPushVideoButton(GameObject button) {
 
 		TweenTransform.Begin(_VIDEOBTN, 1f, _VIDEOBTN.transform, _TOP0.transform);
 		TweenTransform.Begin(_INFOBTN, 1f, _INFOBTN.transform, _TOP1.transform);
@@ -478,11 +478,11 @@ public class UIManager : MonoBehaviour {
 		GAManager.EventParam("Settings", "Chosen Stage", _STAGESCROLLVIEW.GetComponent<ScrollBanner>().GetSelectedKey());
 		
 		// Assumes a child is centered; centeredObject is used without a null check.
-		var tmp = _DANCERSCROLLVIEW.transform.GetComponent<UICenterOnChild>().centeredObject;
-		tmp.GetComponent<CharScaleTween>().onClicked ();
-		var uiPlayTweens = tmp.GetComponents<UIPlayTween>();
-		foreach(var t in uiPlayTweens) {
-			t.Play(true);
+		var centered = _DANCERSCROLLVIEW.transform.GetComponent<UICenterOnChild>().centeredObject;
+		centered.GetComponent<CharScaleTween>().onClicked ();
+		var uiPlayTweens = centered.GetComponents<UIPlayTween>();
+		foreach(var tween in uiPlayTweens) {
+			tween.Play(true);
 		}
 		
 		Debug.Log ("decideCharaAndStage: ");
@@ -570,10 +570,10 @@ public class UIManager : MonoBehaviour {
 
 		Debug.Log ("share:" + texPath);
 		
-		string dancerName = ResourceData.GetTextName(Formation.sharedInstance.mainCharacterKey);
+		string dancerText = ResourceData.GetTextName(Formation.sharedInstance.mainCharacterKey);
 		// Builds the share text from hashtags, dancer name and title; the artist is added only
 		// when a title is set.
-		string strTag = "#aDanza #" + dancerName + " " + MusicDataManager.sharedInstance.GetSelectedMusicTitle() + " ";
+		string strTag = "#aDanza #" + dancerText + " " + MusicDataManager.sharedInstance.GetSelectedMusicTitle() + " ";
 		if (MusicDataManager.sharedInstance.GetSelectedMusicTitle() != string.Empty) {
 			strTag += MusicDataManager.sharedInstance.GetSelectedMusicArtist() + " ";
 		}
@@ -601,9 +601,9 @@ public class UIManager : MonoBehaviour {
 	// アプリ上部情報確認表示ボタン
 	public void click_InfoButton() {
 		Debug.Log ("!Info!");		
-		StartCoroutine( eventChangeInfomation() );
+		StartCoroutine( eventChangeInformation() );
 	}
-	private IEnumerator eventChangeInfomation() {
+	private IEnumerator eventChangeInformation() {
 		forbidden_On();
 		// Waits for the fade to black before loading, so the scene switch is hidden.
 		float fadeTime = GameObject.Find("Fade").GetComponent<Fade>().BeginFade(+1);
@@ -700,8 +700,8 @@ public class UIManager : MonoBehaviour {
 		//	各ダンサー、ステージを取得する
 		//
 		var charaFocus = _DANCERSCROLLVIEW.GetComponent<ScrollBanner>().GetSelectedKey();
-		((Formation)Formation.sharedInstance).SendMessage("SetMainCharacterKey", charaFocus);
-		((Formation)Formation.sharedInstance).SendMessage("SetFormation", FormationFlag.UpdateDancer);
+		Formation.sharedInstance.SendMessage("SetMainCharacterKey", charaFocus);
+		Formation.sharedInstance.SendMessage("SetFormation", FormationFlag.UpdateDancer);
 		
 		// その他Touch操作を解除
 		SendMessageUtility.SafeSendMessage( TouchManager.sharedInstance, "EnableRecognizer" );
@@ -728,8 +728,8 @@ public class UIManager : MonoBehaviour {
 		// Reads the stage key back from SaveData, which closed_menuPanel writes just before
 		// starting this coroutine.
 		var stageDic	= Resource00.sharedInstance.getResourceDictionary("Stage Resource", SaveData.GetStageKey());
-		var stageName	= (string)JsonUtility.GetProperty(stageDic, "Scene Name");
-		SceneUtility.LoadLevelWithGA(stageName, "Main");
+		var sceneName	= (string)JsonUtility.GetProperty(stageDic, "Scene Name");
+		SceneUtility.LoadLevelWithGA(sceneName, "Main");
 	}
 
 	// >>>>>>>>>>>>>>>>>>>>
@@ -939,8 +939,8 @@ public class UIManager : MonoBehaviour {
 		var datetime = new System.DateTime(ticks);
 		_RECTIMERLABEL.text = datetime.ToString("%s");
 	}
-	public void set_RecTimerRing(float time) {
-		_RECRING.GetComponent<UISprite>().fillAmount = time;
+	public void set_RecTimerRing(float fill) {
+		_RECRING.GetComponent<UISprite>().fillAmount = fill;
 	}
 
 	public void click_RecPlayButton() {
@@ -1166,58 +1166,58 @@ public class UIManager : MonoBehaviour {
 		// A short delay before building the list so the select table activation can settle.
 		yield return new WaitForSeconds(0.1f);
 
-		var arr = MusicDataManager.sharedInstance.GetMusicArray(mMusicType);
+		var musicArray = MusicDataManager.sharedInstance.GetMusicArray(mMusicType);
 		switch( mMusicType ) {
 		case MusicType.QUERY:
 			_PLAYLISTPANEL.GetComponent<MusicScrollView>().SetScrollViewActive(true);
 			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			// 後ろから前に並ぶ（更新日順に表示）
-			_PLAYLISTPANEL.GetComponent<MusicScrollView>().CreateCellListVarticalSamePosition(arr);
+			_PLAYLISTPANEL.GetComponent<MusicScrollView>().CreateCellListVarticalSamePosition(musicArray);
 			break;
 		case MusicType.BASIC:
 			_PLAYLISTPANEL.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().SetScrollViewActive(true);
 			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			// 後ろから前に並ぶ（更新日順に表示）
-			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().CreateCellListVarticalSamePosition(arr);
+			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().CreateCellListVarticalSamePosition(musicArray);
 			break;
 		case MusicType.PLAYLISTS:
 			_PLAYLISTPANEL.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().SetScrollViewActive(true);
 			// 後ろから前に並ぶ（更新日順に表示）
-			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().CreateCellListVarticalSamePosition(arr);
+			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().CreateCellListVarticalSamePosition(musicArray);
 			break;
 		}
 	}
 	
-	private GameObject CreateMusicPanelAyumingo(GameObject org, GameObject parent) {
-		var obj = NGUITools.AddChild(parent, org);
-		obj.name = MUSICPANEL_AYUMINGO;
+	private GameObject CreateMusicPanelAyumingo(GameObject template, GameObject parent) {
+		var panel = NGUITools.AddChild(parent, template);
+		panel.name = MUSICPANEL_AYUMINGO;
 		
-		var label = obj.transform.Find("Label").GetComponent<UILabel>();
+		var label = panel.transform.Find("Label").GetComponent<UILabel>();
 		label.text = "Ayumingo";
 		
-		var up = obj.GetComponent<UIPlayTween>();
-		up.tweenTarget = gameObject.transform.Find("Select_Table").gameObject;
-		var button = obj.GetComponent<UIButton>();
+		var playTween = panel.GetComponent<UIPlayTween>();
+		playTween.tweenTarget = gameObject.transform.Find("Select_Table").gameObject;
+		var button = panel.GetComponent<UIButton>();
 		EventDelegate.Set(button.onClick, click_SongButton);
-		return obj;
+		return panel;
 	}
 
-	private GameObject CreateMusicPanel(GameObject org, GameObject parent, string title, int id) {
-		var obj = NGUITools.AddChild(parent, org);
-		obj.name = "MusicPanel_" + id;
+	private GameObject CreateMusicPanel(GameObject template, GameObject parent, string title, int id) {
+		var panel = NGUITools.AddChild(parent, template);
+		panel.name = "MusicPanel_" + id;
 		
-		var label = obj.transform.Find("Label").GetComponent<UILabel>();
+		var label = panel.transform.Find("Label").GetComponent<UILabel>();
 		label.text = title;
 		
-		var up = obj.GetComponent<UIPlayTween>();
-		up.tweenTarget = gameObject.transform.Find("Select_Table").gameObject;
-		var button = obj.GetComponent<UIButton>();
+		var playTween = panel.GetComponent<UIPlayTween>();
+		playTween.tweenTarget = gameObject.transform.Find("Select_Table").gameObject;
+		var button = panel.GetComponent<UIButton>();
 		EventDelegate.Set(button.onClick, click_SongButton);
-		return obj;
+		return panel;
 	}
 	
 	private IEnumerator eventPlayMusic(string url) {
@@ -1309,7 +1309,7 @@ public class UIManager : MonoBehaviour {
 		var id = (long)dict["id"];
 		// Builds the playlist members before reading index 0, so playback starts at the first
 		// member.
-		ArrayList list = MusicDataManager.sharedInstance.CreatePlayListMembers(id);
+		MusicDataManager.sharedInstance.CreatePlayListMembers(id);
 		IDictionary<string, object> item = MusicDataManager.sharedInstance.GetMusicInfoIndex(mMusicType, 0);
 		SetAndPlayMusicDict(item);
 	}
@@ -1526,8 +1526,8 @@ public class UIManager : MonoBehaviour {
 		_DialogSubWindow.SetActive(true);
 		var label_dialog = _DialogSubWindow.transform.FindDeep("window_Label").GetComponent<UILabel>();
 		label_dialog.text = msg;
-		var label_button_yes = _ButtonClose.transform.FindDeep("Label").GetComponent<UILabel>();
-		label_button_yes.text = msgClose;
+		var label_button_close = _ButtonClose.transform.FindDeep("Label").GetComponent<UILabel>();
+		label_button_close.text = msgClose;
 	}
 
 	private void eventDelegetOnClickSubmit() {
