@@ -486,7 +486,7 @@ public class UIManager : MonoBehaviour {
 		}
 		
 		Debug.Log ("decideCharaAndStage: ");
-		PlayDicideSE();
+		PlayDecideSE();
 	}
 
 	private void TEST_PushedButton(GameObject tmp) {}
@@ -592,7 +592,7 @@ public class UIManager : MonoBehaviour {
 		GetComponent<AudioSource>().Play();
 	}
 
-	public void PlayDicideSE() {
+	public void PlayDecideSE() {
 		GetComponent<AudioSource>().clip = mAutioClipAdbance;
 		GetComponent<AudioSource>().Play();
 	}
