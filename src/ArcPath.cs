@@ -37,9 +37,9 @@ public class ArcPath : PathBase
 
 	public Vector3 GetPositionOnArc(float angle)
 	{
-		float num = Mathf.Cos(angle * 3.14159274f / 180f) * this.radius;
-		float num2 = Mathf.Sin(angle * 3.14159274f / 180f) * this.radius;
-		return new Vector3(num, 0f, num2);
+		float x = Mathf.Cos(angle * Mathf.PI / 180f) * this.radius;
+		float z = Mathf.Sin(angle * Mathf.PI / 180f) * this.radius;
+		return new Vector3(x, 0f, z);
 	}
 
 	/// <summary>
@@ -48,48 +48,48 @@ public class ArcPath : PathBase
 	/// </summary>
 	public override Vector3 GetPosition(float t)
 	{
-		float num = this.start;
-		float num2 = this.end;
+		float startAngle = this.start;
+		float endAngle = this.end;
 		// An end below start runs forward past 360 instead of backward.
-		if (num2 < num)
+		if (endAngle < startAngle)
 		{
-			num2 += 360f;
+			endAngle += 360f;
 		}
-		num *= 0.0174532924f;
-		num2 *= 0.0174532924f;
-		float num3 = (num2 - num) * this.radius;
-		float target = num3 / this.speed;
-		float num4 = t;
+		startAngle *= Mathf.Deg2Rad;
+		endAngle *= Mathf.Deg2Rad;
+		float length = (endAngle - startAngle) * this.radius;
+		float duration = length / this.speed;
+		float time = t;
 		switch (this.wrap)
 		{
 		case PathWrapMode.Once:
-			num4 = Mathf.Clamp(t, 0f, target);
+			time = Mathf.Clamp(t, 0f, duration);
 			break;
 		case PathWrapMode.OnceSmoothStart:
-			num4 = Mathf.Clamp(t, 0f, target);
-			num4 = (Mathf.Sin(num4 / target * 3.14159274f / 2f - 1.57079637f) + 1f) * target;
+			time = Mathf.Clamp(t, 0f, duration);
+			time = (Mathf.Sin(time / duration * Mathf.PI / 2f - Mathf.PI / 2f) + 1f) * duration;
 			break;
 		case PathWrapMode.OnceSmoothEnd:
-			num4 = Mathf.Clamp(t, 0f, target);
-			num4 = Mathf.Sin(num4 / target * 3.14159274f / 2f) * target;
+			time = Mathf.Clamp(t, 0f, duration);
+			time = Mathf.Sin(time / duration * Mathf.PI / 2f) * duration;
 			break;
 		case PathWrapMode.OnceSmooth:
-			num4 = Mathf.Clamp(t, 0f, target);
-			num4 = (Mathf.Sin(num4 / target * 3.14159274f - 1.57079637f) + 1f) / 2f * target;
+			time = Mathf.Clamp(t, 0f, duration);
+			time = (Mathf.Sin(time / duration * Mathf.PI - Mathf.PI / 2f) + 1f) / 2f * duration;
 			break;
 		case PathWrapMode.Loop:
-			num4 = PathBase.Mod(t, target);
+			time = PathBase.Mod(t, duration);
 			break;
 		case PathWrapMode.PingPong:
-			num4 = PathBase.Mod(t, target * 2f);
-			if (num4 > target)
+			time = PathBase.Mod(t, duration * 2f);
+			if (time > duration)
 			{
-				num4 = target * 2f - num4;
+				time = duration * 2f - time;
 			}
 			break;
 		case PathWrapMode.PingPongSmooth:
-			num4 = PathBase.Mod(t, target * 2f);
-			num4 = (Mathf.Sin(num4 / target * 3.14159274f - 1.57079637f) + 1f) / 2f * target;
+			time = PathBase.Mod(t, duration * 2f);
+			time = (Mathf.Sin(time / duration * Mathf.PI - Mathf.PI / 2f) + 1f) / 2f * duration;
 			break;
 		}
 		switch (this.wrap)
@@ -98,20 +98,20 @@ public class ArcPath : PathBase
 		case PathWrapMode.OnceSmoothStart:
 		case PathWrapMode.OnceSmoothEnd:
 		case PathWrapMode.OnceSmooth:
-			this.isFinished = (t >= target);
+			this.isFinished = (t >= duration);
 			break;
 		case PathWrapMode.Loop:
 			// Raised for one call per wrap; the !isLooped term makes the flag drop on the next
 			// call.
-			this.isLooped = (!this.isLooped && Mathf.Floor(this.lastT / target) < Mathf.Floor(t / target));
+			this.isLooped = (!this.isLooped && Mathf.Floor(this.lastT / duration) < Mathf.Floor(t / duration));
 			break;
 		case PathWrapMode.PingPong:
 		case PathWrapMode.PingPongSmooth:
-			this.isLooped = (!this.isLooped && Mathf.Floor(this.lastT / target / 2f) < Mathf.Floor(t / target / 2f));
+			this.isLooped = (!this.isLooped && Mathf.Floor(this.lastT / duration / 2f) < Mathf.Floor(t / duration / 2f));
 			break;
 		}
-		float t2 = Mathf.Lerp(num, num2, num4 / target);
-		Vector3 point = new Vector3(Mathf.Cos(t2) * this.radius, 0f, Mathf.Sin(t2) * this.radius);
+		float angle = Mathf.Lerp(startAngle, endAngle, time / duration);
+		Vector3 point = new Vector3(Mathf.Cos(angle) * this.radius, 0f, Mathf.Sin(angle) * this.radius);
 		Matrix4x4 localToWorldMatrix = Matrix4x4.TRS(base.transform.position, base.transform.rotation, Vector3.one);
 		this.lastT = t;
 		return localToWorldMatrix.MultiplyPoint3x4(point);
