@@ -65,7 +65,7 @@ public class BezierPath : PathBase
 
 	private void Awake()
 	{
-		this.PrepareBezierFuncsion();
+		this.PrepareBezierFunction();
 	}
 
 	private void Update()
@@ -76,7 +76,7 @@ public class BezierPath : PathBase
 	/// Caches per-segment power-basis coefficients in world space, so moving the transform later
 	/// has no effect. Needs at least two beziers.
 	/// </summary>
-	private void PrepareBezierFuncsion()
+	private void PrepareBezierFunction()
 	{
 		this.A = new Vector3[this.beziers.Length - 1];
 		this.B = new Vector3[this.beziers.Length - 1];
@@ -85,50 +85,50 @@ public class BezierPath : PathBase
 		Matrix4x4 localToWorldMatrix = Matrix4x4.TRS(base.transform.position, base.transform.rotation, Vector3.one);
 		for (int i = 0; i < this.beziers.Length - 1; i++)
 		{
-			Vector3 vector = localToWorldMatrix.MultiplyPoint3x4(this.beziers[i].position);
-			Vector3 vector2 = localToWorldMatrix.MultiplyPoint3x4(this.beziers[i].right.tangent);
-			Vector3 vector3 = localToWorldMatrix.MultiplyPoint3x4(this.beziers[i + 1].left.tangent);
-			Vector3 vector4 = localToWorldMatrix.MultiplyPoint3x4(this.beziers[i + 1].position);
-			this.A[i] = -vector + vector2 * 3f - vector3 * 3f + vector4;
-			this.B[i] = vector * 3f - vector2 * 6f + vector3 * 3f;
-			this.C[i] = -vector * 3f + vector2 * 3f;
-			this.D[i] = vector;
+			Vector3 p0 = localToWorldMatrix.MultiplyPoint3x4(this.beziers[i].position);
+			Vector3 p1 = localToWorldMatrix.MultiplyPoint3x4(this.beziers[i].right.tangent);
+			Vector3 p2 = localToWorldMatrix.MultiplyPoint3x4(this.beziers[i + 1].left.tangent);
+			Vector3 p3 = localToWorldMatrix.MultiplyPoint3x4(this.beziers[i + 1].position);
+			this.A[i] = -p0 + p1 * 3f - p2 * 3f + p3;
+			this.B[i] = p0 * 3f - p1 * 6f + p2 * 3f;
+			this.C[i] = -p0 * 3f + p1 * 3f;
+			this.D[i] = p0;
 		}
 	}
 
 	/// <summary>
 	/// Global t in 0..1 maps to a segment; t = 1 stays in the last segment at local t = 1.
 	/// </summary>
-	private Vector3 BeziersFuncsion(float t)
+	private Vector3 BeziersFunction(float t)
 	{
-		float num = (float)(this.beziers.Length - 1);
-		t *= num;
-		int num2 = Mathf.Min(Mathf.FloorToInt(t), this.beziers.Length - 2);
-		t -= (float)num2;
-		float num3 = t * t;
-		float num4 = num3 * t;
-		return this.A[num2] * num4 + this.B[num2] * num3 + this.C[num2] * t + this.D[num2];
+		float segmentCount = this.beziers.Length - 1;
+		t *= segmentCount;
+		int segment = Mathf.Min(Mathf.FloorToInt(t), this.beziers.Length - 2);
+		t -= segment;
+		float t2 = t * t;
+		float t3 = t2 * t;
+		return this.A[segment] * t3 + this.B[segment] * t2 + this.C[segment] * t + this.D[segment];
 	}
 
 	/// <summary>
 	/// Returns the speed |dP/dt| for the global t, the square root of the segment's squared
 	/// derivative polynomial times the number of segments; it does not depend on x.
 	/// </summary>
-	private float dxBeziersFuncsion(float t, float x)
+	private float dxBeziersFunction(float t, float x)
 	{
-		float num = (float)(this.beziers.Length - 1);
-		t *= num;
-		int num2 = Mathf.Min(Mathf.FloorToInt(t), this.beziers.Length - 2);
-		t -= (float)num2;
-		float num3 = t * t;
-		float num4 = num3 * t;
-		float num5 = num4 * t;
-		float num6 = 9f * Vector3.Dot(this.A[num2], this.A[num2]);
-		float num7 = 12f * Vector3.Dot(this.A[num2], this.B[num2]);
-		float num8 = 6f * Vector3.Dot(this.A[num2], this.C[num2]) + 4f * Vector3.Dot(this.B[num2], this.B[num2]);
-		float num9 = 4f * Vector3.Dot(this.B[num2], this.C[num2]);
-		float num10 = Vector3.Dot(this.C[num2], this.C[num2]);
-		return x = Mathf.Sqrt(num6 * num5 + num7 * num4 + num8 * num3 + num9 * t + num10) * num;
+		float segmentCount = this.beziers.Length - 1;
+		t *= segmentCount;
+		int segment = Mathf.Min(Mathf.FloorToInt(t), this.beziers.Length - 2);
+		t -= segment;
+		float t2 = t * t;
+		float t3 = t2 * t;
+		float t4 = t3 * t;
+		float c4 = 9f * Vector3.Dot(this.A[segment], this.A[segment]);
+		float c3 = 12f * Vector3.Dot(this.A[segment], this.B[segment]);
+		float c2 = 6f * Vector3.Dot(this.A[segment], this.C[segment]) + 4f * Vector3.Dot(this.B[segment], this.B[segment]);
+		float c1 = 4f * Vector3.Dot(this.B[segment], this.C[segment]);
+		float c0 = Vector3.Dot(this.C[segment], this.C[segment]);
+		return Mathf.Sqrt(c4 * t4 + c3 * t3 + c2 * t2 + c1 * t + c0) * segmentCount;
 	}
 
 	/// <summary>
@@ -137,12 +137,12 @@ public class BezierPath : PathBase
 	public override Vector3 GetPosition(float t)
 	{
 		float delta = this.speed / 4096f;
-		RungeKutta rungeKutta = new RungeKutta(new Func<float, float, float>(this.dxBeziersFuncsion), delta);
-		float num = 0f;
+		RungeKutta rungeKutta = new RungeKutta(this.dxBeziersFunction, delta);
+		float x = 0f;
 		while (this.lastDistance < t * this.speed)
 		{
-			float num2 = rungeKutta.RK(this.lastTime, num);
-			this.lastDistance += num2;
+			float step = rungeKutta.RK(this.lastTime, x);
+			this.lastDistance += step;
 			this.lastTime += delta;
 		}
 		// Reaching the curve end sets isFinished; later calls return the end point.
@@ -151,7 +151,7 @@ public class BezierPath : PathBase
 		{
 			this.isFinished = true;
 		}
-		return this.BeziersFuncsion(this.lastTime);
+		return this.BeziersFunction(this.lastTime);
 	}
 
 	public override void ResetPath()
