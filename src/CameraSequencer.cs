@@ -77,7 +77,7 @@ public partial class CameraSequencer : MonoBehaviour
 		this.isIntroduction = SaveData.isIntroduction;
 		// The stored preference is reset to 0 (Sequence) on every load, so Start always reads 0
 		// here.
-		PlayerPrefs.SetInt("camera_preference", 0);
+		PlayerPrefs.SetInt("camera_preference", (int)CameraSequencer.CameraSequencerMode.Sequence);
 		this.initialPosition = Camera.main.transform.position;
 		this.initialRotation = Camera.main.transform.rotation;
 	}
@@ -87,10 +87,9 @@ public partial class CameraSequencer : MonoBehaviour
 		this.detailCamera = new DetailCamera(this.isUseMinLatitude);
 		this.fixedCamera = new FixedCamera(Camera.main.transform);
 		// Every CameraController starts disabled; only the one at current is re-enabled below.
-		object[] array = UnityEngine.Object.FindObjectsOfType(typeof(CameraController)) as CameraController[];
-		foreach (object obj in array)
+		CameraController[] cameraControllers = UnityEngine.Object.FindObjectsOfType(typeof(CameraController)) as CameraController[];
+		foreach (CameraController cameraController in cameraControllers)
 		{
-			CameraController cameraController = (CameraController)obj;
 			cameraController.enabled = false;
 		}
 		this.defaultFieldOfView = Camera.main.fieldOfView;
@@ -112,9 +111,9 @@ public partial class CameraSequencer : MonoBehaviour
 			this.sequencerData[this.current].controller.enabled = true;
 			// The value 3 is Invalid, which would leave toMode with no handler, so it is replaced
 			// by Sequence.
-			if (!PlayerPrefs.HasKey("camera_preference") || PlayerPrefs.GetInt("camera_preference") == 3)
+			if (!PlayerPrefs.HasKey("camera_preference") || PlayerPrefs.GetInt("camera_preference") == (int)CameraSequencer.CameraSequencerMode.Invalid)
 			{
-				PlayerPrefs.SetInt("camera_preference", 0);
+				PlayerPrefs.SetInt("camera_preference", (int)CameraSequencer.CameraSequencerMode.Sequence);
 			}
 			this.toMode = (CameraSequencer.CameraSequencerMode)PlayerPrefs.GetInt("camera_preference");
 			// mode starts as Invalid so toMode differs and the first Update runs a To* blend.
@@ -227,27 +226,27 @@ public partial class CameraSequencer : MonoBehaviour
 			Debug.Log("'currentCamera' is null");
 			return;
 		}
-		Vector3 b;
-		Vector3 b2;
-		Quaternion b3;
+		Vector3 position;
+		Vector3 lookAt;
+		Quaternion rotation;
 		// A false result skips this frame and the blend waits.
-		if (!controller.GetCameraInformation(out b, out b2, out b3))
+		if (!controller.GetCameraInformation(out position, out lookAt, out rotation))
 		{
 			return;
 		}
 		Transform transform = Camera.main.transform;
-		transform.position = Vector3.Lerp(transform.position, b, 0.125f);
-		transform.rotation = Quaternion.Slerp(transform.rotation, b3, 0.125f);
+		transform.position = Vector3.Lerp(transform.position, position, 0.125f);
+		transform.rotation = Quaternion.Slerp(transform.rotation, rotation, 0.125f);
 		if (this.pinchScale != 1f)
 		{
 			this.RecoverPinch();
 		}
 		// Thresholds: squared distance 0.001 (about 0.03 units) and 0.01 degrees; the pose is then
 		// snapped exactly.
-		if ((b - transform.position).sqrMagnitude < 0.001f && Quaternion.Angle(b3, transform.rotation) < 0.01f && this.pinchScale == 1f)
+		if ((position - transform.position).sqrMagnitude < 0.001f && Quaternion.Angle(rotation, transform.rotation) < 0.01f && this.pinchScale == 1f)
 		{
-			transform.position = b;
-			transform.rotation = b3;
+			transform.position = position;
+			transform.rotation = rotation;
 			this.mode = CameraSequencer.CameraSequencerMode.Sequence;
 			controller.isHold = false;
 			// Clearing this makes the next close-up re-anchor on the current camera and neck.
@@ -260,43 +259,43 @@ public partial class CameraSequencer : MonoBehaviour
 	/// </summary>
 	private void Sequence()
 	{
-		bool flag = false;
-		bool flag2 = false;
+		bool isPositionDone = false;
+		bool isTargetDone = false;
 		switch (this.sequencerData[this.current].condition)
 		{
 		case CameraSequencerData.Condition.IsFinished:
-			flag = this.sequencerData[this.current].controller.isPositionFinished;
-			flag2 = this.sequencerData[this.current].controller.isTargetFinished;
+			isPositionDone = this.sequencerData[this.current].controller.isPositionFinished;
+			isTargetDone = this.sequencerData[this.current].controller.isTargetFinished;
 			break;
 		case CameraSequencerData.Condition.IsLooped:
-			flag = this.sequencerData[this.current].controller.isPositionLooped;
-			flag2 = this.sequencerData[this.current].controller.isTargetLooped;
+			isPositionDone = this.sequencerData[this.current].controller.isPositionLooped;
+			isTargetDone = this.sequencerData[this.current].controller.isTargetLooped;
 			break;
 		case CameraSequencerData.Condition.IsLoopCountGreaterEqual:
-			flag = (this.sequencerData[this.current].controller.countPositionLoop >= this.sequencerData[this.current].loopCount);
-			flag2 = (this.sequencerData[this.current].controller.countTargetLoop >= this.sequencerData[this.current].loopCount);
+			isPositionDone = (this.sequencerData[this.current].controller.countPositionLoop >= this.sequencerData[this.current].loopCount);
+			isTargetDone = (this.sequencerData[this.current].controller.countTargetLoop >= this.sequencerData[this.current].loopCount);
 			break;
 		}
-		bool flag3 = false;
+		bool isStepFinished = false;
 		switch (this.sequencerData[this.current].type)
 		{
 		case CameraSequencerData.Type.Position:
-			flag3 = flag;
+			isStepFinished = isPositionDone;
 			break;
 		case CameraSequencerData.Type.Target:
-			flag3 = flag2;
+			isStepFinished = isTargetDone;
 			break;
 		case CameraSequencerData.Type.PositionAndTarget:
-			flag3 = (flag && flag2);
+			isStepFinished = (isPositionDone && isTargetDone);
 			break;
 		case CameraSequencerData.Type.PositionOrTarget:
-			flag3 = (flag || flag2);
+			isStepFinished = (isPositionDone || isTargetDone);
 			break;
 		default:
-			flag3 = false;
+			isStepFinished = false;
 			break;
 		}
-		if (flag3)
+		if (isStepFinished)
 		{
 			this.sequencerData[this.current].controller.enabled = false;
 			// Tries at most once per entry, skipping onlyFirst entries and rolling probability
@@ -348,25 +347,25 @@ public partial class CameraSequencer : MonoBehaviour
 			this.detailCamera.latitude = Mathf.Clamp(this.detailCamera.latitude, minLatitude, this.detailCamera.maxLatitude);
 			this.panRotation = Vector2.zero;
 		}
-		Vector3 b;
-		Quaternion b2;
+		Vector3 position;
+		Quaternion rotation;
 		if (this.useGyro)
 		{
-			this.detailCamera.GetPositionWithGyro(this.detailDistance, out b, out b2);
+			this.detailCamera.GetPositionWithGyro(this.detailDistance, out position, out rotation);
 		}
 		else
 		{
-			this.detailCamera.GetPosition(this.detailDistance, out b, out b2);
+			this.detailCamera.GetPosition(this.detailDistance, out position, out rotation);
 		}
 		Transform transform = Camera.main.transform;
 		// Eases at 1/4 of the gap per frame; field of view is applied at once, not blended.
-		transform.position = Vector3.Lerp(transform.position, b, 0.25f);
-		transform.rotation = Quaternion.Slerp(transform.rotation, b2, 0.25f);
+		transform.position = Vector3.Lerp(transform.position, position, 0.25f);
+		transform.rotation = Quaternion.Slerp(transform.rotation, rotation, 0.25f);
 		Camera.main.fieldOfView = this.detailCamera.fieldOfView;
-		if ((b - transform.position).sqrMagnitude < 0.001f && Quaternion.Angle(b2, transform.rotation) < 0.01f)
+		if ((position - transform.position).sqrMagnitude < 0.001f && Quaternion.Angle(rotation, transform.rotation) < 0.01f)
 		{
-			transform.position = b;
-			transform.rotation = b2;
+			transform.position = position;
+			transform.rotation = rotation;
 			this.mode = CameraSequencer.CameraSequencerMode.CharacterDetail;
 		}
 	}
@@ -389,24 +388,24 @@ public partial class CameraSequencer : MonoBehaviour
 		Vector3 offset = this.detailCamera.offset;
 		offset.y = Mathf.Clamp(offset.y, minOffsetY, maxOffsetY);
 		this.detailCamera.offset = offset;
-		Vector3 b;
-		Quaternion b2;
+		Vector3 position;
+		Quaternion rotation;
 		if (this.useGyro)
 		{
-			this.detailCamera.GetPositionWithGyro(this.detailDistance, out b, out b2);
+			this.detailCamera.GetPositionWithGyro(this.detailDistance, out position, out rotation);
 		}
 		else
 		{
-			this.detailCamera.GetPosition(this.detailDistance, out b, out b2);
+			this.detailCamera.GetPosition(this.detailDistance, out position, out rotation);
 		}
 		if (this.isUseOffset)
 		{
 			// The offset is in camera space, rotated by the orbit rotation before being added.
-			b += b2 * this.detailCamera.offset;
+			position += rotation * this.detailCamera.offset;
 		}
 		Transform transform = Camera.main.transform;
-		transform.position = b;
-		transform.rotation = b2;
+		transform.position = position;
+		transform.rotation = rotation;
 		Camera.main.fieldOfView = this.detailCamera.fieldOfView;
 	}
 
@@ -437,12 +436,12 @@ public partial class CameraSequencer : MonoBehaviour
 	/// </summary>
 	private void ToCameraSequencerMode(string stringToCamera)
 	{
-		int num;
-		string[] array = stringToCamera.Split(new char[]
+		int modeValue;
+		string[] values = stringToCamera.Split(new char[]
 		{
 			','
 		}, StringSplitOptions.RemoveEmptyEntries);
-		if (array.Length != 1 || !int.TryParse(array[0], out num))
+		if (values.Length != 1 || !int.TryParse(values[0], out modeValue))
 		{
 			return;
 		}
@@ -452,20 +451,20 @@ public partial class CameraSequencer : MonoBehaviour
 		}
 		if (this.toMode == this.mode)
 		{
-			if (this.mode == (CameraSequencer.CameraSequencerMode)num)
+			if (this.mode == (CameraSequencer.CameraSequencerMode)modeValue)
 			{
 				return;
 			}
-			this.toMode = (CameraSequencer.CameraSequencerMode)num;
+			this.toMode = (CameraSequencer.CameraSequencerMode)modeValue;
 			this.mode = CameraSequencer.CameraSequencerMode.Invalid;
 		}
 		else
 		{
-			if (this.reserve == (CameraSequencer.CameraSequencerMode)num || this.toMode == (CameraSequencer.CameraSequencerMode)num)
+			if (this.reserve == (CameraSequencer.CameraSequencerMode)modeValue || this.toMode == (CameraSequencer.CameraSequencerMode)modeValue)
 			{
 				return;
 			}
-			this.reserve = (CameraSequencer.CameraSequencerMode)num;
+			this.reserve = (CameraSequencer.CameraSequencerMode)modeValue;
 		}
 	}
 
@@ -507,8 +506,8 @@ public partial class CameraSequencer : MonoBehaviour
 			this.pinchScale = this.lastPinchScale;
 			return;
 		}
-		bool flag = stringScale.StartsWith("Start");
-		if (flag)
+		bool isStart = stringScale.StartsWith("Start");
+		if (isStart)
 		{
 			stringScale = stringScale.Substring("Start".Length);
 		}
@@ -516,21 +515,21 @@ public partial class CameraSequencer : MonoBehaviour
 		{
 			return;
 		}
-		float num;
-		if (!float.TryParse(stringScale, out num))
+		float scale;
+		if (!float.TryParse(stringScale, out scale))
 		{
 			return;
 		}
 		// Field of view = default / (pinchScale * scale), clamped to 10..80. Example: default 60,
 		// pinchScale 1, scale 2 gives 30, so lastPinchScale becomes 2.
-		float num2 = Mathf.Clamp(this.defaultFieldOfView / (this.pinchScale * num), this.pinchScaleMin, this.pinchScaleMax);
-		this.detailCamera.fieldOfView = num2;
-		this.lastPinchScale = this.defaultFieldOfView / num2;
+		float fieldOfView = Mathf.Clamp(this.defaultFieldOfView / (this.pinchScale * scale), this.pinchScaleMin, this.pinchScaleMax);
+		this.detailCamera.fieldOfView = fieldOfView;
+		this.lastPinchScale = this.defaultFieldOfView / fieldOfView;
 		float minLatitude = this.detailCamera.GetMinLatitude(this.detailDistance);
 		this.detailCamera.latitude = Mathf.Clamp(this.detailCamera.latitude, minLatitude, this.detailCamera.maxLatitude);
 		// Plays the operation sound at gesture start and then for every change of over 0.2 in
 		// 1/zoom.
-		if (flag || Mathf.Abs(1f / this.lastPinchScale - this.lastScale) > 0.2f)
+		if (isStart || Mathf.Abs(1f / this.lastPinchScale - this.lastScale) > 0.2f)
 		{
 			SEManager.sharedInstance.SendMessage("Play", SEManager.SEID.CameraOperation);
 			this.lastScale = 1f / this.lastPinchScale;
@@ -544,8 +543,8 @@ public partial class CameraSequencer : MonoBehaviour
 		this.pinchScale = Mathf.Clamp(this.pinchScale, this.defaultFieldOfView / this.pinchScaleMax, this.defaultFieldOfView / this.pinchScaleMin);
 		this.pinchScale = Mathf.Lerp(this.pinchScale, 1f, 0.25f);
 		Camera.main.fieldOfView = this.defaultFieldOfView / this.pinchScale;
-		float num = this.pinchScale - 1f;
-		if (num * num < 0.0001f)
+		float difference = this.pinchScale - 1f;
+		if (difference * difference < 0.0001f)
 		{
 			this.pinchScale = 1f;
 			Camera.main.fieldOfView = this.defaultFieldOfView;
@@ -568,8 +567,8 @@ public partial class CameraSequencer : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = stringVelocity.StartsWith("Start");
-		if (flag)
+		bool isStart = stringVelocity.StartsWith("Start");
+		if (isStart)
 		{
 			stringVelocity = stringVelocity.Substring("Start".Length);
 			Array.Clear(this.buffer, 0, this.buffer.Length);
@@ -581,46 +580,46 @@ public partial class CameraSequencer : MonoBehaviour
 		}
 		if (this.mode == CameraSequencer.CameraSequencerMode.CharacterDetail)
 		{
-			string[] array = stringVelocity.Split(new char[]
+			string[] values = stringVelocity.Split(new char[]
 			{
 				','
 			}, StringSplitOptions.RemoveEmptyEntries);
-			float num;
-			float num2;
-			int num3;
-			if (!(array.Length != 3) && float.TryParse(array[0], out num) && float.TryParse(array[1], out num2) && int.TryParse(array[2], out num3))
+			float x;
+			float y;
+			int kind;
+			if (!(values.Length != 3) && float.TryParse(values[0], out x) && float.TryParse(values[1], out y) && int.TryParse(values[2], out kind))
 			{
-				this.ApplyOrientation(ref num, ref num2);
-				if (num3 == 1)
+				this.ApplyOrientation(ref x, ref y);
+				if (kind == 1)
 				{
 					// Masking with Length - 1 works as a ring index only because the buffer length
 					// is a power of two.
-					this.buffer[this.bufferIndex & this.buffer.Length - 1] = new Vector2(num, num2);
+					this.buffer[this.bufferIndex & this.buffer.Length - 1] = new Vector2(x, y);
 					this.bufferIndex++;
 					// Before 16 samples, only the filled slots are averaged.
-					int num4 = Mathf.Min(this.bufferIndex, this.buffer.Length);
-					Vector2 vector = Vector2.zero;
-					for (int i = 0; i < num4; i++)
+					int count = Mathf.Min(this.bufferIndex, this.buffer.Length);
+					Vector2 mean = Vector2.zero;
+					for (int i = 0; i < count; i++)
 					{
-						vector += this.buffer[i];
+						mean += this.buffer[i];
 					}
-					vector /= (float)num4;
+					mean /= count;
 					float minLatitude = this.detailCamera.GetMinLatitude(this.detailDistance);
-					this.detailCamera.longitude -= vector.x * 0.0002f;
-					this.detailCamera.latitude = Mathf.Clamp(this.detailCamera.latitude - vector.y * 0.00015f, minLatitude, this.detailCamera.maxLatitude);
-					Vector2 b = new Vector2(this.detailCamera.longitude, this.detailCamera.latitude);
+					this.detailCamera.longitude -= mean.x * 0.0002f;
+					this.detailCamera.latitude = Mathf.Clamp(this.detailCamera.latitude - mean.y * 0.00015f, minLatitude, this.detailCamera.maxLatitude);
+					Vector2 pan = new Vector2(this.detailCamera.longitude, this.detailCamera.latitude);
 					// The sound plays at gesture start and whenever longitude/latitude move more
 					// than 0.6 from the last sound.
-					if (flag || Vector2.Distance(b, this.lastPan) > 0.6f)
+					if (isStart || Vector2.Distance(pan, this.lastPan) > 0.6f)
 					{
 						SEManager.sharedInstance.SendMessage("Play", SEManager.SEID.CameraOperation);
-						this.lastPan = b;
+						this.lastPan = pan;
 					}
 				}
-				else if (num3 == 2)
+				else if (kind == 2)
 				{
 					Vector3 offset = this.detailCamera.offset;
-					offset.y += num2 * 0.0001f;
+					offset.y += y * 0.0001f;
 					this.detailCamera.offset = offset;
 				}
 			}
@@ -637,9 +636,9 @@ public partial class CameraSequencer : MonoBehaviour
 		this.panRotation.y = Mathf.Clamp(this.panRotation.y, -15f, 15f);
 		this.panRotation = Vector2.Lerp(this.panRotation, Vector2.zero, 0.25f);
 		Transform transform = Camera.main.transform;
-		float x = this.defaultRotation.x + this.panRotation.x;
-		float x2 = this.defaultRotation.y + this.panRotation.y;
-		transform.rotation = Quaternion.Euler(x2, x, transform.rotation.eulerAngles.z);
+		float yaw = this.defaultRotation.x + this.panRotation.x;
+		float pitch = this.defaultRotation.y + this.panRotation.y;
+		transform.rotation = Quaternion.Euler(pitch, yaw, transform.rotation.eulerAngles.z);
 		float sqrMagnitude = this.panRotation.sqrMagnitude;
 		if (sqrMagnitude < 0.0001f)
 		{
@@ -655,17 +654,16 @@ public partial class CameraSequencer : MonoBehaviour
 	/// </summary>
 	private void DeviceRotated(string stringAngle)
 	{
-		int num;
-		if (!int.TryParse(stringAngle, out num))
+		int angle;
+		if (!int.TryParse(stringAngle, out angle))
 		{
 			return;
 		}
-		int num2 = num;
-		if (num2 != 0)
+		if (angle != 0)
 		{
-			if (num2 != 90)
+			if (angle != 90)
 			{
-				if (num2 == 270)
+				if (angle == 270)
 				{
 					Screen.orientation = ScreenOrientation.LandscapeRight;
 				}
