@@ -88,8 +88,8 @@ public class CameraController : MonoBehaviour {
 		
 		if(pathHash == null){
 			pathHash = new Hashtable();
-			PathBase[] pathes = GameObject.FindObjectsOfType<PathBase>();
-			AddRangeHash(pathHash, pathes);
+			PathBase[] paths = GameObject.FindObjectsOfType<PathBase>();
+			AddRangeHash(pathHash, paths);
 		}
 		if(cameraHash == null){
 			cameraHash = new Hashtable();

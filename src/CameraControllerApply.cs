@@ -7,38 +7,38 @@ using System.Collections.Generic;
 /// </summary>
 public class CameraControllerApply : MonoBehaviour {
 	public CameraController[] Apply () {
-		CameraController[] cc = GetComponentsInChildren<CameraController>();
-		List<CameraController> arr = new List<CameraController>();
+		CameraController[] controllers = GetComponentsInChildren<CameraController>();
+		List<CameraController> applied = new List<CameraController>();
 		
-		foreach(CameraController l_cc in cc){
-			if(l_cc.controlledCamera != null){
-				l_cc.controlledCameraName = l_cc.controlledCamera.name;
-				if(!arr.Contains(l_cc)){
-					arr.Add( l_cc );
+		foreach(CameraController controller in controllers){
+			if(controller.controlledCamera != null){
+				controller.controlledCameraName = controller.controlledCamera.name;
+				if(!applied.Contains(controller)){
+					applied.Add( controller );
 				}
 			}
 			
-			if(l_cc.cameraPosition != null){
-				l_cc.cameraPositionName = l_cc.cameraPosition.name;
-				if(!arr.Contains(l_cc)){
-					arr.Add( l_cc );
+			if(controller.cameraPosition != null){
+				controller.cameraPositionName = controller.cameraPosition.name;
+				if(!applied.Contains(controller)){
+					applied.Add( controller );
 				}
 			}
 			
-			if(l_cc.cameraTarget != null){
-				l_cc.cameraTargetName = l_cc.cameraTarget.name;
-				if(!arr.Contains(l_cc)){
-					arr.Add( l_cc );
+			if(controller.cameraTarget != null){
+				controller.cameraTargetName = controller.cameraTarget.name;
+				if(!applied.Contains(controller)){
+					applied.Add( controller );
 				}
 			}else{
 				// A controller with no target falls back to the path named Dancers.
-				l_cc.cameraTargetName = "Dancers";
-				if(!arr.Contains(l_cc)){
-					arr.Add( l_cc );
+				controller.cameraTargetName = "Dancers";
+				if(!applied.Contains(controller)){
+					applied.Add( controller );
 				}
 			}
 		}
 		Debug.Log ("Complete.");
-		return arr.ToArray ();
+		return applied.ToArray ();
 	}
 }
