@@ -28,15 +28,15 @@ public class BillBoard : MonoBehaviour {
 	
 	void Update () {
 		Vector3 v;
-		Vector3 cameraPositionPlusOffset;
-		cameraPositionPlusOffset= _lookAtCamera.transform.position;
-		v = cameraPositionPlusOffset - transform.position;
+		Vector3 cameraPosition;
+		cameraPosition= _lookAtCamera.transform.position;
+		v = cameraPosition - transform.position;
 		
 		// Axes left unchecked are zeroed so the object does not tilt along them.
 		if(!XAxis)	v.x = 0;
 		if(!YAxis)	v.y = 0;
 		if(!ZAxis)	v.z = 0;
 		
-		transform.LookAt(transform.position + (cameraPositionPlusOffset - v - transform.position) * (isSprite ? -1.0f : 1.0f));
+		transform.LookAt(transform.position + (cameraPosition - v - transform.position) * (isSprite ? -1.0f : 1.0f));
 	}
 }

@@ -7,8 +7,8 @@ public class DisableRenderer : MonoBehaviour
 {
 	private void Start()
 	{
-		Renderer[] componentsInChildren = base.GetComponentsInChildren<Renderer>();
-		foreach (Renderer renderer in componentsInChildren)
+		Renderer[] renderers = base.GetComponentsInChildren<Renderer>();
+		foreach (Renderer renderer in renderers)
 		{
 			renderer.enabled = false;
 		}

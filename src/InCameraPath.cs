@@ -246,11 +246,11 @@ public class InCameraPath : PathBase
 
 		if (transform.childCount > 0) {
 			var trans = transform.GetChild (0);
-			var appearnce = trans.GetComponent<Appearance> ();
+			var appearance = trans.GetComponent<Appearance> ();
 			// Height above the first child's root is divided by its Appearance scale, e.g. 2 above
 			// at scale 2 gives 1 above.
 			float footY = center.y - trans.position.y;
-			footY /= appearnce.scale;
+			footY /= appearance.scale;
 			center.y = footY + trans.position.y;
 		}
 		return center;
