@@ -91,7 +91,7 @@ public class PlaceBoard : MonoBehaviour
 			
 			// The winding order sets which side of the board faces outward; reversing it flips the
 			// visible face.
-			int[] triable = new int[6] {
+			int[] quadTriangles = new int[6] {
 				index ,
 				index + 2 ,
 				index + 1 ,
@@ -100,7 +100,7 @@ public class PlaceBoard : MonoBehaviour
 				index + 2
 			};
 			
-			triangles.Add (triable);
+			triangles.Add (quadTriangles);
 			
 			index += 4;
 		}
