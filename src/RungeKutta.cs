@@ -46,8 +46,7 @@ public class RungeKutta
 		k3 = m_Func (t + m_DeltaTime2, tx);
 		tx = x + k3 * m_DeltaTime;
 		k4 = m_Func (t + m_DeltaTime, tx);
-		float sum = (k1 + 2 * k2 + 2 * k3 + k4) * m_DeltaTime6;
 		// Returns the increment for one step, not the new x; the caller adds it.
-		return sum;
+		return (k1 + 2 * k2 + 2 * k3 + k4) * m_DeltaTime6;
 	}
 }
