@@ -69,10 +69,10 @@ public abstract class PathBase : MonoBehaviour
 	/// </summary>
 	public void SetPathWrapModeEnable (params bool[] flags)
 	{
-		var enumArray = Enum.GetValues (typeof(PathWrapMode)) as PathWrapMode[];
+		var modes = Enum.GetValues (typeof(PathWrapMode)) as PathWrapMode[];
 		int index = 0;
 		foreach (var flag in flags) {
-			m_PathWrapModeEnable [enumArray [index]] = flag;
+			m_PathWrapModeEnable [modes [index]] = flag;
 			index++;
 		}
 	}

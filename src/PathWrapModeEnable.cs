@@ -9,8 +9,8 @@ public class PathWrapModeEnable
 	private bool[] m_Enable;
 	public PathWrapModeEnable ()
 	{
-		var enumArray = Enum.GetNames (typeof(PathWrapMode));
-		m_Enable = new bool[enumArray.Length];
+		var modeNames = Enum.GetNames (typeof(PathWrapMode));
+		m_Enable = new bool[modeNames.Length];
 		for (int i = 0; i < m_Enable.Length; i++) {
 			m_Enable [i] = false;
 		}
