@@ -189,11 +189,11 @@ public class SADanceBaseModifier : SABaseModifier
                 // sums play backwards.
                 float phase = Time.time * 2 * Mathf.PI * stopParam.frequency;
                 float result = 0;
-                float iterator = 1;
+                float multiplier = 1;
                 for (int i = 0; i < stopParam.iterator; ++i)
                 {
-                    result += Mathf.Sin(phase * iterator) / iterator;
-                    iterator += stopParam.step;
+                    result += Mathf.Sin(phase * multiplier) / multiplier;
+                    multiplier += stopParam.step;
                 }
                 animator.SetSpeed(result * stopParam.amplitude);
             } else if (actDancer != null && actDancer.isTap && tapSpecialize != null) {
@@ -201,23 +201,23 @@ public class SADanceBaseModifier : SABaseModifier
             } else 
             {
                 // Other dancers nudge their speed to stay in phase with dancers[0].
-                Animator base_responder = Formation.sharedInstance.dancers[0].GetComponent<Animator>();
-                float hoffsetratio = 1.0f;
+                Animator baseAnimator = Formation.sharedInstance.dancers[0].GetComponent<Animator>();
+                float speedRatio = 1.0f;
     
-                if (base_responder != null && base_responder != animator)
+                if (baseAnimator != null && baseAnimator != animator)
                 {
-                    AnimatorStateInfo currentState = base_responder.GetCurrentAnimatorStateInfo(0);
-                    float currentTime = currentState.normalizedTime * Mathf.PI * 2;
+                    AnimatorStateInfo baseState = baseAnimator.GetCurrentAnimatorStateInfo(0);
+                    float baseAngle = baseState.normalizedTime * Mathf.PI * 2;
                     Vector3 basePos = new Vector3(
-                             Mathf.Cos(currentTime),
-                             Mathf.Sin(currentTime),
+                             Mathf.Cos(baseAngle),
+                             Mathf.Sin(baseAngle),
                              0);
 
                     AnimatorStateInfo myState = animator.GetCurrentAnimatorStateInfo(0);
-                    float myTime = myState.normalizedTime * Mathf.PI * 2;
+                    float myAngle = myState.normalizedTime * Mathf.PI * 2;
                     Vector3 myPos = new Vector3(
-                             Mathf.Cos(myTime),
-                             Mathf.Sin(myTime),
+                             Mathf.Cos(myAngle),
+                             Mathf.Sin(myAngle),
                              0);
 
                     Vector3 diff = basePos - myPos;
@@ -236,16 +236,16 @@ public class SADanceBaseModifier : SABaseModifier
                     {
                         if (sign > 0)
                         {
-                            hoffsetratio = 0.95f;
+                            speedRatio = 0.95f;
                         }
                         else
                         {
-                            hoffsetratio = 1.05f;
+                            speedRatio = 1.05f;
                         }
                     }
                 }
 
-                animator.SetSpeed(!isDance ? 1.0f : Mathf.Max(value * hoffsetratio, 0));
+                animator.SetSpeed(!isDance ? 1.0f : Mathf.Max(value * speedRatio, 0));
             }
         }
 	}
