@@ -3,7 +3,7 @@ using UnityEngine;
 public abstract class SAGravityItem : MonoBehaviour {
 	public enum GravityType{
 		Force,
-		Vecocity
+		Velocity
 	}
 	public GravityType gravityType;
 	public float strength =9.81f;
@@ -12,25 +12,25 @@ public abstract class SAGravityItem : MonoBehaviour {
 [AddComponentMenu("SAKit/Utilities/GravityPlane")]
 public class SAGravityPlane : SAGravityItem {
 	public void FixedUpdate () {
-		var rigits=FindObjectsOfType(typeof(Rigidbody)) as Rigidbody[];
+		var rigidbodies=FindObjectsOfType(typeof(Rigidbody)) as Rigidbody[];
 	
-		var a=transform.position;
-		for (var i = 0; i < rigits.Length; ++i)	{
-			var rpos=rigits[i].transform.position;
+		var target=transform.position;
+		for (var i = 0; i < rigidbodies.Length; ++i)	{
+			var rpos=rigidbodies[i].transform.position;
 			// The target point shares the body's x and z, so the pull is only vertical toward the
 			// plane's height.
-			a.x=rpos.x;
-			a.z=rpos.z;
-			var dist=Vector3.Distance(a,rpos);
-			var dir = a-rpos;
+			target.x=rpos.x;
+			target.z=rpos.z;
+			var dist=Vector3.Distance(target,rpos);
+			var dir = target-rpos;
 			dir.Normalize();	
 			switch (gravityType) {
 			case GravityType.Force:
 				// Pull grows with distance: strength 9.81 at 2 units gives 58.86.
-				rigits[i].AddForce(dir*(strength * Mathf.Max(0.0f, 3*dist)));				
+				rigidbodies[i].AddForce(dir*(strength * Mathf.Max(0.0f, 3*dist)));				
 				break;
-			case GravityType.Vecocity:
-				rigits[i].velocity = (rigits[i].velocity + 0.1f*dir * (strength * Mathf.Max(0.0f, 3*dist)))/2;
+			case GravityType.Velocity:
+				rigidbodies[i].velocity = (rigidbodies[i].velocity + 0.1f*dir * (strength * Mathf.Max(0.0f, 3*dist)))/2;
 				break;
 			}
 		}

@@ -6,11 +6,11 @@ public class SAGravitySphere : SAGravityItem {
 	
 	public void FixedUpdate () {
 		// Every Rigidbody in the scene is pulled, searched anew each physics step.
-		var rigits = FindObjectsOfType(typeof(Rigidbody)) as Rigidbody[];
+		var rigidbodies = FindObjectsOfType(typeof(Rigidbody)) as Rigidbody[];
 		var cpos=transform.position;
-		for (var i = 0; i < rigits.Length; ++i)
+		for (var i = 0; i < rigidbodies.Length; ++i)
 		{
-			var rpos=rigits[i].transform.position;
+			var rpos=rigidbodies[i].transform.position;
 			
 			var dist = Vector3.Distance(cpos, rpos);
 			var dir = cpos-rpos;
@@ -19,12 +19,12 @@ public class SAGravitySphere : SAGravityItem {
 			// spring force pulling towards the center.
 			switch (gravityType) {
 			case GravityType.Force:
-				rigits[i].AddForce(dir*(strength * Mathf.Max(0.0f, 3*dist)));
+				rigidbodies[i].AddForce(dir*(strength * Mathf.Max(0.0f, 3*dist)));
 				break;
-			case GravityType.Vecocity:
+			case GravityType.Velocity:
 				// New velocity is the mean of the old one and a tenth of the pull, e.g. zero
 				// velocity with pull 20 gives 1.
-				rigits[i].velocity = (rigits[i].velocity + 0.1f*dir * (strength * Mathf.Max(0.0f, 3*dist)))/2;
+				rigidbodies[i].velocity = (rigidbodies[i].velocity + 0.1f*dir * (strength * Mathf.Max(0.0f, 3*dist)))/2;
 				break;
 			}
 		}
