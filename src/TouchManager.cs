@@ -276,11 +276,11 @@ public class TouchManager : MonoBehaviour
 		return string.Format("{0},{1}", velocity.x, velocity.y);
 	}
 	
-	static bool IsMove(Vector2 velocity, float threashold = 3.0f)
+	static bool IsMove(Vector2 velocity, float threshold = 3.0f)
 	{
 		// Compared squared to avoid a square root; the default means more than 3 pixels in one
 		// frame.
-		return (velocity.sqrMagnitude > threashold * threashold);
+		return (velocity.sqrMagnitude > threshold * threshold);
 	}
 	
 	static bool UICameraIsOverUI
@@ -299,8 +299,6 @@ public class TouchManager : MonoBehaviour
 	
 	static void CommonStart(TouchRecognizerBase self, float t)
 	{
-		const bool InversionUICameraIsOverUI = true;
-		
 		if (self.state != TouchRecognizerState.Possible)
 		{
 			return;
@@ -315,14 +313,14 @@ public class TouchManager : MonoBehaviour
 		
 		// A recognizer starts only when its overUI flag differs from the button test. With overUI
 		// false it needs a touch off those buttons; with true it needs one on them.
-		bool isEnabled = ((self.overUI ^ UICameraIsOverUI) == InversionUICameraIsOverUI);
+		bool canStart = self.overUI ^ UICameraIsOverUI;
 		foreach (Touch touch in Input.touches)
 		{
 			// A recognizer leaves Possible only on a frame where some finger has just touched
 			// down.
 			if (touch.phase == TouchPhase.Began)
 			{
-				self.state = isEnabled ? TouchRecognizerState.Began : TouchRecognizerState.Failure;
+				self.state = canStart ? TouchRecognizerState.Began : TouchRecognizerState.Failure;
 				break;
 			}
 		}
@@ -575,12 +573,10 @@ public class TouchManager : MonoBehaviour
 			{
 				if (IsMove(touch.deltaPosition, recognizer.distance))
 				{
-					float x = touch.position.x;
-					float y = touch.position.y;
 					recognizer.isSwipe = true;
 					// The start point is taken where movement first passes the threshold, not
 					// where the finger landed.
-					recognizer.startPosition = new Vector2(x, y);
+					recognizer.startPosition = touch.position;
 					Debug.Log("SwipeUpdate: Start");
 				}
 			}
@@ -696,9 +692,9 @@ public class TouchManager : MonoBehaviour
 			float distance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
 			// The scale is relative to the spacing at start, e.g. 300 / 200 sends "1.5". That is
 			// why Start sends 1.0.
-			distance = distance / recognizer.distance;
-			SendMessageUtility.SafeSendMessage(self.manager.cameraSequencer, "Pinch", distance.ToString());
-			Debug.Log("PinchUpdate: " + distance);
+			float scale = distance / recognizer.distance;
+			SendMessageUtility.SafeSendMessage(self.manager.cameraSequencer, "Pinch", scale.ToString());
+			Debug.Log("PinchUpdate: " + scale);
 		}
 	}
 }
