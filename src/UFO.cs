@@ -17,8 +17,8 @@ public class UFO : MonoBehaviour
 	private bool  isAppear;
 	private float timer;
 	
-	private float rx;
-	private float ry;
+	private float elevation;
+	private float azimuth;
 	
 	//===============================================
 	//初期化
@@ -44,14 +44,14 @@ public class UFO : MonoBehaviour
 			}
 			
 			// Elevation drifts by up to ±0.001 rad per frame and is clamped between 22.5° and
-			// 67.5° (about 0.393 to 1.178 rad). Azimuth ry drifts without bound.
-			rx = Mathf.Clamp(rx + UnityEngine.Random.value * 0.002f - 0.001f, 22.5f/180.0f*Mathf.PI, 67.5f/180.0f*Mathf.PI);
-			ry += UnityEngine.Random.value * 0.002f - 0.001f;
+			// 67.5° (about 0.393 to 1.178 rad). Azimuth drifts without bound.
+			elevation = Mathf.Clamp(elevation + UnityEngine.Random.value * 0.002f - 0.001f, 22.5f/180.0f*Mathf.PI, 67.5f/180.0f*Mathf.PI);
+			azimuth += UnityEngine.Random.value * 0.002f - 0.001f;
 			
 			// 順回転
-			float x = distance*Mathf.Cos(rx) * Mathf.Cos(ry);
-			float y = distance*Mathf.Sin(rx);
-			float z = distance*Mathf.Cos(rx) * Mathf.Sin(ry);
+			float x = distance*Mathf.Cos(elevation) * Mathf.Cos(azimuth);
+			float y = distance*Mathf.Sin(elevation);
+			float z = distance*Mathf.Cos(elevation) * Mathf.Sin(azimuth);
 			Vector3 pos = new Vector3(x, y, z);
 			
 			this.transform.position = pos;
@@ -65,13 +65,13 @@ public class UFO : MonoBehaviour
 			this.gameObject.GetComponent<Renderer>().enabled = true;
 			// The object spawns at a random azimuth and 22.5° to 45° elevation, on a sphere of
 			// radius distance around the world origin.
-			rx = UnityEngine.Random.Range(22.5f/180.0f*Mathf.PI, 45.0f/180.0f*Mathf.PI);
-			ry = UnityEngine.Random.value * Mathf.PI * 2;
+			elevation = UnityEngine.Random.Range(22.5f/180.0f*Mathf.PI, 45.0f/180.0f*Mathf.PI);
+			azimuth = UnityEngine.Random.value * Mathf.PI * 2;
 			
 			// 順回転
-			float x = distance*Mathf.Cos(rx) * Mathf.Cos(ry);
-			float y = distance*Mathf.Sin(rx);
-			float z = distance*Mathf.Cos(rx) * Mathf.Sin(ry);
+			float x = distance*Mathf.Cos(elevation) * Mathf.Cos(azimuth);
+			float y = distance*Mathf.Sin(elevation);
+			float z = distance*Mathf.Cos(elevation) * Mathf.Sin(azimuth);
 			Vector3 pos = new Vector3(x, y, z);
 			
 			this.transform.position = pos;
