@@ -13,7 +13,7 @@ public class SAFollowCamera : SAFbm {
 	// Update is called once per frame
 	void Update () {
 		if(followTarget!=null){
-			var org = followTarget.rotation;
+			var org_rot = followTarget.rotation;
 			var org_pos=followTarget.position;
 			// Temporarily flatten the target to y=0 and yaw it toward the camera, so the goal
 			// point lies distance away on the camera's side.
@@ -25,7 +25,7 @@ public class SAFollowCamera : SAFbm {
 			
 			var pos=followTarget.TransformPoint(new Vector3(0, yOffset, distance));
 			// Restore the target's original pose once the goal is computed.
-			followTarget.rotation=org;
+			followTarget.rotation=org_rot;
 			followTarget.position=org_pos;
 			transform.position=Vector3.Slerp(transform.position,pos,Time.deltaTime*sensitiveness);
 		}	
