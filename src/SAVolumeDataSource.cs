@@ -14,11 +14,10 @@ public class SAVolumeDataSource : SAAbstractDataSource {
 	// updaate: store prevent value and now value.
 
 	public void Update () {
-		var value = 	m_manager.rawVolume*boost;
 		// Shift before overwriting, so diff compares this frame's boosted volume with the last
 		// frame's.
 		previous = current;
-		current = value;
+		current = m_manager.rawVolume*boost;
 		diff = current - previous;
 	}
 }
