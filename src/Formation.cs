@@ -181,8 +181,7 @@ public class Formation : MonoBehaviour {
         // characterKeys is dereferenced for the log above before this null check.
         if (characterKeys == null) return;
 
-        string characterKey = GetNextKey(characterKeys, mainCharacterKey, +1);
-        mainCharacterKey = characterKey;
+        mainCharacterKey = GetNextKey(characterKeys, mainCharacterKey, +1);
         SendMessage("SetFormationSub", FormationFlag.None);
     }
 
@@ -190,8 +189,7 @@ public class Formation : MonoBehaviour {
         string[] characterKeys = ResourceData.GetCharacterKeys();
         if (characterKeys == null) return;
 
-        string characterKey = GetNextKey(characterKeys, mainCharacterKey, -1);
-        mainCharacterKey = characterKey;
+        mainCharacterKey = GetNextKey(characterKeys, mainCharacterKey, -1);
         SendMessage("SetFormationSub", FormationFlag.None);
     }
 
@@ -246,7 +244,7 @@ public class Formation : MonoBehaviour {
 
             SendMessageUtility.SafeSendMessage(ShadowFixed.sharedInstance, "DisableReceiveShadows", null);
             this.DestroyChildren();
-            this.CleanResouce();
+            this.CleanResource();
 
             Resources.UnloadUnusedAssets();
 
@@ -292,17 +290,17 @@ public class Formation : MonoBehaviour {
 
         var renderers = GameObjectUtility.GetComponentsInChildren<Renderer>(transforms);
         foreach (var renderer in renderers) {
-            var shaders = renderer.sharedMaterials;
+            var materials = renderer.sharedMaterials;
 
             // All names are read before any shader is set, so a rebinding cannot change a name
             // still waiting to be read.
-            string[] shaderNames = new string[shaders.Length];
-            for (int i = 0; i < shaders.Length; i++) {
-                shaderNames[i] = shaders[i].shader.name;
+            string[] shaderNames = new string[materials.Length];
+            for (int i = 0; i < materials.Length; i++) {
+                shaderNames[i] = materials[i].shader.name;
             }
 
-            for (int i = 0; i < shaders.Length; i++) {
-                shaders[i].shader = Shader.Find(shaderNames[i]);
+            for (int i = 0; i < materials.Length; i++) {
+                materials[i].shader = Shader.Find(shaderNames[i]);
             }
         }
 
@@ -310,15 +308,15 @@ public class Formation : MonoBehaviour {
             IMaterialCollection[] collections = GameObjectUtility.GetInterfaces<IMaterialCollection>(go);
             foreach (var collection in collections)
             {
-                var shaders = collection.materials;
+                var materials = collection.materials;
 
-                string[] shaderNames = new string[shaders.Length];
-                for (int i = 0; i < shaders.Length; i++) {
-                    shaderNames[i] = shaders[i].shader.name;
+                string[] shaderNames = new string[materials.Length];
+                for (int i = 0; i < materials.Length; i++) {
+                    shaderNames[i] = materials[i].shader.name;
                 }
 
-                for (int i = 0; i < shaders.Length; i++) {
-                    shaders[i].shader = Shader.Find(shaderNames[i]);
+                for (int i = 0; i < materials.Length; i++) {
+                    materials[i].shader = Shader.Find(shaderNames[i]);
                 }
             }
         }
@@ -408,7 +406,7 @@ public class Formation : MonoBehaviour {
         this.transform.DetachChildren();
     }
 
-    private void CleanResouce() {
+    private void CleanResource() {
         if (this.controller != null) {
             Resources.UnloadAsset(this.controller);
             this.controller = null;
@@ -540,11 +538,11 @@ public class Formation : MonoBehaviour {
         }
 
         // The group size comes from the formation index, and the array must exist before
-        // MakeReminderList fills slot 0.
+        // MakeRemainderList fills slot 0.
         int numberOfDancers = GetNumberOfDancer(mainDancer);
         mDancers = new GameObject[numberOfDancers];
 
-        ArrayList remainderList = MakeReminderList(characterKey);
+        ArrayList remainderList = MakeRemainderList(characterKey);
         AssignDancers(characterKey, remainderList);
 
         OverrideDancers(characterKey, remainderList);
@@ -553,7 +551,7 @@ public class Formation : MonoBehaviour {
         // was already reset above.
         this.ResetValue();
 
-        var prefabList = new List<GameObject>();
+        var dancerList = new List<GameObject>();
         for (int i = 0; i < mDancers.Length; i++) {
             var go = Instantiate(mDancers[i]) as GameObject;
             // 踊り子のスペシャライザを起動
@@ -591,14 +589,14 @@ public class Formation : MonoBehaviour {
                 go.AddComponent<PlaySE>();
             }
 
-            var sa = go.GetComponent<SADanceBaseModifier>();
-            sa.isHidden = true;
+            var modifier = go.GetComponent<SADanceBaseModifier>();
+            modifier.isHidden = true;
 
             go.AddComponent<FaceTrackTouch>();
 
-            prefabList.Add(go);
+            dancerList.Add(go);
         }
-        dancersWork = prefabList.ToArray();
+        dancersWork = dancerList.ToArray();
         this.ModifyDancers(characterKey, dancersWork);
     }
 
@@ -651,7 +649,7 @@ public class Formation : MonoBehaviour {
     /// Slot 0 always gets the main prefab. Candidates leave out the main prefab, any marked
     /// NonBackdancer, and rentals that are not available.
     /// </summary>
-    public ArrayList MakeReminderList(string mainKey) {
+    public ArrayList MakeRemainderList(string mainKey) {
         var remainderList = new ArrayList();
 
         mDancers[0] = dancersHash[mainKey] as GameObject;
@@ -789,19 +787,19 @@ public class Formation : MonoBehaviour {
         case 4:
         case 5:
         {
-            int rowA = 1;
-            int rowB = 0;
+            int rowSize = 1;
+            int numInRow = 0;
             for (int i = 0; i < dancersWork.Length; i++) {
                 dancersWork[i].transform.position = position;
 
                 position.x += space.x;
-                ++rowB;
+                ++numInRow;
 
-                if (rowB >= rowA) {
-                    position.z = this.space.y * Mathf.Sqrt(3f) /2 * rowA;
-                    position.x = -this.space.x * 0.5f * rowA;
-                    ++rowA;
-                    rowB = 0;
+                if (numInRow >= rowSize) {
+                    position.z = this.space.y * Mathf.Sqrt(3f) /2 * rowSize;
+                    position.x = -this.space.x * 0.5f * rowSize;
+                    ++rowSize;
+                    numInRow = 0;
                 }
             }
             break;
@@ -832,8 +830,8 @@ public class Formation : MonoBehaviour {
         if (!this.isIntroduction) {
             for (int i = 0; i < this.dancersWork.Length; i++) {
                 if (isFirst) {
-                    var appearence = dancersWork [i].GetComponent<AppearanceBase> ();
-                    appearence.isPause = true;
+                    var appearance = dancersWork [i].GetComponent<AppearanceBase> ();
+                    appearance.isPause = true;
                 }
                 dancersWork[i].SendMessage("Prepare", SendMessageOptions.DontRequireReceiver);
             }
@@ -851,20 +849,20 @@ public class Formation : MonoBehaviour {
     }
 
     private void SetTriangle() {
-        int rowA = 1;
-        int rowB = 0;
+        int rowSize = 1;
+        int numInRow = 0;
         Vector3 position = Vector3.zero;
         for (int i = 0; i < dancersWork.Length; i++) {
             dancersWork[i].transform.position = position;
             position.x += this.space.x;
 
-            ++rowB;
-            if (rowB >= rowA) {
-                position.z = this.space.y * Mathf.Sqrt(3.0f)/2 * rowA;
-                position.x = -this.space.x * 0.5f * rowA;
+            ++numInRow;
+            if (numInRow >= rowSize) {
+                position.z = this.space.y * Mathf.Sqrt(3.0f)/2 * rowSize;
+                position.x = -this.space.x * 0.5f * rowSize;
 
-                ++rowA;
-                rowB = 0;
+                ++rowSize;
+                numInRow = 0;
             }
         }
     }
@@ -886,13 +884,13 @@ public class Formation : MonoBehaviour {
 
         // Only the first three dancers get an entrance effect. One random effect is shared unless
         // a dancer overrides it, and only the first dancer's override can change the sound played.
-        int num = Mathf.Min(dancersWork.Length, 3);
+        int numberOfEffects = Mathf.Min(dancersWork.Length, 3);
 
         int randomIndex = UnityEngine.Random.Range(0, effects.Length);
         GameObject randomEffect = effects[randomIndex];
         var seID = SEManager.SEID.Appearance;
 
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < numberOfEffects; i++) {
             var rotation = Quaternion.Euler(-90, 0, 0);
             var position = Vector3.zero;
 
@@ -910,11 +908,11 @@ public class Formation : MonoBehaviour {
                 }
             }
 
-            GameObject prefab = GameObject.Instantiate(appearanceEffect
+            GameObject effect = GameObject.Instantiate(appearanceEffect
                 , (dancersWork[i].transform.position + position)
                 , rotation) as GameObject;
 
-            prefab.transform.parent = rootEffect.transform;
+            effect.transform.parent = rootEffect.transform;
         }
 
         SEManager.sharedInstance.SendMessage("Play", seID);
@@ -926,8 +924,8 @@ public class Formation : MonoBehaviour {
         if (dataSources == null || dataSources.Length < 2) {
             return;
         }
-        foreach (var dancerPrefab in dancersWork) {
-            var modifier = dancerPrefab.GetComponent<SABaseModifier>();
+        foreach (var dancer in dancersWork) {
+            var modifier = dancer.GetComponent<SABaseModifier>();
             if(modifier == null)continue;
 
             if (mode == "Low") {
@@ -939,8 +937,8 @@ public class Formation : MonoBehaviour {
     }
 
     private void BeatPreset(string preset) {
-        foreach (var dancerPrefab in dancersWork) {
-            var modifier = dancerPrefab.GetComponent<SADanceBaseModifier>();
+        foreach (var dancer in dancersWork) {
+            var modifier = dancer.GetComponent<SADanceBaseModifier>();
             if (modifier == null) continue;
 
             switch (preset) {
@@ -969,14 +967,14 @@ public class Formation : MonoBehaviour {
     /// A new song starts every dancer in the Dancing condition again.
     /// </summary>
     private void ResetCondition() {
-        foreach (var dancerPrefab in dancersWork) {
-            dancerPrefab.GetComponent<Animator>().SetInteger("condition", (int)DanceCondition.Dancing);
+        foreach (var dancer in dancersWork) {
+            dancer.GetComponent<Animator>().SetInteger("condition", (int)DanceCondition.Dancing);
         }
     }
 
     private void ChangeCondition() {
-        foreach (var dancerPrefab in dancersWork) {
-            var animator = dancerPrefab.GetComponent<Animator>();
+        foreach (var dancer in dancersWork) {
+            var animator = dancer.GetComponent<Animator>();
             int cond = animator.GetInteger("condition");
             // Toggles the animator's "condition" parameter between 0 and 1; any other value
             // becomes 0.
