@@ -15,8 +15,8 @@ public class AnimateTexture : MonoBehaviour
 	public float intervalMax = 3.0f;
 	public AnimateTextureData[] animateTextureData;
 	
-	private float timer0;
-	private float timer1;
+	private float waitTimer;
+	private float stepTimer;
 	private int sequenceCount;
 	
 	void Start ()
@@ -32,8 +32,8 @@ public class AnimateTexture : MonoBehaviour
 			this.enabled = false;
 			return;
 		}
-		timer0 = Random.Range(intervalMin, intervalMax);
-		timer1 = 0.0f;
+		waitTimer = Random.Range(intervalMin, intervalMax);
+		stepTimer = 0.0f;
 		// A negative sequenceCount means waiting between sequences.
 		sequenceCount = -1;
 	}
@@ -41,21 +41,21 @@ public class AnimateTexture : MonoBehaviour
 	void Update ()
 	{
 		if(sequenceCount < 0){
-			timer0 -= Time.deltaTime;
-			if(timer0 <= 0.0f){
+			waitTimer -= Time.deltaTime;
+			if(waitTimer <= 0.0f){
 				sequenceCount = 0;
-				timer1 = SetTexture(sequenceCount);
+				stepTimer = SetTexture(sequenceCount);
 			}
 		}else{
-			timer1 -= Time.deltaTime;
-			if(timer1 <= 0.0f){
+			stepTimer -= Time.deltaTime;
+			if(stepTimer <= 0.0f){
 				sequenceCount++;
-				timer1 = SetTexture(sequenceCount);
+				stepTimer = SetTexture(sequenceCount);
 				// A zero or negative time, or running past the last entry, ends the sequence and
 				// starts a new wait.
-				if(timer1 <= 0.0f){
+				if(stepTimer <= 0.0f){
 					sequenceCount = -1;
-					timer0 = Random.Range( intervalMin, intervalMax );
+					waitTimer = Random.Range( intervalMin, intervalMax );
 				}
 			}
 			
