@@ -18,12 +18,9 @@ public class Appearance : AppearanceBase {
 	}
 	
 	public override void PerformUpdate () {
-		float diff = 1.0f;
-		
-
 		// Each overshoot reverses and halves the step and halves the amplitude; with amp 0.5 it
 		// peaks at 1.5, then dips to 0.75, and so on.
-		scale += amount * diff;
+		scale += amount;
 		// Once the amplitude is below 0.001 the scale snaps to 1 and the bounce ends.
 		if(amp < 0.001f){
 			scale = 1.0f;
