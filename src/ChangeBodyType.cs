@@ -47,11 +47,11 @@ public class ChangeBodyType : MonoBehaviour
 
 		// Weighted pick. With ratios 10 and 30, sum is 40 and n falls in 0..39; n below 10 picks
 		// the first entry, otherwise the second.
-		var sum = bodyTypes.Select(_s => _s.ratio).Sum();
+		var sum = bodyTypes.Select(bodyType => bodyType.ratio).Sum();
 		var n = (int)(Random.value * sum);
 		var isInMenu = Formation.sharedInstance.isFromMenu;
 		// From the menu the first entry is always used, so the result is repeatable.
-		var typeData = isInMenu ? bodyTypes[0] : bodyTypes.Where(_s => (n -= _s.ratio) < 0).FirstOrDefault();
+		var typeData = isInMenu ? bodyTypes[0] : bodyTypes.Where(bodyType => (n -= bodyType.ratio) < 0).FirstOrDefault();
 
 		if(typeData == null) return;
 

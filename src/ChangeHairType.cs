@@ -32,10 +32,10 @@ public class ChangeHairType : MonoBehaviour
 		if(hairTypes == null || hairTypes.Length == 0) return;
 		
 		// Same weighted pick as in ChangeBodyType. From the menu the first entry is always taken.
-		var sum = hairTypes.Select(_s => _s.ratio).Sum();
+		var sum = hairTypes.Select(hairType => hairType.ratio).Sum();
 		var n = (int)(Random.value * sum);
 		var isInMenu = Formation.sharedInstance.isFromMenu;
-		var typeData = isInMenu ? hairTypes[0] : hairTypes.Where(_s => (n -= _s.ratio) < 0).FirstOrDefault();
+		var typeData = isInMenu ? hairTypes[0] : hairTypes.Where(hairType => (n -= hairType.ratio) < 0).FirstOrDefault();
 
 		if(typeData == null) return;
 
