@@ -34,17 +34,17 @@ public class ChangeDuo : MonoBehaviour, ISpecializer, ISpecializerSetAssignment,
 	{
 		var dancer			= param.mDancers[0] as GameObject;
 
-		var characterSubName= ResourceData.GetCharacterSubNames(param.mainKey);
-		var csi				= 0;
+		var characterSubNames = ResourceData.GetCharacterSubNames(param.mainKey);
+		var subNameIndex		= 0;
 
 		// Slots after the first take the lead's sub-character variants, looked up as
 		// "mainKey-subName". When the names run out, or a lookup gives null, the previous or lead
 		// dancer is repeated.
 		for(var i = 1; i < param.mDancers.Length; ++i)
 		{
-			if(csi < characterSubName.Length)
+			if(subNameIndex < characterSubNames.Length)
 			{
-				dancer = param.dancersHash[param.mainKey + "-" + characterSubName[csi++]] as GameObject;
+				dancer = param.dancersHash[param.mainKey + "-" + characterSubNames[subNameIndex++]] as GameObject;
 			}
 
 			if(dancer == null)
@@ -52,8 +52,7 @@ public class ChangeDuo : MonoBehaviour, ISpecializer, ISpecializerSetAssignment,
 				dancer = param.mDancers[0] as GameObject;
 			}
 
-			param.mDancers[i] = dancer
-			;
+			param.mDancers[i] = dancer;
 		}
 
 		return true;

@@ -118,15 +118,15 @@ public class ChangeDuoX : MonoBehaviour, ISpecializer, ISpecializerSetAssignment
 	{
 		var dancer			= param.mDancers[0] as GameObject;
 
-		var characterSubName= ResourceData.GetCharacterSubNames(param.mainKey);
-		var csi				= 0;
+		var characterSubNames = ResourceData.GetCharacterSubNames(param.mainKey);
+		var subNameIndex		= 0;
 
 		// Only slot 1 gets the sub-character variant here. Slots from 2 on are backing dancers.
 		for(var i = 1; i < 2; ++i)
 		{
-			if(csi < characterSubName.Length)
+			if(subNameIndex < characterSubNames.Length)
 			{
-				dancer = param.dancersHash[param.mainKey + "-" + characterSubName[csi++]] as GameObject;
+				dancer = param.dancersHash[param.mainKey + "-" + characterSubNames[subNameIndex++]] as GameObject;
 			}
 
 			if(dancer == null)
@@ -294,7 +294,7 @@ public class ChangeDuoX : MonoBehaviour, ISpecializer, ISpecializerSetAssignment
 		
 		for(var i = 2; i < dancersWork.Length; ++i)
 		{
-			var angle = (float)(i - 2) / denominator * 2f * Mathf.PI;
+			var angle = (i - 2) / denominator * 2f * Mathf.PI;
 			
 			position.x	= instance.formation3.radius * Mathf.Cos(angle) + origin.x;
 			position.z	= instance.formation3.radius * Mathf.Sin(angle) + origin.z;
@@ -345,27 +345,27 @@ public class ChangeDuoX : MonoBehaviour, ISpecializer, ISpecializerSetAssignment
 		
 		position	+= instance.formation5.origin;
 
-		var amount	= 3;
-		var account	= 0;
+		var rowSize	= 3;
+		var numInRow	= 0;
 		
 		for(var i = 2; i < dancersWork.Length; ++i)
 		{
 			dancersWork[i].transform.position	= position;
 
 			position.x	+= instance.formation5.space.x;
-			account		++;
+			numInRow	++;
 
-			if(account >= amount)
+			if(numInRow >= rowSize)
 			{
-				position.z	= instance.formation5.space.y * Mathf.Sqrt(3f) * 0.5f * (amount - 1);
+				position.z	= instance.formation5.space.y * Mathf.Sqrt(3f) * 0.5f * (rowSize - 1);
 				// Each new row starts half a spacing further left, so the rows stay centred as
 				// they grow.
-				position.x	= -instance.formation5.space.x * 0.5f * amount;
+				position.x	= -instance.formation5.space.x * 0.5f * rowSize;
 				
 				position += instance.formation5.origin;
 
-				amount		++;
-				account		= 0;
+				rowSize		++;
+				numInRow	= 0;
 			}
 		}
 	}
