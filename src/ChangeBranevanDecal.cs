@@ -62,8 +62,8 @@ public class ChangeBranevanDecal : MonoBehaviour, ISpecializer, ISpecializerInit
 		currentIndex = index;
 		currentMax = max;
 		CreateBranevanDecal(index);
-		Renderer component = GetComponentInChildren<Renderer>();
-		component.material.SetTexture("_DecalTex", branevanDecal);
+		Renderer decalRenderer = GetComponentInChildren<Renderer>();
+		decalRenderer.material.SetTexture("_DecalTex", branevanDecal);
 	}
 	
 }

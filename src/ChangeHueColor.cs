@@ -42,9 +42,9 @@ public class ChangeHueColor : MonoBehaviour, ISpecializer, ISpecializerInitializ
 		index = Mathf.Clamp(index, 0, Mathf.Min(hueList.Length, yList.Length) - 1);
 		// Entries are degrees converted to radians and limited to one half turn, e.g. 90 becomes
 		// about 1.571.
-		var hueAdjust = Mathf.Clamp(hueList[index] * (Mathf.PI / 180f), -Mathf.PI, Mathf.PI);
+		var hueAdjust = Mathf.Clamp(hueList[index] * Mathf.Deg2Rad, -Mathf.PI, Mathf.PI);
 		var yAdjust = Mathf.Clamp(yList[index], -1f, 1f);
-		var renderer = GetComponentInChildren<Renderer>() as Renderer;
+		var renderer = GetComponentInChildren<Renderer>();
 		renderer.material.SetFloat("_HueAdjust", hueAdjust);
 		renderer.material.SetFloat("_YAdjust", yAdjust);
 	}

@@ -16,10 +16,10 @@ public class ChangeIdleAnimation : MonoBehaviour, ISpecializer, ISpecializerSetA
 		}
 
 		// Works on a clone so the shared controller passed in is never modified.
-		var ac = AnimatorOverrideControllerUtility.CreateClone(overrideController, true);
-		Change(ac);
+		var clone = AnimatorOverrideControllerUtility.CreateClone(overrideController, true);
+		Change(clone);
 
-		return ac;
+		return clone;
 	}
 
 	public void Change(AnimatorOverrideController overrideController) {

@@ -59,8 +59,7 @@ public class ChangeTextureDouble : MonoBehaviour, IMaterialCollection
 				scroll.normalMaterial = material;
 			}
 		}
-		var materials = new Material[]{ material, draw.materialSecondary };
 		// Assigns both slots at once; the secondary is never given to ScrollNormal.
-		renderer.materials = materials;
+		renderer.materials = new Material[]{ material, draw.materialSecondary };
 	}
 }
