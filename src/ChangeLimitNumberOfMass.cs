@@ -35,12 +35,12 @@ public class ChangeLimitNumberOfMass : MonoBehaviour, ISpecializer, ISpecializer
 		case 2:
 		case 4: {
 				int numOfColumn = 1;
-				int num = 0;
+				int numInRow = 0;
 				for (int i = 0; i < dancersWork.Length; i++) {
 					dancersWork[i].transform.position = p;
 					p.x += space.x;
-					num ++;
-					if (num >= numOfColumn) {
+					numInRow ++;
+					if (numInRow >= numOfColumn) {
 						// Each new row moves back by space.y times sqrt(3)/2 per row and starts
 						// half a spacing further left per member, e.g. row 2 at x = -1, z about
 						// 1.732 with unit spacing.
@@ -49,7 +49,7 @@ public class ChangeLimitNumberOfMass : MonoBehaviour, ISpecializer, ISpecializer
 						p.y = 0.0f;
 						p += origin;
 						numOfColumn++;
-						num = 0;
+						numInRow = 0;
 					}
 				}
 			}

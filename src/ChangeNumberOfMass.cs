@@ -41,19 +41,19 @@ public class ChangeNumberOfMass : MonoBehaviour, ISpecializer, ISpecializerSetNu
 			return false;
 		Vector3 p = origin;
 		int numOfColumn = 1;
-		int num = 0;
+		int numInRow = 0;
 		for (int i = 0; i < dancersWork.Length; i++) {
 			// Rows hold 1, 2, 3... dancers; 6 dancers fill rows of 1, 2 and 3.
 			dancersWork[i].transform.position = p;
 			p.x += space.x;
-			num ++;
-			if (num >= numOfColumn) {
+			numInRow ++;
+			if (numInRow >= numOfColumn) {
 				p.z = space.y * Mathf.Sqrt(3.0f) * 0.5f * numOfColumn;
 				p.x = (-space.x * 0.5f) * numOfColumn;
 				p.y = 0.0f;
 				p += origin;
 				numOfColumn++;
-				num = 0;
+				numInRow = 0;
 			}
 		}
 		return true;

@@ -53,24 +53,24 @@ public class ChangeNumberOfMassV : MonoBehaviour, ISpecializer, ISpecializerSetN
         Vector3 p = origin;
 
         int numOfColumn = 1;
-        int num = 0;
-        int MAX = 1;
+        int numInRow = 0;
+        int rowCapacity = 1;
         for (int i = 0; i < dancersWork.Length; i++) {
             dancersWork[i].transform.position = p;
             dancersWork[i].SendMessage(i == 0 ? "ActiveCrown" : "DeactiveCrown");
             // Row n puts its two dancers space.x*(n-1) apart, opening the V: row 1 at x -0.5 and
             // 0.5, row 2 at -1 and 1.
             p.x += space.x * (numOfColumn - 1);
-            num ++;
-            if (num >= MAX) {
+            numInRow ++;
+            if (numInRow >= rowCapacity) {
                 p.z = space.y * Mathf.Sqrt(3.0f) * 0.5f * numOfColumn;
                 p.x = (-space.x * 0.5f) * numOfColumn;
                 p.y = 0.0f;
                 p += origin;
                 numOfColumn++;
                 // Only the first row holds one dancer; every later row holds two.
-                MAX = 2;
-                num = 0;
+                rowCapacity = 2;
+                numInRow = 0;
             }
         }
         return true;

@@ -32,11 +32,11 @@ public class ChangeSizeAlways : MonoBehaviour, ISpecializer, ISpecializerInitial
             return;
         var appearance = GetComponent<Appearance>();
         // Size uses the formation's current offset modulo 6, not the offset passed to placement.
-        var overrideOffsey = Formation.sharedInstance.offset % 6;
+        var overrideOffset = Formation.sharedInstance.offset % Formation.NumberOfSpecialFormation;
         // Slots without a size entry are left at their current scale.
-        if (appearance == null || overrideOffsey >= size.Length)
+        if (appearance == null || overrideOffset >= size.Length)
             return;
-        appearance.actualScale = Vector3.one * size[overrideOffsey];
+        appearance.actualScale = Vector3.one * size[overrideOffset];
     }
 
     // ISpecializerSetPlacement
@@ -57,18 +57,18 @@ public class ChangeSizeAlways : MonoBehaviour, ISpecializer, ISpecializerInitial
             case 2:
             case 4: {
                     int numOfColumn = 1;
-                    int num = 0;
+                    int numInRow = 0;
                     for (int i = 0; i < dancersWork.Length; i++) {
                         dancersWork[i].transform.position = p;
                         p.x += space[offset].x;
-                        num ++;
-                        if (num >= numOfColumn) {
+                        numInRow ++;
+                        if (numInRow >= numOfColumn) {
                             p.z = space[offset].y * Mathf.Sqrt(3.0f) * 0.5f * numOfColumn;
                             p.x = (-space[offset].x * 0.5f) * numOfColumn;
                             p.y = 0.0f;
                             p += origin[offset];
                             numOfColumn++;
-                            num = 0;
+                            numInRow = 0;
                         }
                     }
                 }
