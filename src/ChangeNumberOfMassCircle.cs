@@ -39,15 +39,15 @@ public class ChangeNumberOfMassCircle : MonoBehaviour, ISpecializer, ISpecialize
 			return false;
 
 		// Angle step is 360 / count, e.g. 4 dancers sit at 0, 90, 180, 270 degrees.
-		float MAX = dancersWork.Length;
+		float count = dancersWork.Length;
 		for (int i = 0; i < dancersWork.Length; i++) {
 			Vector3 p = Vector3.zero;
-			float t = ((float)i / MAX) * 2.0f * Mathf.PI;
-			p.x = radius * Mathf.Cos(t);
-			p.z = radius * Mathf.Sin(t);
+			float angle = (i / count) * 2.0f * Mathf.PI;
+			p.x = radius * Mathf.Cos(angle);
+			p.z = radius * Mathf.Sin(angle);
 			dancersWork[i].transform.position = p;
 			// Yaw of 270 minus the angle turns each dancer the same way relative to the circle.
-			dancersWork[i].transform.rotation = Quaternion.Euler(0, (270.0f - t * Mathf.Rad2Deg), 0); 
+			dancersWork[i].transform.rotation = Quaternion.Euler(0, (270.0f - angle * Mathf.Rad2Deg), 0); 
 		}
 		return true;
 	}

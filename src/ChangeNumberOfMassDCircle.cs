@@ -42,10 +42,10 @@ public class ChangeNumberOfMassDCircle : MonoBehaviour, ISpecializer, ISpecializ
 			return false;
 
         for (int i = 0; i < dancersWork.Length; i++) {
-            UnityEngine.Vector3 position;
-            UnityEngine.Quaternion rotation;
-            // t is a starting angle offset; placement passes 0.
-            GetPR(i, 0, out position, out rotation);
+            Vector3 position;
+            Quaternion rotation;
+            // startAngle is a starting angle offset; placement passes 0.
+            GetPositionAndRotation(i, 0, out position, out rotation);
 
             dancersWork[i].transform.position = position;
             dancersWork[i].transform.rotation = rotation;
@@ -53,20 +53,20 @@ public class ChangeNumberOfMassDCircle : MonoBehaviour, ISpecializer, ISpecializ
         return true;
 
     }
-    private void GetPR(int i, float t, out Vector3 position, out Quaternion rotation) {
+    private void GetPositionAndRotation(int i, float startAngle, out Vector3 position, out Quaternion rotation) {
 
         position = Vector3.zero;
 
         bool isLower = i < numberOfMemberOfMass0;
         // Outer dancers keep their overall index, so with 4 inner and 6 outer the outer angles are
         // i/6 of a turn for i = 4..9 and wrap round.
-        float MAX = isLower ? numberOfMemberOfMass0 : numberOfMemberOfMass1;
-        float a = ((float)i / MAX) * 2.0f * Mathf.PI + t;
-        float r = isLower ? radius0 : radius1;
+        float ringCount = isLower ? numberOfMemberOfMass0 : numberOfMemberOfMass1;
+        float angle = (i / ringCount) * 2.0f * Mathf.PI + startAngle;
+        float radius = isLower ? radius0 : radius1;
 
-        position.x = r * Mathf.Cos(a);
-        position.z = r * Mathf.Sin(a);
+        position.x = radius * Mathf.Cos(angle);
+        position.z = radius * Mathf.Sin(angle);
         // Yaw is the negative of the angle for both rings.
-        rotation = Quaternion.Euler(0, (isLower ? 0 : 0) - (a) * Mathf.Rad2Deg, 0);
+        rotation = Quaternion.Euler(0, (isLower ? 0 : 0) - angle * Mathf.Rad2Deg, 0);
     }
 }

@@ -41,9 +41,9 @@ public class ChangeNumberOfMassDFile : MonoBehaviour, ISpecializer, ISpecializer
 		p.x = -space.x * 0.5f;
 		for (int i = 0; i < dancersWork.Length; i++) {
 			// Even indices face 90 degrees and odd face 270, so each pair faces inward.
-			var r = (i & 0x1) != 0 ? 270.0f : 90.0f;
+			var yaw = (i & 0x1) != 0 ? 270.0f : 90.0f;
 			dancersWork[i].transform.position = p;
-			dancersWork[i].transform.rotation = Quaternion.Euler(0, r, 0); 
+			dancersWork[i].transform.rotation = Quaternion.Euler(0, yaw, 0); 
 			p.x += space.x;
 			// After each odd index the next pair starts a row further back by space.y.
 			if ((i & 0x1) == 0x1) {
