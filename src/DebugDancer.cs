@@ -13,19 +13,19 @@ public class DebugDancer : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector3 t = transform.position;
+		Vector3 position = transform.position;
 		if (Input.GetKey(KeyCode.UpArrow)) {
-			t.z += deltaMove;
+			position.z += deltaMove;
 		}
 		if (Input.GetKey(KeyCode.DownArrow)) {
-			t.z -= deltaMove;
+			position.z -= deltaMove;
 		}
 		if (Input.GetKey(KeyCode.RightArrow)) {
-			t.x += deltaMove;
+			position.x += deltaMove;
 		}
 		if (Input.GetKey(KeyCode.LeftArrow)) {
-			t.x -= deltaMove;
+			position.x -= deltaMove;
 		}
-		transform.position = t;
+		transform.position = position;
 	}
 }

@@ -34,11 +34,11 @@ public class FaceTrackCamera : MonoBehaviour {
 			cameraSequencer = FindObjectOfType<CameraSequencer>();
 			return;
 		}
-		var c = cameraSequencer.current;
-		// Only in sequencer mode 0. On each camera cut the weight resets and, with probability
+		var current = cameraSequencer.current;
+		// Only in Sequence mode. On each camera cut the weight resets and, with probability
 		// probably%, aiming is re-enabled.
-		if ((int)cameraSequencer.mode == 0) {
-			if (lastCurrent != c) {
+		if (cameraSequencer.mode == CameraSequencer.CameraSequencerMode.Sequence) {
+			if (lastCurrent != current) {
 				weight = 0;
 				enabledAim = UnityEngine.Random.Range(0, 100) < probably;
 			}
@@ -49,21 +49,21 @@ public class FaceTrackCamera : MonoBehaviour {
 			// Angle between facing and the direction to the camera; the head turns only within
 			// viewAngle.
 			float angle = Mathf.Acos(dot) * Mathf.Rad2Deg;
-			bool b = angle < viewAngle && enabledAim;
+			bool aimAtCamera = angle < viewAngle && enabledAim;
 
 			// Same Bezier ease as TouchDancer, halved to at most 0.5. With speed 0.1 it takes 10
 			// IK passes to go from 0 to 1.
 			float tf = weight, std = 1 - tf;
 			float Q1 = q1.radius * Mathf.Sin(q1.theta * Mathf.Deg2Rad);
 			float Q2 = 1 - q2.radius * Mathf.Sin(q2.theta * Mathf.Deg2Rad);
-			var weight_ = 3 * Q1 * tf * std * std + 3 * Q2 * tf * tf * std + tf * tf * tf;
-			weight_ *= 0.5f;
+			var lookAtWeight = 3 * Q1 * tf * std * std + 3 * Q2 * tf * tf * std + tf * tf * tf;
+			lookAtWeight *= 0.5f;
 			animator.SetLookAtPosition(targetCamera.transform.position);
-			animator.SetLookAtWeight(weight_);
-			weight = Mathf.Clamp01(weight + (!b ? -speed : speed));
+			animator.SetLookAtWeight(lookAtWeight);
+			weight = Mathf.Clamp01(weight + (!aimAtCamera ? -speed : speed));
 		}
 
-		lastCurrent = c;
+		lastCurrent = current;
 	}
 
 	void OnDrawGizmos() {

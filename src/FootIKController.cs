@@ -15,7 +15,7 @@ public class FootIKController : MonoBehaviour
 		animator = GetComponent<Animator>();
 	}
 
-	private void OnAnimatorIK(int Layer)
+	private void OnAnimatorIK(int layerIndex)
 	{
 		Debug.Log(transform.position.y);
 		Vector3 pos = leftFoot.position;
