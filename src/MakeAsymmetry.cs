@@ -15,9 +15,9 @@ public class MakeAsymmetry : MonoBehaviour
 		{
 			if (vertices[i].x < 0.0f && uvs[i].x > 0.0f && uvs[i].x <= 1.0f)
 			{
-				// Subtracting -1 adds 1, shifting left-side UVs into the next tile so that side
-				// can use a different texture area; UVs already there are left as they are.
-				uvs[i].x -= -1.0f;
+				// Adding 1 shifts left-side UVs into the next tile so that side can use a
+				// different texture area; UVs already there are left as they are.
+				uvs[i].x += 1.0f;
 			}
 		}
 		// Writes to the shared mesh, so every renderer using it sees the change.

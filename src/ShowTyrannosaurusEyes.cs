@@ -10,8 +10,7 @@ public class ShowTyrannosaurusEyes : MonoBehaviour
 	void Start ()
     {
         // From the menu the eyes are always forced off, with no random roll.
-        bool isFromMenu = Formation.sharedInstance.isFromMenu;
-        if (isFromMenu)
+        if (Formation.sharedInstance.isFromMenu)
         {
             eyes.SetActive(false);
             return;
