@@ -31,11 +31,11 @@ public class SpecializerController : MonoBehaviour, ISpecializerController {
     {
         // デリゲートの初期化
         OnReset = () => { };
-        OnSetNumber = (int numberOfDancers) => { return 0; };
-        OnInitialize = (int typeIndex, int numberOfDancers) => { }; 
-        OnSetAssignment = (int role, AssignmentParam assignment) => { return false; };
-        OnSetAnimation = (AnimatorOverrideController ov) => { return null; };
-        OnSetPlacement = (int numberOfDancers, GameObject[] dancers) => { return false; };
+        OnSetNumber = (int offset) => { return 0; };
+        OnInitialize = (int index, int max) => { }; 
+        OnSetAssignment = (int offset, AssignmentParam param) => { return false; };
+        OnSetAnimation = (AnimatorOverrideController overrideController) => { return null; };
+        OnSetPlacement = (int offset, GameObject[] dancersWork) => { return false; };
 
         // 子要素にあるチェック可能なコンポーネント
         ISpecializer[] specializers = GameObjectUtility.GetInterfaces<ISpecializer>(this.gameObject);
@@ -43,7 +43,7 @@ public class SpecializerController : MonoBehaviour, ISpecializerController {
         {
             // 全チェック可能なコンポーネントでデリゲートを作る
             if (spc is ISpecializer) 
-                this.OnReset += (spc as ISpecializer).OnReset;
+                this.OnReset += spc.OnReset;
             if (spc is ISpecializerSetNumber) 
                 this.OnSetNumber = (spc as ISpecializerSetNumber).OnSetNumber;
             if (spc is ISpecializerInitialize) 

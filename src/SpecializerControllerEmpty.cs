@@ -15,11 +15,11 @@ public class SpecializerControllerEmpty : ISpecializerController
             {
                 instance = new SpecializerControllerEmpty();
                 instance.OnReset = () => { };
-                instance.OnSetNumber = (int numberOfDancers) => { return 0; };
-                instance.OnInitialize = (int typeIndex, int numberOfDancers) => { };
-                instance.OnSetAssignment = (int role, AssignmentParam assignment) => { return false; };
-                instance.OnSetAnimation = (AnimatorOverrideController ov) => { return null; };
-                instance.OnSetPlacement = (int numberOfDancers, GameObject[] dancers) => { return false; };
+                instance.OnSetNumber = (int offset) => { return 0; };
+                instance.OnInitialize = (int index, int max) => { };
+                instance.OnSetAssignment = (int offset, AssignmentParam param) => { return false; };
+                instance.OnSetAnimation = (AnimatorOverrideController overrideController) => { return null; };
+                instance.OnSetPlacement = (int offset, GameObject[] dancersWork) => { return false; };
             }
             return instance;
         }
