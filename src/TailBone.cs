@@ -67,12 +67,12 @@ public class TailBone : MonoBehaviour
 		Vector3 last = current;			// 現在の位置
 		// Each force is divided by dt squared and later multiplied back, so it acts as a per-step
 		// displacement.
-		Vector3 sa = (trs.rotation * (boneAxis * stiffness))/dt2;
-		sa += (previous - current) * drag/dt2;
-		sa += spring/dt2;
+		Vector3 force = (trs.rotation * (boneAxis * stiffness))/dt2;
+		force += (previous - current) * drag/dt2;
+		force += spring/dt2;
 		
 		// Verlet step: the new position equals 2·current − previous plus the displacement.
-		current = current - previous + current + sa*dt2;
+		current = current - previous + current + force*dt2;
 		// Projecting onto a sphere of fixed radius around the bone keeps the segment length
 		// constant.
 		current = (current - trs.position).normalized*length + trs.position;
@@ -93,16 +93,16 @@ public class TailBone : MonoBehaviour
         }
         
 		// 地面より下に行かないように調整
-		Vector3 temp = current;
+		Vector3 groundPoint = current;
 		// Ground is the plane y = 0.
-		temp.y = 0f;
+		groundPoint.y = 0f;
 		
 		radii = parentRadius + groundRadius;
 
-        if (Vector3.Distance(current, temp) <= radii){
-            Vector3 diff = current - temp;
+        if (Vector3.Distance(current, groundPoint) <= radii){
+            Vector3 diff = current - groundPoint;
             Vector3 normal = diff.normalized;
-            current = temp + normal * radii;
+            current = groundPoint + normal * radii;
             current = (current - trs.position).normalized*length + trs.position;
         }
 
@@ -112,9 +112,9 @@ public class TailBone : MonoBehaviour
 		Vector3 direction = trs.TransformDirection(boneAxis);
 
 		Quaternion q = Quaternion.FromToRotation(direction, current-trs.position);
-		Quaternion t = q*trs.rotation;
+		Quaternion targetRotation = q*trs.rotation;
 		// original is this same transform, so this slerps the bone itself by ratio per frame.
-		original.rotation = Quaternion.Slerp(original.rotation, t, ratio);
+		original.rotation = Quaternion.Slerp(original.rotation, targetRotation, ratio);
 	}
 	
     void OnDrawGizmos ()

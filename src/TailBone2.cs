@@ -67,11 +67,11 @@ public class TailBone2 : MonoBehaviour
 		float worldLength = length * trs.lossyScale.x;
 		
 		Vector3 last = current;			// 現在の位置
-		Vector3 sa = (trs.rotation * (boneAxis * stiffness))/dt2;
-		sa += (previous - current) * drag/dt2;
-		sa += spring/dt2;
+		Vector3 force = (trs.rotation * (boneAxis * stiffness))/dt2;
+		force += (previous - current) * drag/dt2;
+		force += spring/dt2;
 		
-		current = current - previous + current + sa*dt2;
+		current = current - previous + current + force*dt2;
 		current = (current - trs.position).normalized*worldLength + trs.position;
 
 		float parentRadius = lossyRadius;
@@ -127,15 +127,15 @@ public class TailBone2 : MonoBehaviour
         // A groundRadius of zero or less turns off the ground check.
         if (groundRadius > 0.0f){
 			// 地面より下に行かないように調整
-			Vector3 temp = current;
-			temp.y = 0f;
+			Vector3 groundPoint = current;
+			groundPoint.y = 0f;
 			
 			radii = parentRadius + groundRadius;
 
-	        if (Vector3.Distance(current, temp) <= radii){
-	            Vector3 diff = current - temp;
+	        if (Vector3.Distance(current, groundPoint) <= radii){
+	            Vector3 diff = current - groundPoint;
 	            Vector3 normal = diff.normalized;
-	            current = temp + normal * radii;
+	            current = groundPoint + normal * radii;
 	            current = (current - trs.position).normalized*worldLength + trs.position;
 	        }
         }
@@ -146,8 +146,8 @@ public class TailBone2 : MonoBehaviour
 		Vector3 direction = trs.TransformDirection(boneAxis);
 
 		Quaternion q = Quaternion.FromToRotation(direction, current-trs.position);
-		Quaternion t = q*trs.rotation;
-		original.rotation = Quaternion.Slerp(original.rotation, t, ratio);
+		Quaternion targetRotation = q*trs.rotation;
+		original.rotation = Quaternion.Slerp(original.rotation, targetRotation, ratio);
 	}
 	
     void OnDrawGizmos ()

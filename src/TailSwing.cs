@@ -42,9 +42,9 @@ public class TailSwing : MonoBehaviour {
     	if (appearance.isOver == false) return;
         
         // Amplitude is in degrees, because the result is added to the Euler angles.
-        Vector3 sa = axis.normalized * Mathf.Sin(t) * amplitude;
+        Vector3 swing = axis.normalized * Mathf.Sin(t) * amplitude;
 
-        tailBone.localRotation = Quaternion.Euler(localRotation + sa);
+        tailBone.localRotation = Quaternion.Euler(localRotation + swing);
 
         // A new random speed is drawn every frame, so the phase moves unevenly.
         t += Time.deltaTime * Random.Range(speedMin, speedMax);
