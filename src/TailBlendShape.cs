@@ -21,18 +21,18 @@ public class TailBlendShape : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float val = 0.0f;
+		float targetWeight = 0.0f;
 
 		Vector3 position = target.position;
 
 		if (position.y < ground) {
 			// Weight rises as the target sinks below ground, scaled by ratio and capped at 100.
-			val = (Mathf.Clamp((ground - target.position.y)*ratio, 0.0f, 100.0f));
+			targetWeight = (Mathf.Clamp((ground - target.position.y)*ratio, 0.0f, 100.0f));
 		}
 
 		// Eases toward the goal each frame. With interpolation 0.5 the gap halves per frame, so
 		// this depends on frame rate.
-		weight = Mathf.Lerp (weight, val, interpolation);
+		weight = Mathf.Lerp (weight, targetWeight, interpolation);
 
 		meshRenderer.SetBlendShapeWeight(index, weight);
 	}

@@ -14,7 +14,7 @@ public class TailThornsBlendShape : MonoBehaviour
 	public float rotationSpeed = 1.0f;
 	public Vector3 rotationAxis = Vector3.right;
 	
-	float[] t;
+	float[] targetWeights;
 	float[] timer;
 	bool[] isDeceleration;
 
@@ -25,11 +25,11 @@ public class TailThornsBlendShape : MonoBehaviour
 			enabled = false;
 		}	
 		
-		t = new float[indices.Length];
+		targetWeights = new float[indices.Length];
 		timer = new float[indices.Length];
 		isDeceleration = new bool[indices.Length];
-		for (int i = 0; i< t.Length; ++i){
-			t[i] = Random.Range(min, max);
+		for (int i = 0; i< targetWeights.Length; ++i){
+			targetWeights[i] = Random.Range(min, max);
 			timer[i] = Random.Range(intervalMin, intervalMax);
 			isDeceleration[i] = false;
 		}
@@ -38,37 +38,37 @@ public class TailThornsBlendShape : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		for (int i = 0; i< t.Length; ++i){
+		for (int i = 0; i< targetWeights.Length; ++i){
 			
 			timer[i] -= Time.deltaTime;
 			if (timer[i] < 0.0f){
 				// When a timer runs out, the shape aims for a new random peak and rises again.
-				t[i] = Random.Range(min, max);
+				targetWeights[i] = Random.Range(min, max);
 				timer[i] = Random.Range(intervalMin, intervalMax);
 				isDeceleration[i] = false;
 			}
 			
-			float val = meshRenderer.GetBlendShapeWeight(indices[i]);
+			float weight = meshRenderer.GetBlendShapeWeight(indices[i]);
 		
 			if (!isDeceleration[i]){
 				// The weight is read back from the renderer, so outside writes are blended in as
 				// well.
-				val = Mathf.Lerp(val, t[i], acceleration);
-				float diff = t[i] - val;
+				weight = Mathf.Lerp(weight, targetWeights[i], acceleration);
+				float diff = targetWeights[i] - weight;
 				// Snaps once it is within about 0.32 of the goal (squared gap under 0.1), then
 				// starts falling.
 				if (diff * diff < 0.1f){
-					val = t[i];
+					weight = targetWeights[i];
 					isDeceleration[i] = true;
 				}
 			}else{
-				val = Mathf.Lerp(val, 0, deceleration);
-				float diff = 0.0f - val;
+				weight = Mathf.Lerp(weight, 0, deceleration);
+				float diff = 0.0f - weight;
 				if (diff * diff < 0.1f){
-					val = 0;
+					weight = 0;
 				}
 			}
-			meshRenderer.SetBlendShapeWeight(indices[i], val);			
+			meshRenderer.SetBlendShapeWeight(indices[i], weight);			
 		}
 		
 		if (rotationTarget != null){
