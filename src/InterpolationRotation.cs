@@ -30,51 +30,51 @@ public class InterpolationRotation : MonoBehaviour
 			
 			// Offset of the reference bone from its rest pose captured by Setup; levels past the
 			// node entries are left alone.
-			Vector3 reference = referenceChild.localRotation.eulerAngles - node[i].reference;
+			Vector3 offset = referenceChild.localRotation.eulerAngles - node[i].reference;
 			switch (node[i].exchage) {
 			case Exchange.Nothing:
 				break;
 				
 			case Exchange.ExchangeXY:
-				Swap(ref reference.x, ref reference.y);
+				Swap(ref offset.x, ref offset.y);
 				break;
 				
 			case Exchange.ExchangeYZ:
-				Swap(ref reference.y, ref reference.z);
+				Swap(ref offset.y, ref offset.z);
 				break;
 				
 			case Exchange.ExchangeZX:
-				Swap(ref reference.z, ref reference.x);
+				Swap(ref offset.z, ref offset.x);
 				break;
 				
 			// Two swaps rotate the components: (x,y,z) becomes (y,z,x).
 			case Exchange.ExchageXYZ:
-				Swap(ref reference.x, ref reference.y);
-				Swap(ref reference.x, ref reference.z);
+				Swap(ref offset.x, ref offset.y);
+				Swap(ref offset.x, ref offset.z);
 				break;
 				
 			// Two swaps rotate the other way: (x,y,z) becomes (z,x,y).
 			case Exchange.ExchageZYX:
-				Swap(ref reference.z, ref reference.y);
-				Swap(ref reference.z, ref reference.x);
+				Swap(ref offset.z, ref offset.y);
+				Swap(ref offset.z, ref offset.x);
 				break;
 			}
 
 			if ((node[i].reverse & Reverse.ReverseX) != 0) {
-				reference.x = -reference.x;
+				offset.x = -offset.x;
 			}
 
 			if ((node[i].reverse & Reverse.ReverseY) != 0) {
-				reference.y = -reference.y;
+				offset.y = -offset.y;
 			}
 
 			if ((node[i].reverse & Reverse.ReverseZ) != 0) {
-				reference.z = -reference.z;
+				offset.z = -offset.z;
 			}
 			
 			// The remapped offset is applied on top of this bone's own rest rotation.
-			reference = node[i].original + reference;
-			Quaternion rotation = Quaternion.Euler(reference);
+			offset = node[i].original + offset;
+			Quaternion rotation = Quaternion.Euler(offset);
 			// Eases toward the target each frame; with blend 0.2 about a fifth of the gap closes
 			// per update.
 			child.localRotation = Quaternion.Slerp(child.localRotation, rotation, blend);

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class RotateElbowStar : MonoBehaviour
 {
-	private float v;
+	private float spinSpeed;
 	public float minSpeed = 0.01f;
 	public float maxSpeed = 1f;
 	public float raito = 1f;
@@ -49,11 +49,11 @@ public class RotateElbowStar : MonoBehaviour
 		float speed = Vector3.Distance(this.lastPosition, current);
 		// Speed rises with movement and falls by deceleration each frame, limited to the range
 		// minSpeed to maxSpeed.
-		this.v = Mathf.Clamp (this.v + speed / delta * this.raito - this.deceleration, this.minSpeed, this.maxSpeed);
+		this.spinSpeed = Mathf.Clamp (this.spinSpeed + speed / delta * this.raito - this.deceleration, this.minSpeed, this.maxSpeed);
 
 		//assign speed to axis vector.
 
-		this.localRotation += new Vector3(this.v * this.axis.x, 0f*this.axis.y, 0f*this.axis.z);
+		this.localRotation += new Vector3(this.spinSpeed * this.axis.x, 0f*this.axis.y, 0f*this.axis.z);
 		this.transform.localRotation = Quaternion.Euler(this.localRotation);
 
 		//replace transform

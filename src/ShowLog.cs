@@ -43,10 +43,10 @@ public class ShowLog : TapSpecialize
         if (logActive) return;
        
         position = targetTransform.position;
-        Vector3 target = Camera.main.transform.position-position;
-        target.y = 0.0f;
+        Vector3 toCamera = Camera.main.transform.position-position;
+        toCamera.y = 0.0f;
         // The vertical offset is zeroed, so the log turns to face the camera horizontally.
-        rotation = Quaternion.LookRotation(target);
+        rotation = Quaternion.LookRotation(toCamera);
 
         speed = 0.0f;
         delayWork0 = delay0;
@@ -55,8 +55,8 @@ public class ShowLog : TapSpecialize
         delayWork3 = delay3;
         logActive = true;
 
-        Quaternion v = Quaternion.Euler(-90.0f, 0.0f, 0.0f);
-        Object.Instantiate(effect, position, v);
+        Quaternion effectRotation = Quaternion.Euler(-90.0f, 0.0f, 0.0f);
+        Object.Instantiate(effect, position, effectRotation);
     }
 
     void Show(bool show)
@@ -94,8 +94,8 @@ public class ShowLog : TapSpecialize
             delayWork2 -= Time.deltaTime;
             if (delayWork2 <= 0.0f)
             {
-                Quaternion v = Quaternion.Euler(-90.0f, 0.0f, 0.0f);
-                Object.Instantiate(effect, transform.position, v);
+                Quaternion effectRotation = Quaternion.Euler(-90.0f, 0.0f, 0.0f);
+                Object.Instantiate(effect, transform.position, effectRotation);
             }
         }
         else if (delayWork3 > 0.0f)
