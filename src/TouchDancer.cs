@@ -47,9 +47,9 @@ public class TouchDancer : MonoBehaviour, IPrepare {
     }
 
     void AttachObject() {
-        GameObject g = GameObject.Find("TouchSprite");
-        if (g != null) {
-            touchSpriteController = g.GetComponent<TouchSpriteController>();
+        GameObject touchSprite = GameObject.Find("TouchSprite");
+        if (touchSprite != null) {
+            touchSpriteController = touchSprite.GetComponent<TouchSpriteController>();
         }
     }
 
@@ -76,7 +76,7 @@ public class TouchDancer : MonoBehaviour, IPrepare {
     void Update() {
         // Taps are delivered once and then disabled. Long presses stay enabled and send HitDancer
         // every frame until released.
-        var removeKsys = new List<object>();
+        var removeKeys = new List<object>();
         foreach (DictionaryEntry kvp in touchedObjects) {
             GameObject target = kvp.Key as GameObject;
             if (target == null) {
@@ -88,17 +88,17 @@ public class TouchDancer : MonoBehaviour, IPrepare {
             }
 
             if (! data.longPress) {
-                removeKsys.Add(kvp.Key);
+                removeKeys.Add(kvp.Key);
             }
         }
 
 
         // Entries are disabled, not removed. RayCast then sees the key and replaces it on the next
         // tap.
-        foreach (var key in removeKsys) {
-            RaycastHitData tmp = (RaycastHitData)touchedObjects[key];
-            tmp.enabled = false;
-            touchedObjects[key] = tmp;
+        foreach (var key in removeKeys) {
+            RaycastHitData data = (RaycastHitData)touchedObjects[key];
+            data.enabled = false;
+            touchedObjects[key] = data;
         }
 
         // Leftover touches are released as soon as playback stops.
@@ -112,10 +112,10 @@ public class TouchDancer : MonoBehaviour, IPrepare {
             // Cubic Bezier of weight with control values 0, Q1, Q2, 1, halved so the look-at
             // weight tops out at 0.5. With Q1 = Q2 = 0.5 and weight 0.5: (0.1875 + 0.1875 + 0.125)
             // * 0.5 = 0.25.
-            float tf = weight, std = 1 - tf;
+            float t = weight, oneMinusT = 1 - t;
             float Q1 = q1.radius * Mathf.Sin(q1.theta * Mathf.Deg2Rad);
             float Q2 = 1 - q2.radius * Mathf.Sin(q2.theta * Mathf.Deg2Rad);
-            currentWeight = 3 * Q1 * tf * std * std + 3 * Q2 * tf * tf * std + tf * tf * tf;
+            currentWeight = 3 * Q1 * t * oneMinusT * oneMinusT + 3 * Q2 * t * t * oneMinusT + t * t * t;
             currentWeight *= 0.5f;
         }
         // Moves 0.1 per frame, so a full rise or fall takes 10 frames.
@@ -234,23 +234,22 @@ public class TouchDancer : MonoBehaviour, IPrepare {
         if (!Physics.Raycast(ray, out hit)) {
             return false;
         }
-        var collider = hit.collider;
-        var transform = collider.transform;
+        var part = hit.collider.transform;
         // Hits on a root object, or on objects outside this hierarchy, are ignored.
-        if (transform == transform.root) {
+        if (part == part.root) {
             return false;
         }
-        if (transform.root != base.transform) {
+        if (part.root != base.transform) {
             return false;
         }
         // Climbs to the ancestor directly under the root, so any collider of a part maps to one
         // key.
-        while (transform.parent != transform.root) {
-            transform = transform.parent;
+        while (part.parent != part.root) {
+            part = part.parent;
         }
-        var gameObject = transform.gameObject;
-        if (touchedObjects.Contains(gameObject)) {
-            RaycastHitData data = (RaycastHitData)touchedObjects[gameObject];
+        var partObject = part.gameObject;
+        if (touchedObjects.Contains(partObject)) {
+            RaycastHitData data = (RaycastHitData)touchedObjects[partObject];
             // A repeated long-press start on a part that is already long-pressed neither resets it
             // nor plays the sound again; an earlier tap's entry is replaced.
             if (isLongPress && data.longPress) {
@@ -260,9 +259,9 @@ public class TouchDancer : MonoBehaviour, IPrepare {
             if (data.enabled && data.longPress) {
                 return true;
             }
-            touchedObjects.Remove(gameObject);
+            touchedObjects.Remove(partObject);
         }
-        touchedObjects.Add(gameObject, new RaycastHitData(true, ray, hit, isLongPress));
+        touchedObjects.Add(partObject, new RaycastHitData(true, ray, hit, isLongPress));
         SEManager.sharedInstance.SendMessage("Play", SEManager.SEID.Tap, SendMessageOptions.DontRequireReceiver);
         return true;
     }
