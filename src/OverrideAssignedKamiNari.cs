@@ -29,10 +29,9 @@ public class OverrideAssignedKamiNari : OverrideAssignedDancer {
                 if (!subKichou0.name.StartsWith("prefab_Kami") &&
                     !subKichou1.name.StartsWith("prefab_Kami"))
                     return true;
-                var dancer = param.mDancers[0] as GameObject;
                 // Missing hash entries fall back to the main dancer so the place is never left
                 // empty.
-                dancer = param.dancersHash["KamiNari0000"] as GameObject;
+                var dancer = param.dancersHash["KamiNari0000"] as GameObject;
                 if (dancer == null)
                     dancer = param.mDancers[0] as GameObject;
                 param.mDancers[1] = dancer;

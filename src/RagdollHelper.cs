@@ -113,9 +113,9 @@ public class RagdollHelper : MonoBehaviour {
 		// Starts in animated state, so physics must not move the bones yet.
 		setKinematic(true);
 		// Includes this object's own transform, which LateUpdate skips when blending.
-		Transform[] trans = GetComponentsInChildren<Transform>();
+		Transform[] transforms = GetComponentsInChildren<Transform>();
 		var list = new List<BodyPart>();
-		foreach (Transform t in trans)
+		foreach (Transform t in transforms)
 		{
 			var b = new BodyPart();
 			b.transform = t;
@@ -162,19 +162,19 @@ public class RagdollHelper : MonoBehaviour {
 				transform.position = newRootPosition;
 
 				//generate a vector3 that goes from feet to head position
-				Vector3 oldPos = ragdolledHeadPosition - ragdolledFeetPosition;
+				Vector3 ragdolledDirection = ragdolledHeadPosition - ragdolledFeetPosition;
 				// Only the horizontal heading counts, so the turn is about the vertical axis.
-				oldPos.y = 0;
+				ragdolledDirection.y = 0;
 				
 				//calculates the current vector from the midpoint of the upper arms to the head and sets the y-component to zero
-				Vector3 newPos = 0.5f* (animator.GetBoneTransform(HumanBodyBones.LeftUpperArm).position + animator.GetBoneTransform(HumanBodyBones.RightUpperArm).position);
+				Vector3 animatedDirection = 0.5f* (animator.GetBoneTransform(HumanBodyBones.LeftUpperArm).position + animator.GetBoneTransform(HumanBodyBones.RightUpperArm).position);
 				// The animated facing is measured from the upper-arm midpoint to the head, while
 				// the ragdolled one uses feet to head.
-				newPos = animator.GetBoneTransform(HumanBodyBones.Head).position - newPos;
-				newPos.y = 0;
+				animatedDirection = animator.GetBoneTransform(HumanBodyBones.Head).position - animatedDirection;
+				animatedDirection.y = 0;
 
 				//eventually rotate this gameObject until to is is between the ragdolled feet and head vector and the current mecanim feet and head vector
-				transform.rotation *= Quaternion.FromToRotation(newPos.normalized, oldPos.normalized);
+				transform.rotation *= Quaternion.FromToRotation(animatedDirection.normalized, ragdolledDirection.normalized);
 			}
 
 
