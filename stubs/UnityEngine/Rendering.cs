@@ -70,8 +70,7 @@ namespace UnityEngine
 		}
 		internal override Object CloneAsset()
 		{
-			var m = new Material(this);
-			return m;
+			return new Material(this);
 		}
 	}
 

@@ -49,10 +49,10 @@ namespace UnityEngine
 		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{
 			foreach (var f in SerializedFields(src.GetType()))
-				f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, 0));
+				f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
 		}
 
-		static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, int depth)
+		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null) return null;
 			if (v is Object o)
@@ -67,26 +67,25 @@ namespace UnityEngine
 			{
 				var a = (Array)v;
 				var copy = Array.CreateInstance(t.GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), t.GetElementType(), map, depth + 1), i);
+				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
 				return copy;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				var list = (IList)Activator.CreateInstance(t);
-				foreach (var e in (IList)v) list.Add(CopyValue(e, t.GetGenericArguments()[0], map, depth + 1));
+				foreach (var e in (IList)v) list.Add(CopyValue(e, map, depth + 1));
 				return list;
 			}
 			if (t.IsValueType)
 			{
 				if (t.Namespace == "UnityEngine") return v;
-				object boxed = v;
 				object copy = Activator.CreateInstance(t);
-				foreach (var f in SerializedFields(t)) f.SetValue(copy, CopyValue(f.GetValue(boxed), f.FieldType, map, depth + 1));
+				foreach (var f in SerializedFields(t)) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
 				return copy;
 			}
 			if (!IsSerializableType(t)) return v;
 			object inst = NewInstance(t);
-			foreach (var f in SerializedFields(t)) f.SetValue(inst, CopyValue(f.GetValue(v), f.FieldType, map, depth + 1));
+			foreach (var f in SerializedFields(t)) f.SetValue(inst, CopyValue(f.GetValue(v), map, depth + 1));
 			return inst;
 		}
 
