@@ -49,10 +49,10 @@ namespace UnityEngine
 		public static void LogException(Exception e, Object context) { LogException(e); }
 		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
 		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, Text(message), null); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c, float d = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c, float t = 0f, bool depthTest = true) { }
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }

@@ -84,10 +84,10 @@ namespace UnityEngine
 		}
 		public static float PerlinNoise(float x, float y)
 		{
-			return Clamp01(0.5f + 0.5f * SAPerlinNoise.Noise(x, y));
+			return Clamp01(0.5f + 0.5f * GradientNoise.Noise(x, y));
 		}
 		// 2D gradient noise used by PerlinNoise.
-		static class SAPerlinNoise
+		static class GradientNoise
 		{
 			static readonly int[] p = Build();
 			static int[] Build()
