@@ -231,9 +231,7 @@ public class UIPlayTween : MonoBehaviour
 			if (resetOnPlay) tw.ResetToBeginning();
 			if (playDirection == AnimationOrTween.Direction.Toggle) tw.Toggle(); else tw.Play(forward);
 			mPlaying.Add(tw);
-			bool fwd = forward;
-			var target = go;
-			EventDelegate.Add(tw.onFinished, () => Finished(tw, target, fwd), true);
+			EventDelegate.Add(tw.onFinished, () => Finished(tw, go, forward), true);
 		}
 		if (mPlaying.Count == 0) EventDelegate.Execute(onFinished);
 	}
