@@ -209,9 +209,9 @@ namespace Player
 			data[0].onlyFirst = true;
 			data[1].loopCount = 1;
 			data[3].probability = 50;
-			var camera = sequencer.AddComponent<CameraSequencer>();
-			camera.isLoop = true;
-			camera.sequencerData = data;
+			var cameraSequencer = sequencer.AddComponent<CameraSequencer>();
+			cameraSequencer.isLoop = true;
+			cameraSequencer.sequencerData = data;
 		}
 
 		/// <summary>A shot: a CameraController (with PauseCamera, which holds it while the music is stopped) moving the
