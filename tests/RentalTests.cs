@@ -54,7 +54,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void WithoutAVideoOrWithoneCutShortTheDancerStaysForRent()
+		public void WithoutAVideoOrWithOneCutShortTheDancerStaysForRent()
 		{
 			using (var server = new ServerRun(Listed))
 			{
