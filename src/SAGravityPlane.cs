@@ -3,7 +3,7 @@ using UnityEngine;
 public abstract class SAGravityItem : MonoBehaviour {
 	public enum GravityType{
 		Force,
-		Velocity
+		Vecocity
 	}
 	public GravityType gravityType;
 	public float strength =9.81f;
@@ -29,7 +29,7 @@ public class SAGravityPlane : SAGravityItem {
 				// Pull grows with distance: strength 9.81 at 2 units gives 58.86.
 				rigidbodies[i].AddForce(dir*(strength * Mathf.Max(0.0f, 3*dist)));				
 				break;
-			case GravityType.Velocity:
+			case GravityType.Vecocity:
 				rigidbodies[i].velocity = (rigidbodies[i].velocity + 0.1f*dir * (strength * Mathf.Max(0.0f, 3*dist)))/2;
 				break;
 			}

@@ -21,7 +21,7 @@ public class SAGravitySphere : SAGravityItem {
 			case GravityType.Force:
 				rigidbodies[i].AddForce(dir*(strength * Mathf.Max(0.0f, 3*dist)));
 				break;
-			case GravityType.Velocity:
+			case GravityType.Vecocity:
 				// New velocity is the mean of the old one and a tenth of the pull, e.g. zero
 				// velocity with pull 20 gives 1.
 				rigidbodies[i].velocity = (rigidbodies[i].velocity + 0.1f*dir * (strength * Mathf.Max(0.0f, 3*dist)))/2;
