@@ -53,10 +53,10 @@ public class FaceTrackCamera : MonoBehaviour {
 
 			// Same Bezier ease as TouchDancer, halved to at most 0.5. With speed 0.1 it takes 10
 			// IK passes to go from 0 to 1.
-			float tf = weight, std = 1 - tf;
+			float t = weight, oneMinusT = 1 - t;
 			float Q1 = q1.radius * Mathf.Sin(q1.theta * Mathf.Deg2Rad);
 			float Q2 = 1 - q2.radius * Mathf.Sin(q2.theta * Mathf.Deg2Rad);
-			var lookAtWeight = 3 * Q1 * tf * std * std + 3 * Q2 * tf * tf * std + tf * tf * tf;
+			var lookAtWeight = 3 * Q1 * t * oneMinusT * oneMinusT + 3 * Q2 * t * t * oneMinusT + t * t * t;
 			lookAtWeight *= 0.5f;
 			animator.SetLookAtPosition(targetCamera.transform.position);
 			animator.SetLookAtWeight(lookAtWeight);
