@@ -15,7 +15,7 @@ public class TapSpecialize : MonoBehaviour {
 		if (Formation.sharedInstance.dancers == null) return;
 		
         // Modulo 6 is applied to offset, so target should be 0 to 5.
-        int offset = Formation.sharedInstance.offset % 6;
+        int offset = Formation.sharedInstance.offset % Formation.NumberOfSpecialFormation;
         int numberOfDancers = Formation.sharedInstance.dancers.Length;
         // Tap is only armed when both the formation slot and the dancer count match this object.
         if (target != offset) return;
