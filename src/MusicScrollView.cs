@@ -127,7 +127,7 @@ public class MusicScrollView : MonoBehaviour {
 		sv.disableDragIfFits = true;
 	}
 
-	public void CreateCellListVarticalSamePosition( ArrayList alist ){
+	public void CreateCellListVerticalSamePosition( ArrayList alist ){
 		float yPos = this.transform.localPosition.y;
 		CreateCellListVertical( alist, yPos );
 	}

@@ -1173,21 +1173,21 @@ public class UIManager : MonoBehaviour {
 			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			// 後ろから前に並ぶ（更新日順に表示）
-			_PLAYLISTPANEL.GetComponent<MusicScrollView>().CreateCellListVarticalSamePosition(musicArray);
+			_PLAYLISTPANEL.GetComponent<MusicScrollView>().CreateCellListVerticalSamePosition(musicArray);
 			break;
 		case MusicType.BASIC:
 			_PLAYLISTPANEL.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().SetScrollViewActive(true);
 			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			// 後ろから前に並ぶ（更新日順に表示）
-			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().CreateCellListVarticalSamePosition(musicArray);
+			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().CreateCellListVerticalSamePosition(musicArray);
 			break;
 		case MusicType.PLAYLISTS:
 			_PLAYLISTPANEL.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			_PLAYLISTPANEL01.GetComponent<MusicScrollView>().SetScrollViewActive(false);
 			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().SetScrollViewActive(true);
 			// 後ろから前に並ぶ（更新日順に表示）
-			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().CreateCellListVarticalSamePosition(musicArray);
+			_PLAYLISTPANEL02.GetComponent<MusicScrollView>().CreateCellListVerticalSamePosition(musicArray);
 			break;
 		}
 	}
